@@ -1,0 +1,9 @@
+namespace BelraVex.ObmeRix
+{
+  using System;
+
+  /// <summary>
+  /// Delegate declaration for parameterless action functions.
+  /// </summary>
+  public delegate void Action();
+}

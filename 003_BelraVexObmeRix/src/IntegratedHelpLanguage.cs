@@ -1,0 +1,11 @@
+/*
+ * Languages available for the built-in help.
+ */
+namespace BelraVex.ObmeRix
+{
+    public enum IntegratedHelpLanguage
+    {
+        English,
+        Russian
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Shared members take their values from PreprocessorOptions (0 to 2). BorlandCpp takes the next
+ * value, 3, and gcc is fixed at 5, which leaves 4 unused.
+ */
+namespace BelraVex.ObmeRix
+{
+    public enum PreprocessorEnum
+    {
+        VisualCPP         = PreprocessorOptions.VisualCPP,
+        Clang             = PreprocessorOptions.Clang,
+        VisualCPPAfterClang     = PreprocessorOptions.VisualCPPAfterClang,
+        BorlandCpp,
+        gcc = 5,
+    };
+}
