@@ -234,6 +234,10 @@ namespace BelraVex.ObmeRix
             ContextMenu_ItemCommand.BeforeQueryStatus += AnalyzewithObmeRix_BeforeQueryStatus;
             ContextMenu_SolutionCommand.BeforeQueryStatus += AnalyzewithObmeRixSln_BeforeQueryStatus;   
 
+            // A package sited after the shell is up gets no zombie change: its IDE events are advised here.
+            object zombie;
+            if (shellService != null && ErrorHandler.Succeeded(shellService.GetProperty((int)__VSSPROPID.VSSPROPID_Zombie, out zombie)) && !(bool)zombie)
+                OnShellPropertyChange((int)__VSSPROPID.VSSPROPID_Zombie, false);
         }
 
         private void GetIDEExtensionsList(out string ExtensionsList)
@@ -355,7 +359,8 @@ namespace BelraVex.ObmeRix
         // no data from the previous solution remains.
         public int OnAfterOpenSolution(object pUnkReserved, int fNewSolution)
         {
-            DynamicErrorListControl.Instance.CurrentLogFile = string.Empty;
+            if (DynamicErrorListControl.Instance != null) // the list exists once its window was opened
+                DynamicErrorListControl.Instance.CurrentLogFile = string.Empty;
             ProjectNamesTable.Clear();
             ProcessingEngine.Instance.RetiredMessageBase.ResetMessageBase();
             return VSConstants.S_OK;

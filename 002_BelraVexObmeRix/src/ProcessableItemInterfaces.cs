@@ -1,6 +1,6 @@
 /*
  * Declares a layered set of contracts for project items the analyzer can handle. The base contract
- * processes an item against a message collection and settings, and clears the item afterwards. A
+ * marks an item as processable. A
  * single-file layer adds the source path, and the C/C++ layer adds compiler, platform and
  * preprocessor details. A separate project layer exposes the project's name, directory and path.
  */
@@ -14,12 +14,6 @@ namespace BelraVex.ObmeRix
   /// </summary>
   public interface IProcessableItem
   {
-    /// <summary>
-    /// The message collection and the settings are passed in on each call, so the same item can be
-    /// processed against different settings instances.
-    /// </summary>
-    bool Process(EVBENORMessages evbenorMessages, ObmeRixSettings settings);
-    void Clear();
   }
 
 

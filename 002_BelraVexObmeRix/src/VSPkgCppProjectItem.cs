@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using EnvDTE;
-using BelraVex.ObmeRix.Properties;
 
 namespace BelraVex.ObmeRix
 {

@@ -15,7 +15,6 @@ using Microsoft.Win32;
 using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using BelraVex.ObmeRix.Options;
 using Microsoft.Build.Exceptions;
 using System.ComponentModel.Design;
 using BelraVex.ObmeRix.CommonTypes;

@@ -9,11 +9,8 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Windows;
 using System.IO;
 using System.Collections.Generic;
-using Microsoft.VisualStudio;
-using EnvDTE;
 using Microsoft.Win32;
 using System.Text.RegularExpressions;
 using BelraVex.ObmeRix.CommonTypes;

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 
-using ObmeRix_Analysis;
 using BelraVex.ObmeRix.CommonTypes;
 
 namespace BelraVex.ObmeRix

@@ -11,12 +11,13 @@ using Microsoft.Build.Evaluation;
 using Microsoft.Build.Execution;
 using Microsoft.Build.Construction;
 using Microsoft.Build.Logging;
+using Project = EnvDTE.Project;
+using ProjectItem = EnvDTE.ProjectItem;
 
 namespace BelraVex.ObmeRix
 {
     public interface IMSVSProjectEngine
     {
-        void AssignHandlersToProjectItemEvents              ();
         void AssignHandlersToVCProjectContextMenuItems      ();
         bool IsCPPHeader                   (ProjectItem projectItem);
         bool IsCPPSource                   (ProjectItem projectItem);

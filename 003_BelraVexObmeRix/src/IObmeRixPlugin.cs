@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using WizardBase;
 using BelraVex.ObmeRix.CommonTypes;
 
 namespace BelraVex.ObmeRix

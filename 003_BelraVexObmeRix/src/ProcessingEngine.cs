@@ -18,7 +18,6 @@ using Microsoft.VisualStudio;
 using BelraVex.ObmeRix.Analyzer.Integration;
 using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.UI;
-using BelraVex.ObmeRix.Wizard;
 using BelraVex.ObmeRix.UI.DynamicErrorList;
 using Thread = System.Threading.Thread;
 using Timer = System.Windows.Forms.Timer;

@@ -125,6 +125,12 @@ namespace BelraVex.ObmeRix {
             }
         }
         
+        internal static string StatisticsFailToOpen {
+            get {
+                return ResourceManager.GetString("StatisticsFailToOpen", resourceCulture);
+            }
+        }
+        
         internal static string V051Message {
             get {
                 return ResourceManager.GetString("V051Message", resourceCulture);

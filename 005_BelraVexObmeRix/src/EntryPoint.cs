@@ -50,9 +50,9 @@ namespace BelraVex.ObmeRix
                     // Extension and licence failures return before WriteToLog, so no report file
                     // is produced for them.
                     if (result == AnalysisRunState.IncorectExtension)
-                        return (int)ObmeRix.ExitCodes.IncorrentExtension;
+                        return (int)ObmeRix.ExitCodes.IncorrectExtension;
                     if (result == AnalysisRunState.IncorrectLicense)
-                        return (int)ObmeRix.ExitCodes.IncorrentLicence;
+                        return (int)ObmeRix.ExitCodes.IncorrectLicense;
 
                     // The report is written before the remaining states are checked, so
                     // configuration errors, file failures and diffs still leave a report.
@@ -63,13 +63,13 @@ namespace BelraVex.ObmeRix
                             arguments.Configuration, arguments.Platform), ExitCodes.IncorectArguments);
 
                     if (result == AnalysisRunState.FilesFail)
-                        return (int)ObmeRix.ExitCodes.AnalysisErrors;
+                        return (int)ObmeRix.ExitCodes.FilesFail;
 
                     if (result == AnalysisRunState.Diff)
-                        return (int)ObmeRix.ExitCodes.Diff;
+                        return (int)ObmeRix.ExitCodes.AnalysisDiff;
 
                     if (result == AnalysisRunState.InvalidSolution)
-                        return (int)ObmeRix.ExitCodes.InvalidSolution;
+                        return (int)ObmeRix.ExitCodes.AnalysisFail;
                 }
             }
             catch (CommandlineArgumentException ex)
@@ -83,10 +83,10 @@ namespace BelraVex.ObmeRix
                 // Any other exception is logged with its whole inner chain and mapped to
                 // InternalError.
                 EVBENORLogger.LogError(ex, "");
-                return (int)ObmeRix.ExitCodes.InternalError;
+                return (int)ObmeRix.ExitCodes.GeneralExeption;
             }
 
-            return (int)ObmeRix.ExitCodes.NoErrors;
+            return (int)ObmeRix.ExitCodes.Success;
         }
 
         private static void InitializeEnvironment()
@@ -95,6 +95,10 @@ namespace BelraVex.ObmeRix
             // Clearing this variable keeps a value inherited from the parent environment away from
             // MSBuild in this process.
             Environment.SetEnvironmentVariable("MSBUILDTREATALLTOOLSVERSIONSASCURRENT", null);
+#if NET
+            // On .NET the MSBuild that loads projects is the SDK's, found before any MSBuild type is touched.
+            Microsoft.Build.Locator.MSBuildLocator.RegisterDefaults();
+#endif
         }
 
         private static AnalyzerArguments ParseArguments(string[] args)
@@ -102,15 +106,20 @@ namespace BelraVex.ObmeRix
             AnalyzerArguments arguments = new AnalyzerArguments();
 
             // Strict parsing with unknown arguments rejected turns any bad option into
-            // IncorectArguments with the usage text.
+            // IncorectArguments with the usage text. The parser has already written the usage to
+            // HelpWriter and ends the process in its onFail.
             if (!new Parser(parsingSettings =>
              {
                  parsingSettings.HelpWriter = Console.Error;
                  parsingSettings.IgnoreUnknownArguments = false;
-             }).ParseArgumentsStrict(args, arguments))
+             }).ParseArgumentsStrict(args, arguments, () => Environment.Exit((int)ExitCodes.IncorectArguments)))
             {
                 throw new CommandlineArgumentException(arguments.GetUsage(), ExitCodes.IncorectArguments);
             }
+
+            // MSBuild's SolutionFile needs a rooted path, and the default report is placed beside the target.
+            if (!string.IsNullOrWhiteSpace(arguments.FilePath))
+                arguments.FilePath = Path.GetFullPath(arguments.FilePath);
 
             if (string.IsNullOrWhiteSpace(arguments.PlogPath))
             {
@@ -196,11 +205,13 @@ namespace BelraVex.ObmeRix
                 throw exceptionRead;
 
             //Generate license file
-            var licFilePath = Path.Combine(EnvironmentUtils.GetCurrentUserEVBENORDataFolder(), "EVBENOR-Studio.lic").ToLower();
+            // The file keeps the path LicenseInfo reads (case matters off Windows); only the mutex name is lower-cased.
+            var licFilePath = Path.Combine(EnvironmentUtils.GetCurrentUserEVBENORDataFolder(), "EVBENOR-Studio.lic");
+            Directory.CreateDirectory(Path.GetDirectoryName(licFilePath));
             EnvironmentUtils.ExecuteSynchronousOperationThroughMutex(() =>
             {
                 _settings.GenerateLicFile(licFilePath);
-            }, licFilePath.GetMD5());
+            }, licFilePath.ToLower().GetMD5());
         }
     }
 }

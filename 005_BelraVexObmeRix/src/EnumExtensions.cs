@@ -21,7 +21,8 @@ namespace BelraVex.ObmeRix
 		AnalysisFail = 4,
 		FilesFail = 5,
 		IncorrectLicense = 6,
-		AnalysisDiff = 7
+		AnalysisDiff = 7,
+		IncorrectExtension = 8
 	}
 
 	public enum PreprocessorEnum

@@ -11,7 +11,6 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.Threading;
 using BelraVex.ObmeRix.CommonTypes;
-using BelraVex.ObmeRix.CommonTypes.Common;
 using CommandLine;
 using CommandLine.Text;
 

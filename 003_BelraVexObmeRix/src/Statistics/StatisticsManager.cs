@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Threading.Tasks;
 
 using BelraVex.ObmeRix.CommonTypes;
-using BelraVex.ObmeRix.VsPackage;
 
 namespace BelraVex.ObmeRix.Statistics
 {

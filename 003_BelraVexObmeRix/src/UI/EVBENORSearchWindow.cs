@@ -13,7 +13,6 @@ using System.Windows;
 using System.Linq.Expressions;
 using BelraVex.ObmeRix.UI;
 using BelraVex.ObmeRix.UI.DynamicErrorList;
-using BelraVex.ObmeRix.UI.ErrorList;
 
 namespace BelraVex.ObmeRix.UI
 {

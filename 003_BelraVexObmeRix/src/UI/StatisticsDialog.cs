@@ -112,7 +112,7 @@ namespace BelraVex.ObmeRix.UI
     }
 
     void Instance_readStatisticErrors(
-      object sender, ObmeRix.Statistics.StatisticsReadErrorEventArgs args)
+      object sender, BelraVex.ObmeRix.Statistics.StatisticsReadErrorEventArgs args)
     {
       Utility.LogMessageFromExtension(string.Empty, args.ErrorMessage, string.Empty);
     }

@@ -18,7 +18,7 @@ using BelraVex.ObmeRix.CommonTypes;
 using System.Net.Sockets;
 using System.IO;
 using System.Security;
-using ProcessingEngine = BelraVex.ObmeRix.Process.ProcessingEngine;
+using ProcessingEngine = BelraVex.ObmeRix.ProcessingEngine;
 using System.Diagnostics;
 using System.Windows.Forms.VisualStyles;
 using System.Threading;

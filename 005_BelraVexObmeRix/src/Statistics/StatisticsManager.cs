@@ -144,7 +144,7 @@ namespace BelraVex.ObmeRix.Statistics
                 }
                 catch (Exception e)
                 {
-                    StatisticsReadErrorEventArgs readEventArgs = new StatisticsReadErrorEventArgs() { ErrorMessage = String.Format(Resources.StatisticsFailToOpen, dataPath, e.Message) };
+                    StatisticsReadErrorEventArgs readEventArgs = new StatisticsReadErrorEventArgs() { ErrorMessage = String.Format(AnalyzerResources.StatisticsFailToOpen, dataPath, e.Message) };
                     OnStatisticsReadError(readEventArgs); 
                     continue;
                 }

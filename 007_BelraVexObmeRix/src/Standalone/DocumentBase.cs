@@ -37,7 +37,7 @@ namespace BelraVex.ObmeRix.Standalone
             base.Activate();
             if (FloatPane == null)
             {
-                FloatPane = DockPanel.DockPaneFactory.CreateDockPane(this, DockState.Float, false);
+                FloatPane = DockPanel.Theme.Extender.DockPaneFactory.CreateDockPane(this, DockState.Float, false);
                 FloatPane.FloatWindow.Width = (int)(Screen.PrimaryScreen.WorkingArea.Width * 0.65);
                 FloatPane.FloatWindow.Height = (int)(Screen.PrimaryScreen.WorkingArea.Height * 0.4);
             }

@@ -61,7 +61,7 @@ namespace BelraVex.ObmeRix.Standalone
             {
                 // Create the floating pane once, on first show, so later floats reuse its size
                 // instead of the default.
-                FloatPane = DockPanel.DockPaneFactory.CreateDockPane(this, DockState.Float, false);
+                FloatPane = DockPanel.Theme.Extender.DockPaneFactory.CreateDockPane(this, DockState.Float, false);
                 // Float size is three quarters of the primary screen's working width and a third
                 // of its height, e.g. 1920x1040 gives 1440x346.
                 FloatPane.FloatWindow.Width  = (int)(Screen.PrimaryScreen.WorkingArea.Width * 0.75);

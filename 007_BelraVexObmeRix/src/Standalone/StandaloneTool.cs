@@ -181,6 +181,27 @@ namespace BelraVex.ObmeRix.Standalone
         	return null;
         }
 
+        /// <summary>
+        /// The Standalone has no IDE theme, so its palette is the system colours of the desktop.
+        /// </summary>
+        public System.Collections.Hashtable GetControlColors(out bool result)
+        {
+            var colors = new System.Collections.Hashtable();
+            foreach (EVBENORColorIndexes index in Enum.GetValues(typeof(EVBENORColorIndexes)))
+            {
+                string name = index.ToString();
+                System.Drawing.Color color =
+                    index == EVBENORColorIndexes.GridLink ? System.Drawing.SystemColors.HotTrack :
+                    index == EVBENORColorIndexes.ToolStripPressedButtonBackground || name.StartsWith("MenuMouseOver") ? System.Drawing.SystemColors.Highlight :
+                    name.EndsWith("Text") || name.EndsWith("Glyph") || name.EndsWith("Highlight") ? System.Drawing.SystemColors.ControlText :
+                    name.StartsWith("Grid") || name.StartsWith("SearchField") || name.StartsWith("Property") ? System.Drawing.SystemColors.Window :
+                    System.Drawing.SystemColors.Control;
+                colors[index] = color;
+            }
+            result = true;
+            return colors;
+        }
+
         public string GetCurrentEditorSelection()
         {
         	return null;

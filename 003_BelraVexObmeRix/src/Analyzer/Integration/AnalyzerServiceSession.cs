@@ -15,7 +15,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using BelraVex.ObmeRix.CommonTypes;
-using BelraVex.ObmeRix.Extension;
 
 namespace BelraVex.ObmeRix.Analyzer.Integration
 {

@@ -7,6 +7,7 @@ using System;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using SourceGrid.Cells.Controllers;
+using SourceGrid;
 using SourceGrid.Cells;
 
 namespace BelraVex.ObmeRix.UI.DynamicErrorList {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using BelraVex.ObmeRix.VSExtention;
 
 
 namespace BelraVex.ObmeRix.UI.Notification

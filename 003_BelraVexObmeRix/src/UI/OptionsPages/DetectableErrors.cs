@@ -18,7 +18,6 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.UI.OptionsPages;
-using BelraVex.ObmeRix.UI.OptionsPages.AnalysisSetting;
 
 namespace BelraVex.ObmeRix.UI.OptionsPages {
   /// <summary>

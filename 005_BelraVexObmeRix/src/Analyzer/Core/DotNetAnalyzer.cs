@@ -14,7 +14,6 @@ using Microsoft.Build.Exceptions;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.MSBuild;
 using Microsoft.CodeAnalysis.Text;
-using BelraVex.ObmeRix.Analyzer.Core.Resources;
 using BelraVex.ObmeRix.Analyzer.Core.Utils;
 using BelraVex.ObmeRix.Analyzer.Rules;
 using BelraVex.ObmeRix.Analyzer.Rules.Base;

@@ -12,7 +12,6 @@ using BelraVex.ObmeRix.Analyzer.Core.Walkers;
 using BelraVex.ObmeRix.Analyzer.Core.Utils;
 using BelraVex.ObmeRix.Analyzer.Core.Annotations;
 
-using BelraVex.ObmeRix.CSharpCodeHelpers;
 
 
 namespace BelraVex.ObmeRix.Analyzer.Rules

@@ -13,7 +13,6 @@ using BelraVex.ObmeRix.Analyzer.Core;
 using BelraVex.ObmeRix.Analyzer.Core.Walkers;
 using BelraVex.ObmeRix.Analyzer.Core.Utils;
 using System.Linq;
-using BelraVex.ObmeRix.CSharpCodeHelpers;
 
 namespace BelraVex.ObmeRix.Analyzer.Rules
 {

@@ -10,7 +10,6 @@ using BelraVex.ObmeRix.Analyzer.Core;
 using BelraVex.ObmeRix.Analyzer.Core.Walkers;
 using BelraVex.ObmeRix.Analyzer.Core.Utils;
 
-using BelraVex.ObmeRix.CSharpCodeHelpers;
 
 
 namespace BelraVex.ObmeRix.Analyzer.Rules

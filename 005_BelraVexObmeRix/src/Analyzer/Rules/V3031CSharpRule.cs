@@ -8,7 +8,6 @@ using BelraVex.ObmeRix.Analyzer.Core.Utils;
 using BelraVex.ObmeRix.Analyzer.Core.Walkers;
 using BelraVex.ObmeRix.Analyzer.Rules.Base;
 using BelraVex.ObmeRix.CommonTypes;
-using BelraVex.ObmeRix.CommonTypes.AnalysisResults;
 
 namespace BelraVex.ObmeRix.Analyzer.Rules
 {

@@ -5,8 +5,6 @@ using Microsoft.CodeAnalysis.CSharp.Syntax;
 using Microsoft.CodeAnalysis.Diagnostics;
 using System.Collections.Concurrent;
 using BelraVex.ObmeRix.Analyzer.Core.Walkers;
-using BelraVex.ObmeRix.Analyzer.Core.Helpers;
-using BelraVex.ObmeRix.Analyzer.Core.Extensions;
 using BelraVex.ObmeRix.Analyzer.Rules.Base;
 
 namespace BelraVex.ObmeRix.Analyzer.Core.Walkers

@@ -1,0 +1,9 @@
+/*
+ * A single C# source file that the C# analyzer checks.
+ */
+namespace BelraVex.ObmeRix
+{
+    public interface ICsSourceFileItem : IIndividualFileItem
+    {
+    }
+}

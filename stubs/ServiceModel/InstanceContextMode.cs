@@ -1,0 +1,9 @@
+namespace System.ServiceModel
+{
+    public enum InstanceContextMode
+    {
+        PerSession,
+        PerCall,
+        Single
+    }
+}

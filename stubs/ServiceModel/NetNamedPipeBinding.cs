@@ -1,0 +1,9 @@
+namespace System.ServiceModel
+{
+    public class NetNamedPipeBinding
+    {
+        public long MaxReceivedMessageSize { get; set; } = 65536;
+        public TimeSpan ReceiveTimeout { get; set; } = TimeSpan.FromMinutes(10);
+        public TimeSpan SendTimeout { get; set; } = TimeSpan.FromMinutes(1);
+    }
+}

@@ -1,0 +1,8 @@
+namespace System.ServiceModel
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceBehaviorAttribute : Attribute
+    {
+        public InstanceContextMode InstanceContextMode { get; set; } = InstanceContextMode.PerSession;
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Windows.UI.Notifications.ToastNotification (Windows Runtime): a toast's content and expiry.
+using System;
+using Windows.Data.Xml.Dom;
+
+namespace Windows.UI.Notifications
+{
+    public sealed class ToastNotification
+    {
+        public ToastNotification(XmlDocument content)
+        {
+            Content = content;
+        }
+
+        public XmlDocument Content { get; private set; }
+
+        public DateTimeOffset? ExpirationTime { get; set; }
+    }
+}
