@@ -329,10 +329,10 @@ namespace BelraVex.ObmeRix
             {
                 if (DTE.MainWindow != null)
                 {
-                    int hWnd = DTE.MainWindow.HWnd;
+                    IntPtr hWnd = DTE.MainWindow.HWnd;
                     // The window handle is wrapped so it can act as the owner of dialogs; any
                     // failure returns null, giving an unowned dialog.
-                    return new NativeWindowWrapper(new IntPtr((int)hWnd));
+                    return new NativeWindowWrapper(hWnd);
                 }
             }
             catch(System.Exception)
@@ -424,7 +424,7 @@ namespace BelraVex.ObmeRix
             // if they cannot be turned off, the dialog is shown without an owner.
             if (uiShell != null && uiShell.EnableModeless(0) == VSConstants.S_OK)
             {
-                frm.ShowDialog(new NativeWindowWrapper(new IntPtr(DTE.MainWindow.HWnd)));
+                frm.ShowDialog(new NativeWindowWrapper(DTE.MainWindow.HWnd));
                 uiShell.EnableModeless(1);
             }
             else

@@ -16,6 +16,7 @@ using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Build.Exceptions;
+using Thread = System.Threading.Thread;
 using System.ComponentModel.Design;
 using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.UI.DynamicErrorList;
@@ -720,7 +721,7 @@ namespace BelraVex.ObmeRix
 
                             // The depth is set only for a limit other than All, which leaves the
                             // default unrestricted depth unchanged.
-                            if (SettingsManager.Instance.Settings.IncrementalDepthLevel != Settings.IncrementalDepth.All)
+                            if (SettingsManager.Instance.Settings.IncrementalDepthLevel != IncrementalDepthLevels.Show_All_Levels)
                             {
                                 ObmeRix.EVBENORErrorList_pane.control.SetIncrementalAnalysisDepth(SettingsManager.Instance.Settings.IncrementalDepthLevel);
                             }
@@ -2389,7 +2390,7 @@ namespace BelraVex.ObmeRix
 
 						// The extra comment check follows only a false-alarm placement, not other
 						// line commands.
-						if (cmd == ProcessLineCommand.CMD_PLACE_FA)
+						if (cmd == ProcessLineCommand.Insert)
 							Utility.EvaluateFAComment (ei);
 
                         return true;

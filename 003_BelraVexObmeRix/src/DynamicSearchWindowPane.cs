@@ -3,7 +3,7 @@
  * Output window. The constructor builds the control and stores this instance in a static field of
  * the package class, so the package can reach the pane before its frame exists. When the shell
  * creates the frame, OnToolWindowCreated sets the caption from a package resource. It then builds
- * one WindowStatus over the Output pane and gives it to both the frame's status bar text property
+ * one WindowStatus over the Output pane and gives it to both the frame (as its view helper)
  * and the control. The Output pane is created on first access and reused after that.
  */
 using System;
@@ -111,12 +111,12 @@ namespace BelraVex.ObmeRix
             NominalCaption = package.GetResourceString("@124");
             this.Caption = NominalCaption;
 
-            // Set the window frame status bar to our write delegate function
+            // The frame reports its moves and resizes to the status object
             WindowStatus w = new WindowStatus(searchWindowPane);
             // The searchWindowPane read on the line above is the first use, so the Output pane is
             // created at this point; the frame then gets the same WindowStatus object that the
             // control receives next.
-            ErrorHandler.ThrowOnFailure(((IVsWindowFrame)(this.Frame)).SetProperty((int)__VSFPROPID.VSFPROPID_StatusBarClientText, w));
+            ErrorHandler.ThrowOnFailure(((IVsWindowFrame)(this.Frame)).SetProperty((int)__VSFPROPID.VSFPROPID_ViewHelper, w));
 
             // The control and the frame now share one status object, not two copies.
             control.CurrentState = w;

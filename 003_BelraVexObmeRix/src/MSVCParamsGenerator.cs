@@ -13,12 +13,13 @@ using VCFileConfiguration = Microsoft.VisualStudio.VCProjectEngine.VCFileConfigu
 using VCCLCompilerTool    = Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool;
 using ProjectItem     = EnvDTE.ProjectItem;
 using IVCCollection   = Microsoft.VisualStudio.VCProjectEngine.IVCCollection;
+using static BelraVex.ObmeRix.ObmeRix;
 
 namespace BelraVex.ObmeRix
 {
     /// <summary>
     /// Builds the preprocessor command line for one project file, in either the Microsoft-style
-    /// syntax (PreprocessorEnum.ObmeRix) or Clang syntax. Every Get_ helper returns an empty
+    /// syntax (PreprocessorEnum.VisualCPP) or Clang syntax. Every Get_ helper returns an empty
     /// string or one or more options, each starting with a space, so the results can be
     /// concatenated directly.
     /// </summary>
@@ -86,7 +87,7 @@ namespace BelraVex.ObmeRix
 
             switch (CompileAsManaged.ToLower()) {
                 case "true":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         clrFlags += " /clr";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         clrFlags += " -D \"__cplusplus_cli\"";
@@ -94,7 +95,7 @@ namespace BelraVex.ObmeRix
                 case "pure":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.ObmeRix)
+                        if (preprocessor == PreprocessorEnum.VisualCPP)
                             clrFlags += " /clr:pure";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -103,7 +104,7 @@ namespace BelraVex.ObmeRix
                 case "safe":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.ObmeRix)
+                        if (preprocessor == PreprocessorEnum.VisualCPP)
                             clrFlags += " /clr:safe";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -112,7 +113,7 @@ namespace BelraVex.ObmeRix
                 case "oldsyntax":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.ObmeRix)
+                        if (preprocessor == PreprocessorEnum.VisualCPP)
                             clrFlags += " /clr:oldSyntax";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -160,7 +161,7 @@ namespace BelraVex.ObmeRix
             string AdditionalIncludeDirectories = EvaluateMSBuildProperty ("AdditionalIncludeDirectories");
             string AdditionalUsingDirectories = EvaluateMSBuildProperty ("AdditionalUsingDirectories");
 
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 res  += SplitDirectoriesOrFiles (AdditionalIncludeDirectories, "/I" , true, preprocessor);
                 res  += SplitDirectoriesOrFiles (AdditionalUsingDirectories,   "/AI", true, preprocessor);
             }
@@ -176,7 +177,7 @@ namespace BelraVex.ObmeRix
         private string Get_WarnAsError()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 switch (EvaluateMSBuildProperty ("TreatWarningAsError").ToLower()) {
                     case "true":
                         res += " /WX";
@@ -196,7 +197,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
             string preprocessorDefenitions = EvaluateMSBuildProperty ("PreprocessorDefinitions");
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 res += SplitDefines (preprocessorDefenitions, "/D");
             else if (preprocessor == PreprocessorEnum.Clang)
                 res += SplitDefines (preprocessorDefenitions, "-D ");
@@ -209,7 +210,7 @@ namespace BelraVex.ObmeRix
         private string Get_IgnoreStandInc()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 string IgnoreStandardIncludePath = EvaluateMSBuildProperty ("IgnoreStandardIncludePath");
                 if (IgnoreStandardIncludePath.Equals ("true", StringComparison.InvariantCultureIgnoreCase))
                     res += " /X";
@@ -226,12 +227,12 @@ namespace BelraVex.ObmeRix
             string OpenMPSupport = EvaluateMSBuildProperty ("OpenMPSupport").ToLower();
 
             if (OpenMPSupport.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /openmp";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -openmp -D \"_OPENMP\"";
             }
-            else if (OpenMPSupport.Equals ("false") && preprocessor == PreprocessorEnum.ObmeRix)
+            else if (OpenMPSupport.Equals ("false") && preprocessor == PreprocessorEnum.VisualCPP)
                 res += " /openmp-";
 
             return res;
@@ -246,7 +247,7 @@ namespace BelraVex.ObmeRix
             string ForcedIncludeFiles = EvaluateMSBuildProperty ("ForcedIncludeFiles");
             string ForcedUsingFiles = EvaluateMSBuildProperty ("ForcedUsingFiles");
 
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 res += SplitDirectoriesOrFiles (RestoreHeadersFromPch (ForcedIncludeFiles), "/FI",
                                                 false, preprocessor);
                 res += SplitDirectoriesOrFiles (ForcedUsingFiles, "/FU", false, preprocessor);
@@ -320,7 +321,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
             string UndefinePreprocessorDefinitions = EvaluateMSBuildProperty ("UndefinePreprocessorDefinitions");
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 res += SplitDefines (UndefinePreprocessorDefinitions, "/U");
             else if (preprocessor == PreprocessorEnum.Clang)
                 res += SplitDefines (UndefinePreprocessorDefinitions, "-U ");
@@ -334,7 +335,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 string StringPooling = EvaluateMSBuildProperty ("StringPooling").ToLower();
                 
                 if (StringPooling.Equals ("true"))
@@ -352,7 +353,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 string MinimalRebuild = EvaluateMSBuildProperty ("MinimalRebuild").ToLower();
                 
                 if (MinimalRebuild.Equals ("true"))
@@ -373,19 +374,19 @@ namespace BelraVex.ObmeRix
 
             switch (ExceptionHandling) {
                 case "async":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /EHa";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
                     break;
                 case "sync":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /EHsc";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
                     break;
                 case "synccthrow":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /EHs";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
@@ -404,26 +405,26 @@ namespace BelraVex.ObmeRix
 
             switch (RuntimeLibrary) {
                 case "multithreaded":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /MT";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\"";
                     break;
                 case "multithreadeddebug":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /MTd";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\"";
                     break;
                 case "multithreadeddll":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /MD";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\" -D \"_DLL\"";
 
                     break;
                 case "multithreadeddebugdll":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /MDd";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\" -D \"_DLL\"";
@@ -439,7 +440,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 string StructMemberAlignment = EvaluateMSBuildProperty ("StructMemberAlignment").ToLower();
 
                 switch (StructMemberAlignment) {
@@ -477,13 +478,13 @@ namespace BelraVex.ObmeRix
                 CompileAsManaged = EvaluateMSBuildProperty ("CompileAsManaged").ToLower();
 
             if (RuntimeTypeInfo.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /GR";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_CPPRTTI\"";
             }
             else if (RuntimeTypeInfo.Equals ("false")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix) {
+                if (preprocessor == PreprocessorEnum.VisualCPP) {
                     if (CompileAsManaged.Equals ("false") || string.IsNullOrEmpty (CompileAsManaged))
                         res += " /GR-";
                 }
@@ -516,12 +517,12 @@ namespace BelraVex.ObmeRix
             string PrecompiledHeader = EvaluateMSBuildProperty ("PrecompiledHeader").ToLower();
             switch (PrecompiledHeader) {
                 case "create":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /Yc\"" + PrecompiledHeaderFile + "\"";
                     Create = true;
                     break;
                 case "use":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /Yu\"" + PrecompiledHeaderFile + "\"";
                     break;
             }
@@ -590,7 +591,7 @@ namespace BelraVex.ObmeRix
 
             switch (CompileAs) {
                 case "compileasc":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         retStr += " /TC";
                     else {
                         // The test uses the already-translated options, so a /TP there appears as
@@ -601,13 +602,13 @@ namespace BelraVex.ObmeRix
                     }
                     break;
                 case "compileascpp":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         retStr += " /TP";
                     else
                         retStr += " -x c++";
                     break;
                 case "default":
-                    if (preprocessor != PreprocessorEnum.ObmeRix) {
+                    if (preprocessor != PreprocessorEnum.VisualCPP) {
                         // We should check file extension and add corresponding -x parameter.
                         if (Path.GetExtension (sourceFileName).Equals (".c", StringComparison.InvariantCultureIgnoreCase)) {
                             if (!AdditionalOptions.Contains ("-x c++"))
@@ -632,7 +633,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("UndefineAllPreprocessorDefinitions").ToLower().Equals("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /u";
                 else
                     res += " -undef";
@@ -646,7 +647,7 @@ namespace BelraVex.ObmeRix
         private string Get_FloatingPointModel()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 string floatModel = EvaluateMSBuildProperty ("FloatingPointModel").ToLower();
 
                 switch (floatModel) {
@@ -669,7 +670,7 @@ namespace BelraVex.ObmeRix
         private string Get_UseFullPaths()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 if (EvaluateMSBuildProperty ("UseFullPaths").ToLower().Equals ("true"))
                     res += " /FC";
             }
@@ -685,7 +686,7 @@ namespace BelraVex.ObmeRix
             string disableLanguageExtensions = EvaluateMSBuildProperty ("DisableLanguageExtensions").ToLower();
 
             if (disableLanguageExtensions.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /Za";
                 else if (preprocessor == PreprocessorEnum.Clang) {
                     res += " -pedantic";
@@ -712,7 +713,7 @@ namespace BelraVex.ObmeRix
 
             if (currentPlatform.Equals ("x64", StringComparison.InvariantCultureIgnoreCase)) {
                 // For x64 we should add IX86_FP parameter only for clang
-                if (preprocessor == PreprocessorEnum.ObmeRix) {
+                if (preprocessor == PreprocessorEnum.VisualCPP) {
                     if (EnableEnhancedInstructionSet.Equals ("advancedvectorextensions",
                                                              StringComparison.InvariantCultureIgnoreCase)) {
                         res += " /arch:AVX";
@@ -723,7 +724,7 @@ namespace BelraVex.ObmeRix
                 }
                 return res;
             }
-            if (preprocessor == PreprocessorEnum.ObmeRix) {
+            if (preprocessor == PreprocessorEnum.VisualCPP) {
                 switch (EnableEnhancedInstructionSet.ToLower()) {
                     case "streamingsimdextensions":
                         res += " /arch:SSE";
@@ -766,7 +767,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("SmallerTypeCheck").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /RTCc";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"__MSVC_RUNTIME_CHECKS\"";
@@ -783,19 +784,19 @@ namespace BelraVex.ObmeRix
 
             switch (BasicRuntimeChecks) {
                 case "enablefastchecks":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /RTC1";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
                     break;
                 case "stackframeruntimecheck":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /RTCs";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
                     break;
                 case "uninitializedlocalusagecheck":
-                    if (preprocessor == PreprocessorEnum.ObmeRix)
+                    if (preprocessor == PreprocessorEnum.VisualCPP)
                         res += " /RTCu";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
@@ -812,7 +813,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
 
             if (EvaluateMSBuildProperty ("TreatWChar_tAsBuiltInType").ToLower().Equals ("false")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /Zc:wchar_t-";
                 else if(preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_WCHAR_T_DEFINED\" -D \"_NATIVE_WCHAR_T_DEFINED\"";
@@ -826,7 +827,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("OmitDefaultLibName").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /Zl";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_VC_NODEFAULTLIB\"";
@@ -850,7 +851,7 @@ namespace BelraVex.ObmeRix
                 return res;
             }
             if (fCLRule.GetEvaluatedPropertyValue ("CompileAsWinRT").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.ObmeRix)
+                if (preprocessor == PreprocessorEnum.VisualCPP)
                     res += " /ZW";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"__cplusplus_winrt\"";
@@ -862,7 +863,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
 
             // Works only for EVBENOR-Studio preprocessor
-            if (preprocessor != PreprocessorEnum.ObmeRix)
+            if (preprocessor != PreprocessorEnum.VisualCPP)
                 return res;
 
             // IntDir comes from the project configuration, not the file, so every file in the
@@ -903,7 +904,7 @@ namespace BelraVex.ObmeRix
             if (preprocessor == PreprocessorEnum.Clang)
                 CompilerVersion = GetCompilerVersion();
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /D\"EVBENOR_STUDIO\"";
             else if (preprocessor == PreprocessorEnum.Clang)
                 commandLine += " -D \"EVBENOR_STUDIO\"";
@@ -957,7 +958,7 @@ namespace BelraVex.ObmeRix
             commandLine += Get_CompileAsWinRT();
             commandLine += Get_IntermediateDirectory();
             // Dereferences ctf directly, so a configuration where only ct exists throws here.
-            if (ctf.Detect64BitPortabilityProblems && preprocessor == PreprocessorEnum.ObmeRix)
+            if (ctf.Detect64BitPortabilityProblems && preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /Wp64";
             #region includeDirs
 
@@ -973,7 +974,7 @@ namespace BelraVex.ObmeRix
                 AllIncludeDirs += incDir + ";";
             }
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += SplitDirectoriesOrFiles (AllIncludeDirs, "/I", true, preprocessor);
             else
                 commandLine += SplitDirectoriesOrFiles (AllIncludeDirs, "-I ", true, preprocessor);
@@ -986,24 +987,24 @@ namespace BelraVex.ObmeRix
             #endregion
 
             // Add to include current file directory
-            if (preprocessor != PreprocessorEnum.ObmeRix) {
+            if (preprocessor != PreprocessorEnum.VisualCPP) {
                 commandLine += AddCurFileDirToIncludes();
             }
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /nologo";
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /Od";
                 
             // /P writes the preprocessed output to a file, and /c stops before linking. Clang's -E
             // prints preprocessed output, with -o added below.
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /P /c";
             else
                 commandLine += " -E";
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " /W0";
             else if (preprocessor == PreprocessorEnum.Clang)
                 commandLine += " -w";
@@ -1011,7 +1012,7 @@ namespace BelraVex.ObmeRix
             // one extra leading space.
             commandLine += " " + AdditionalOptions;
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 commandLine += " \"" + sourceFileName + "\"";
 
             if (preprocessor == PreprocessorEnum.Clang) {
@@ -1238,7 +1239,7 @@ namespace BelraVex.ObmeRix
 
             string PrecompiledHeaderDir = Path.GetDirectoryName (precompiledHeaderPath);
 
-            if (preprocessor == PreprocessorEnum.ObmeRix)
+            if (preprocessor == PreprocessorEnum.VisualCPP)
                 retPrecompiledHeaderDir = string.Format (" /I\"{0}\"", PrecompiledHeaderDir);
             else if (preprocessor == PreprocessorEnum.Clang) {
                 retPrecompiledHeaderDir = string.Format (" -I \"{0}\"", PrecompiledHeaderDir);

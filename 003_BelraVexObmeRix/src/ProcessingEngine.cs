@@ -182,7 +182,7 @@ namespace BelraVex.ObmeRix
             {
                 dlg = new ExecutionDlg(initEvent, SolutionName);
                 if (IsIncremental) dlg.WindowState = FormWindowState.Minimized;
-                Application.Run(dlg);
+                System.Windows.Forms.Application.Run(dlg);
             });
             DialogThreadObject.Name = "EVBENOR-Studio Progress Dialog";
             DialogThreadObject.Start();
@@ -309,7 +309,7 @@ namespace BelraVex.ObmeRix
                 FinishProgressDialog();
                 PrjDlg = new UI.ProjectsProgress(initEvent_PrDlg);
                 if (IsIncremental) PrjDlg.WindowState = FormWindowState.Minimized;
-                Application.Run(PrjDlg);
+                System.Windows.Forms.Application.Run(PrjDlg);
             });
             ProjectProgressThread.Name = "EVBENOR-Studio Project Progress Dialog";
             ProjectProgressThread.Start();
@@ -450,7 +450,7 @@ namespace BelraVex.ObmeRix
                         continue;
                     }
 
-                    var isSupported = ((MSVCProjectEngine)Package.CppProjectEngineInstance).VCToolsetIsSupported(tempItem as VSPkgCppProjectItem);
+                    var isSupported = ((MSVCProjectEngine)ObmeRix.Package.CppProjectEngineInstance).VCToolsetIsSupported(tempItem as VSPkgCppProjectItem);
 
                     TraceGuard.TraceMessage("#D118DD8#-8 VCToolsetIsSupported: return value", TraceEventType.Information);
                     TraceGuard.TraceMessage("#D118DD8#-8 " + isSupported.ToString(), TraceEventType.Information);
@@ -1860,8 +1860,8 @@ namespace BelraVex.ObmeRix
                         projectProgressDialog = new ProgressDialog(projectFilesMap.Keys.Count,
                                                                    "Preparing C# projects...",
                                                                    "projects",
-                                                                   cancelButtonEnabled: false,
-                                                                   isRuningInSeparateThread: true);
+                                                                   showPercents: false,
+                                                                   showInTaskBar: true);
 
                         projectProgressDialog.PerformProgressAction((progressDialog, param) =>
                             {
@@ -1882,7 +1882,7 @@ namespace BelraVex.ObmeRix
                                 }
 
                                 return true;
-                            });
+                            }, null, null);
                     }) {Name = "Analyzer Service Project Progress."};
                 projectProgressDialogThread.Start();
             }
@@ -2075,7 +2075,7 @@ namespace BelraVex.ObmeRix
             {
                 // special warning - to avoid beeing stuck with empty log view                                    
                 string message = analysisWasAborted ? Resources.AnalysisWasAborted : Resources.NoMessagesFound;
-                Utility.LogMessageFromExtension(String.Empty, message, String.Empty, String.Empty, eventID:1U, IsIncRunMessage:true);
+                Utility.LogMessageFromExtension(String.Empty, message, String.Empty, String.Empty, ErrorLevel:1U, BringToFront:true);
             }
 
             PrecompiledHeadersInCurrentRun.Clear();
@@ -2476,7 +2476,7 @@ namespace BelraVex.ObmeRix
 
                         // Modeless IDE windows are disabled while the folder dialog is shown, and
                         // enabled again only if disabling succeeded.
-                        if (Package.UIShell != null && Package.UIShell.EnableModeless(0) != VSConstants.S_OK)
+                        if (ObmeRix.UIShell != null && ObmeRix.UIShell.EnableModeless(0) != VSConstants.S_OK)
                         {
                             ideWindow = null;
                         }
@@ -2485,13 +2485,13 @@ namespace BelraVex.ObmeRix
 
                         if (ideWindow != null)
                         {
-                            Package.UIShell.EnableModeless(1);
+                            ObmeRix.UIShell.EnableModeless(1);
                         }
 
                         if (dlgResult == System.Windows.Forms.DialogResult.OK)
                         {
                             SettingsManager.Instance.Settings.SourceTreeRoot = fbd.SelectedPath + Path.DirectorySeparatorChar;
-                            SettingsManager.Instance.Save();
+                            SettingsManager.Instance.Save(string.Empty);
                             filePathLocal = SettingsManager.Instance.Settings.TransformPathToAbsolute(path);
                         }
                         else

@@ -212,7 +212,6 @@ namespace SourceGrid
             _toolTipDelay.Stop();
             _toolTip.Hide(this);
             _cellToolTip = string.IsNullOrWhiteSpace(text) ? null : text;
-            Console.WriteLine("SET " + text);
             if (_cellToolTip != null)
                 _toolTipDelay.Start();
         }
@@ -221,7 +220,6 @@ namespace SourceGrid
         {
             _toolTipDelay.Stop();
             Point mouse = PointToClient(MousePosition);
-            Console.WriteLine("TIP " + _cellToolTip + " at " + mouse);
             if (_cellToolTip != null && ClientRectangle.Contains(mouse))
                 _toolTip.Show(_cellToolTip, this, mouse.X, mouse.Y + Cursor.Size.Height);
         }
