@@ -54,6 +54,8 @@ namespace Analyzer.Tests
             foreach (var arg in args)
                 info.ArgumentList.Add(arg);
             info.Environment["XDG_CONFIG_HOME"] = Path.Combine(Folder, "config");
+            // The analyzer skips files in the temp folder; where the checkout itself lies in it, give the run its own.
+            info.Environment["TMPDIR"] = Directory.CreateDirectory(Path.Combine(Folder, "tmp")).FullName;
 
             using (var process = Process.Start(info))
             {
