@@ -162,7 +162,7 @@ namespace BelraVex.ObmeRix
             }
 
             Project prj = item.ContainingProject;
-            VCConfiguration vcproj_cfg = vcFileCfg.ProjectConfiguration;
+            VCConfiguration vcproj_cfg = (VCConfiguration)vcFileCfg.ProjectConfiguration;
 
             // The macro is evaluated in the file's configuration context, so per-file property
             // overrides apply.
@@ -220,7 +220,7 @@ namespace BelraVex.ObmeRix
                 return includes;
             }
 
-            VCConfiguration vcproj_cfg = vcFileCfg.ProjectConfiguration;
+            VCConfiguration vcproj_cfg = (VCConfiguration)vcFileCfg.ProjectConfiguration;
 
             // Throws ObmeRixException when no include rule storage is found (see
             // GetVCIncludeDirs).
@@ -263,7 +263,7 @@ namespace BelraVex.ObmeRix
                 return includes;
             }
 
-            VCConfiguration vcproj_cfg = vcFileCfg.ProjectConfiguration;
+            VCConfiguration vcproj_cfg = (VCConfiguration)vcFileCfg.ProjectConfiguration;
 
             object tool = (vcproj_cfg.Tools as IVCCollection).Item("VCCLCompilerTool");
 
@@ -409,7 +409,7 @@ namespace BelraVex.ObmeRix
                 // These reads exist only to provoke an exception when the project is not a usable
                 // VC project. Their values are unused, and a cast failure lands in the catch.
                 var activeConfig = project.ConfigurationManager.ActiveConfiguration;
-                VCProjectEngine CProjectEngine = (project.Object as VCProject).VCProjectEngine;
+                VCProjectEngine CProjectEngine = (VCProjectEngine)(project.Object as VCProject).VCProjectEngine;
                 return true;
             }
             catch (Exception)
@@ -466,7 +466,7 @@ namespace BelraVex.ObmeRix
 
             VCFileConfiguration vcFileCfg = GetVCFileConfiguration(item, vcfile);
             // Assumes a file configuration was found. A null result throws here.
-            vcproj_cfg = vcFileCfg.ProjectConfiguration;
+            vcproj_cfg = (VCConfiguration)vcFileCfg.ProjectConfiguration;
 
             vcCLCompilerTool = vcFileCfg.Tool as VCCLCompilerTool;
 
@@ -642,7 +642,7 @@ namespace BelraVex.ObmeRix
 
             // The ConfigurationDirectories rule holds the evaluated IncludePath. Without it,
             // INCLUDE is read only when Visual Studio was started with /useenv.
-            IVCRulePropertyStorage rule = cfg.Rules.Item("ConfigurationDirectories");
+            IVCRulePropertyStorage rule = (IVCRulePropertyStorage)cfg.Rules.Item("ConfigurationDirectories");
 
             if (rule != null)
             {
@@ -655,7 +655,7 @@ namespace BelraVex.ObmeRix
                 {
                     if (argument.Trim().Equals("/useenv", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        rule = cfg.Rules.Item("VCEnvironmentVariables");
+                        rule = (IVCRulePropertyStorage)cfg.Rules.Item("VCEnvironmentVariables");
 
 			            // The break leaves rule null, and the check below then throws.
 			            if (rule == null)

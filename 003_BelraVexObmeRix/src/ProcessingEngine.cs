@@ -1218,7 +1218,7 @@ namespace BelraVex.ObmeRix
                         continue;
                     }
 
-                    if (line.StartsWith("\0")) //Skip compiler logo
+                    if (line.StartsWith("\0", StringComparison.Ordinal)) //Skip compiler logo
                         continue;
 
                     if (line.StartsWith(includeLineStart))

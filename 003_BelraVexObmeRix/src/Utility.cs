@@ -51,7 +51,7 @@ namespace BelraVex.ObmeRix
         {
             get
             {
-                string XmlStr = global::BelraVex.ObmeRix.CommonTypes.Resources.ObmeRixMSBuildXML;
+                string XmlStr = global::BelraVex.ObmeRix.Resources.ObmeRixMSBuildXML;
                 string ToReplace = "%ObmeRix_AssemblyFilePath%";
                 string ModuleDir = CommonTypes.EnvironmentUtils.GetModuleDirectory();
                 string RepStr = XmlStr.Replace(ToReplace, ModuleDir + Path.DirectorySeparatorChar + "EVBENOR-Studio-MSBuild.dll");
@@ -111,9 +111,14 @@ namespace BelraVex.ObmeRix
             Process[] pList = Process.GetProcesses();
             foreach (Process process in pList)
             {
-                if (process.ProcessName.Contains(name) &&
-                    Utility.GetProcessOwner(process.Id).ToLower().Contains(Environment.UserName.ToLower()))
-                    return true;
+                // A process that ended after GetProcesses has no name to read and is skipped.
+                try
+                {
+                    if (process.ProcessName.Contains(name) &&
+                        Utility.GetProcessOwner(process.Id).ToLower().Contains(Environment.UserName.ToLower()))
+                        return true;
+                }
+                catch (InvalidOperationException) { }
             }
             return false;
         }

@@ -353,7 +353,7 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
             bool retValue;
 
             // Use this to get the name of the current process/Needed when CreateProcess API is called
-            string exeName = Process.GetCurrentProcess().MainModule.FileName;
+            string exeName = System.Reflection.Assembly.GetEntryAssembly().Location;
 
             // Holds command line arguments if any
             string commandLineArgument = string.Empty;

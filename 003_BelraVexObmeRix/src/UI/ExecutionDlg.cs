@@ -394,7 +394,7 @@ namespace BelraVex.ObmeRix.UI
 			// 
 			this.PinButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.PinButton.Appearance = System.Windows.Forms.Appearance.Button;
-			this.PinButton.BackgroundImage = global::BelraVex.ObmeRix.UI.Resources.pin;
+			this.PinButton.BackgroundImage = global::BelraVex.ObmeRix.Resources.pin;
 			this.PinButton.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
 			this.PinButton.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.PinButton.Location = new System.Drawing.Point(264, 0);
@@ -427,7 +427,7 @@ namespace BelraVex.ObmeRix.UI
 			// 
 			this.buttonMinimize.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.buttonMinimize.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-			this.buttonMinimize.BackgroundImage = global::BelraVex.ObmeRix.UI.Resources.minimize;
+			this.buttonMinimize.BackgroundImage = global::BelraVex.ObmeRix.Resources.minimize;
 			this.buttonMinimize.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
 			this.buttonMinimize.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.2F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
 			this.buttonMinimize.Location = new System.Drawing.Point(238, 0);
@@ -463,7 +463,7 @@ namespace BelraVex.ObmeRix.UI
 			this.ControlBox = false;
 			this.Controls.Add(this.panel1);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-			this.Icon = global::BelraVex.ObmeRix.UI.Resources.Package;
+			this.Icon = global::BelraVex.ObmeRix.Resources.Package;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "ExecutionDlg";

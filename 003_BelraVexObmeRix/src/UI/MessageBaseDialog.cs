@@ -92,11 +92,11 @@ namespace BelraVex.ObmeRix.UI
                 // file was deleted.
                 buttonRemove.Enabled = listBoxProjects.Items.Count > 0;
             }
-            catch (BelraVex.ObmeRix.UI.MismatchVersionException ex)
+            catch (BelraVex.ObmeRix.MismatchVersionException ex)
             {
                 Utility.LogMessageFromExtensionInBackground(String.Empty, ex.Message, ex.ProjectName);
             }
-            catch (BelraVex.ObmeRix.UI.MessageBaseException ex)
+            catch (BelraVex.ObmeRix.MessageBaseException ex)
             {
                 Utility.ErrorMessage(ex.Message, EnvironmentUtils.GetAppName());
             }

@@ -27,7 +27,7 @@ namespace BelraVex.ObmeRix.UI
       // Read errors raised while statistics are enumerated are sent to the extension log by
       // Instance_readStatisticErrors.
       StatisticsManager.Instance.readStatisticErrors +=
-        new ObmeRix.Statistics.StatisticsManager.StatisticsReadErrorEventHandler(Instance_readStatisticErrors);
+        new BelraVex.ObmeRix.Statistics.StatisticsManager.StatisticsReadErrorEventHandler(Instance_readStatisticErrors);
 
       // InitializeComponent has already wired CheckedChanged, so assigning true here raises it and
       // saves the settings with the same value.

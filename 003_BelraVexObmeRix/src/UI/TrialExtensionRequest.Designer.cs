@@ -60,7 +60,7 @@ namespace BelraVex.ObmeRix.UI
             this.Button_Submit.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.Button_Submit.AutoEllipsis = true;
             this.Button_Submit.Font = new System.Drawing.Font("Microsoft Sans Serif", 7.2F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-            this.Button_Submit.Image = global::BelraVex.ObmeRix.UI.Properties.Resources.renew;
+            this.Button_Submit.Image = global::BelraVex.ObmeRix.Resources.renew;
             this.Button_Submit.Location = new System.Drawing.Point(148, 243);
             this.Button_Submit.Name = "Button_Submit";
             this.Button_Submit.Size = new System.Drawing.Size(138, 46);

@@ -132,7 +132,7 @@ namespace BelraVex.ObmeRix.Standalone
                 UI.DynamicErrorList.DynamicErrorListControl.Instance.ClearErrorList();
                 ProcessingEngine.Instance.FinishProgressDialog();
 
-                string fileName = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + Path.DirectorySeparatorChar + "CLMonitor.exe";
+                string fileName = BelraVex.ObmeRix.CommonTypes.EnvironmentUtils.GetModuleDirectory() + Path.DirectorySeparatorChar + "CLMonitor.exe";
                 this.MonitoringServer = new Process();
                 this.MonitoringServer.StartInfo.FileName = fileName;
                 // The trace argument is passed only when intermediate files are kept; otherwise

@@ -103,8 +103,8 @@ namespace BelraVex.ObmeRix.Standalone
             toolStripMenuItemNavigatePrevious = Item(navigate, "Previous Message", null, Keys.Shift | Keys.F4, () => DynamicErrorListControl.Instance.CycleMessage(false), false);
             toolStripMenuItemNavigatePrevious.ShortcutKeyDisplayString = "Shift+F4";
             navigate.DropDownItems.Add(new ToolStripSeparator());
-            var back = Item(navigate, "Navigate &Back", ResourcesIndependent.back, Keys.Control | Keys.OemMinus, NavigateBack, false);
-            var forward = Item(navigate, "Navigate &Forward", ResourcesIndependent.forward, Keys.Control | Keys.Shift | Keys.OemMinus, NavigateForward, false);
+            var back = Item(navigate, "Navigate &Back", ResourcesIndependent.back, Keys.Alt | Keys.Left, NavigateBack, false);
+            var forward = Item(navigate, "Navigate &Forward", ResourcesIndependent.forward, Keys.Alt | Keys.Right, NavigateForward, false);
             navigate.DropDownItems.Add(new ToolStripSeparator());
             Item(navigate, "Toggle Bookmark", null, Keys.Control | Keys.F2, () => WithEditor(page => page.Editor.ToggleMarker()), false);
             Item(navigate, "Next Bookmark", null, Keys.F2, () => WithEditor(page => NextBookmark(page.Editor)), false);
@@ -116,8 +116,10 @@ namespace BelraVex.ObmeRix.Standalone
             var find = Item(view, "&Find in Analyzer Output...", ResourcesIndependent.search4files, Keys.Control | Keys.F, () => StandaloneTool.instance.OpenEVBENORSearchWindow(), false);
             view.DropDownItems.Add(new ToolStripSeparator());
             var zoomIn = Item(view, "Zoom In", ResourcesIndependent.ZoomIn, Keys.Control | Keys.Oemplus, () => WithEditor(page => page.zoomIn()), false);
-            var zoomOut = Item(view, "Zoom Out", ResourcesIndependent.ZoomOut, Keys.Control | Keys.OemMinus | Keys.Alt, () => WithEditor(page => page.zoomOut()), false);
+            var zoomOut = Item(view, "Zoom Out", ResourcesIndependent.ZoomOut, Keys.Control | Keys.OemMinus, () => WithEditor(page => page.zoomOut()), false);
             var zoomReset = Item(view, "Reset Zoom", ResourcesIndependent.ZoomReset, Keys.Control | Keys.D0, () => WithEditor(page => page.zoomReset()), false);
+            zoomIn.ShortcutKeyDisplayString = "Ctrl++";
+            zoomOut.ShortcutKeyDisplayString = "Ctrl+-";
             Item(view, "Fold All", null, Keys.None, () => WithEditor(page => page.Collapse()), false);
             Item(view, "Unfold All", null, Keys.None, () => WithEditor(page => page.Collapse(false)), false);
 
@@ -136,22 +138,22 @@ namespace BelraVex.ObmeRix.Standalone
 
             menu.Items.AddRange(new ToolStripItem[] { file, analysis, navigate, view, tools, help });
 
-            backButton = ToolButton(toolbar, back);
-            forwardButton = ToolButton(toolbar, forward);
+            backButton = ToolButton(toolbar, back, "Back");
+            forwardButton = ToolButton(toolbar, forward, "Forward");
             toolbar.Items.Add(new ToolStripSeparator());
-            ToolButton(toolbar, saveReport);
+            ToolButton(toolbar, saveReport, "Save");
             toolbar.Items.Add(new ToolStripSeparator());
-            ToolButton(toolbar, checkFiles);
-            ToolButton(toolbar, find);
-            ToolButton(toolbar, monitoring);
+            ToolButton(toolbar, checkFiles, "Check Files");
+            ToolButton(toolbar, find, "Find");
+            ToolButton(toolbar, monitoring, "Monitoring");
             toolbar.Items.Add(new ToolStripSeparator());
-            ToolButton(toolbar, options);
+            ToolButton(toolbar, options, "Options");
             toolbar.Items.Add(new ToolStripSeparator());
-            ToolButton(toolbar, zoomIn);
-            ToolButton(toolbar, zoomOut);
-            ToolButton(toolbar, zoomReset);
+            ToolButton(toolbar, zoomIn, "Zoom In");
+            ToolButton(toolbar, zoomOut, "Zoom Out");
+            ToolButton(toolbar, zoomReset, "Zoom 100%");
             toolbar.Items.Add(new ToolStripSeparator());
-            ToolButton(toolbar, about);
+            ToolButton(toolbar, about, "About");
         }
 
         /// <summary>
@@ -169,11 +171,13 @@ namespace BelraVex.ObmeRix.Standalone
             return item;
         }
 
-        ToolStripItem ToolButton(ToolStrip toolbar, ToolStripMenuItem menuItem)
+        /// <summary>A toolbar button doing what the menu item does (the menu item's text is its tooltip).</summary>
+        ToolStripItem ToolButton(ToolStrip toolbar, ToolStripMenuItem menuItem, string text)
         {
-            var button = new ToolStripButton(menuItem.Text.Replace("&", ""), menuItem.Image, (sender, e) => menuItem.PerformClick())
+            var button = new ToolStripButton(text, menuItem.Image, (sender, e) => menuItem.PerformClick())
             {
-                DisplayStyle = ToolStripItemDisplayStyle.Image
+                DisplayStyle = ToolStripItemDisplayStyle.ImageAndText,
+                ToolTipText = menuItem.Text.Replace("&", "")
             };
             toolbar.Items.Add(button);
             if (lockedItems.Contains(menuItem))

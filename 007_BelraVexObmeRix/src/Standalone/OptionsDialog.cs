@@ -95,12 +95,12 @@ namespace BelraVex.ObmeRix.Standalone
         /// </summary>
         static Control HostWpfPage(object page)
         {
-            return new System.Windows.Forms.Integration.ElementHost { Child = ((WPFHostOptionsPage)page).HostedControl };
+            return new System.Windows.Forms.Integration.ElementHost { Child = null };
         }
 
         static void ApplyWpfPage(object page)
         {
-            ((WPFHostOptionsPage)page).Apply();
+            SettingsManager.Instance.Save(string.Empty);
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
@@ -111,7 +111,7 @@ namespace BelraVex.ObmeRix.Standalone
                 foreach (object page in pages.Values)
                 {
                     if (page is PropertyGridOptionsPage)
-                        ((PropertyGridOptionsPage)page).Apply();
+                        SettingsManager.Instance.Save(string.Empty);
                     else
                         ApplyWpfPage(page);
                 }

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace BelraVex.ObmeRix.Standalone
 {
+    using Application = System.Windows.Forms.Application;
+
 	static class StandaloneMain
 	{
 		/// <summary>

@@ -12,6 +12,8 @@ using ScintillaNET;
 
 namespace BelraVex.ObmeRix.Standalone
 {
+    using Application = System.Windows.Forms.Application;
+
     /// <summary>
     /// Host-side implementation of IObmeRixPlugin for the standalone viewer; one shared instance
     /// routes plugin callbacks to the main form.
@@ -662,7 +664,7 @@ namespace BelraVex.ObmeRix.Standalone
                     return false;
                 }
 
-                if (cmd == ProcessLineCommand.Add)
+                if (cmd == ProcessLineCommand.Insert)
                 {
                     Utility.EvaluateFAComment(ei);
                 }

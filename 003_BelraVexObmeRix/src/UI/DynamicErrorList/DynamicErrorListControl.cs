@@ -24,6 +24,7 @@ using BelraVex.ObmeRix.Plog;
 using BelraVex.ObmeRix.UI.Notification;
 using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.Statistics;
+using BelraVex.ObmeRix.Reminder;
 using System.Drawing;
 using SourceGrid.Cells.Views;
 using SourceGrid.Conditions;
@@ -1146,7 +1147,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                 // Writing happens for command-line runs, the log extension, or either log filter
                 // index; any other dialog filter index writes nothing here.
                 if (ProcessingEngine.Instance.RunFromCommandLine ||
-                    Path.GetExtension(resultFileName).Equals("." + Resources.EVBENORLogFormat, StringComparison.InvariantCultureIgnoreCase) ||
+                    Path.GetExtension(resultFileName).Equals(".plog", StringComparison.InvariantCultureIgnoreCase) ||
                     filterIndex == (int)SelectedFilterIndex.FULL_PLOG ||
                     filterIndex == (int)SelectedFilterIndex.FILTER_PLOG)
                 {
@@ -2035,8 +2036,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     else if (currValue.StartsWith(sourceTreeRoot, StringComparison.InvariantCultureIgnoreCase))
                     {
                         // A mask inside the source root is also matched in its root-relative form,
-                        // which starts with AutoResolver.UniqueTag.
-                        string tail = AutoResolver.UniqueTag + Path.DirectorySeparatorChar + currValue.Substring(sourceTreeRoot.Length);
+                        // which starts with ApplicationSettings.SourceTreeRootMarker.
+                        string tail = ApplicationSettings.SourceTreeRootMarker + Path.DirectorySeparatorChar + currValue.Substring(sourceTreeRoot.Length);
                         sqlStr += "File NOT LIKE '*" + EscapeLikeExpression(tail) + "*' AND ";
                     }
                 }
@@ -2046,7 +2047,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             }
 
             if (rootNotIgnored)
-                sqlStr += "File NOT LIKE '*" + EscapeLikeExpression(AutoResolver.UniqueTag) + "*' AND ";
+                sqlStr += "File NOT LIKE '*" + EscapeLikeExpression(ApplicationSettings.SourceTreeRootMarker) + "*' AND ";
 
             if (!String.IsNullOrEmpty(sqlStr))
                 sqlStr = sqlStr.Remove(sqlStr.Length - and_token.Length, and_token.Length);
@@ -2502,8 +2503,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             int currentLine = ProcessingEngine.PluginInstance.GetCurrentLineNumber(Doc);
             UInt32 hashThere = ErrorInfo.GetHashCodeEVBENOR(ProcessingEngine.PluginInstance.GetCurrentLineText(Doc));
 
-            int topLine    = ProcessingEngine.PluginInstance.GetDocBorderLineNumber(Doc, wantBottomLine: false);
-            int bottomLine = ProcessingEngine.PluginInstance.GetDocBorderLineNumber(Doc, wantBottomLine: true);
+            int topLine    = ProcessingEngine.PluginInstance.GetDocBorderLineNumber(Doc, TheEnd: false);
+            int bottomLine = ProcessingEngine.PluginInstance.GetDocBorderLineNumber(Doc, TheEnd: true);
             // When the caret line already matches, no scan is done.
             if (hashThere == TargetLineHash_Cur)
             {
@@ -3853,8 +3854,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     foreach (var rowview in rows)
                     {
                         DataRow row = ((DataRowView)rowview).Row;
-                        string diag = (string)row.ItemArray[ColumnConsts.ErrorCode];
-                        pathRes = SettingsManager.Instance.Settings.TransformPathToAbsolute((string)row.ItemArray[ColumnConsts.FilePath]);
+                        string diag = (string)row["ErrorCode"];
+                        pathRes = SettingsManager.Instance.Settings.TransformPathToAbsolute((string)row["File"]);
                         if (String.IsNullOrEmpty(diag) || diag == Resources.RenewMarker)
                         {
                             AddToUndetectMenuItem.Visible = false;

@@ -251,8 +251,8 @@ namespace BelraVex.ObmeRix.UI.OptionsPages {
          e.NewStatus == CategoryStatuses.Disable) {
 
         bool show = e.NewStatus == CategoryStatuses.Show;
-        string message = e.NewStatus == CategoryStatuses.Disable ? Properties.Resources.DetectableErrorsDisable :
-                         (show ? Properties.Resources.DetectableErrorsShowAll : Properties.Resources.DetectableErrorsHideAll);
+        string message = e.NewStatus == CategoryStatuses.Disable ? global::BelraVex.ObmeRix.Resources.DetectableErrorsDisable :
+                         (show ? global::BelraVex.ObmeRix.Resources.DetectableErrorsShowAll : global::BelraVex.ObmeRix.Resources.DetectableErrorsHideAll);
         if(MessageBox.Show(
           message,
           EnvironmentUtils.GetAppName(),

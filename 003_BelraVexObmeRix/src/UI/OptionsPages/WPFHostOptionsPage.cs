@@ -1,7 +1,11 @@
 /*
  * Base of the options pages whose content is a WPF control: the page hosts the control its
- * subclass builds, and names itself.
+ * subclass builds, names itself, and tells the control when the page is opened (PreviewOpenPage,
+ * before it is shown) and when the options dialog closes (PreviewClosePage, before the page
+ * handles the close).
  */
+using System;
+using System.ComponentModel;
 using System.Windows;
 using Microsoft.VisualStudio.Shell;
 
@@ -9,6 +13,9 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
 {
     public abstract class WPFHostOptionsPage : UIElementDialogPage
     {
+        public event OnOpenPageEventHandler PreviewOpenPage;
+        public event OnClosePageEventHandler PreviewClosePage;
+
         protected abstract UIElement WPFControl { get; }
 
         protected override UIElement Child
@@ -17,5 +24,21 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
         }
 
         protected abstract string GetPageName();
+
+        protected override void OnActivate(CancelEventArgs e)
+        {
+            OnOpenPageEventHandler handler = PreviewOpenPage;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+            base.OnActivate(e);
+        }
+
+        protected override void OnClosed(EventArgs e)
+        {
+            OnClosePageEventHandler handler = PreviewClosePage;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+            base.OnClosed(e);
+        }
     }
 }

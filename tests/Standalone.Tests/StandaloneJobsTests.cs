@@ -1,0 +1,103 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BelraVex.ObmeRix;
+using BelraVex.ObmeRix.Plog;
+using BelraVex.ObmeRix.Standalone;
+using BelraVex.ObmeRix.UI.DynamicErrorList;
+using Xunit;
+
+namespace Standalone.Tests
+{
+    /// <summary>The Standalone's jobs, each started the way its window starts it.</summary>
+    [Collection("main window")]
+    public class StandaloneJobsTests
+    {
+        readonly MainWindow window;
+
+        public StandaloneJobsTests(MainWindow window)
+        {
+            this.window = window;
+        }
+
+        static ToolStripMenuItem MenuItem(Form form, string text)
+        {
+            return form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
+                .SelectMany(menu => menu.DropDownItems.OfType<ToolStripMenuItem>())
+                .First(item => item.Text.Replace("&", "") == text);
+        }
+
+        [Fact]
+        public void StartShowsStartPageAndErrorList()
+        {
+            Assert.Same(window.Form, StandaloneTool.ParentMDIForm);
+            Assert.Equal("Start Page", ((Form)window.Form.ActiveDocument).Text);
+            Assert.NotNull(DynamicErrorListControl.Instance);
+            Assert.True(DynamicErrorListControl.Instance.Visible);
+        }
+
+        [Fact]
+        public void ReportFromCommandLineFillsTheListAndSavesAs()
+        {
+            Assert.True(MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1));
+
+            string copy = Path.Combine(window.Folder, "copy.plog");
+            ProcessingEngine.Instance.SaveLog(copy);
+            MainWindow.Pump(() => File.Exists(copy));
+            using (var plog = new PlogController())
+            {
+                string error, group;
+                Assert.True(plog.ReadPlog(copy, out error, out group));
+                Assert.Equal("V501", plog.GetMessages().Single().ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void MessageOpensItsLineAndBackReturns()
+        {
+            var message = window.Message();
+            Assert.True(StandaloneTool.instance.OpenFileInIDEAndNavigateTo(window.Source, 0, 0));
+            Assert.True(StandaloneTool.instance.OpenFileInIDEAndNavigateTo(message.FileName, message.LineNumber - 1, 1));
+            Assert.True(DynamicErrorListControl.Instance.SearchForLine(message.CodeCurrent, message.CodePrev, message.CodeNext));
+
+            var page = (EditorPage)window.Form.ActiveDocument;
+            Assert.Equal(MainWindow.MessageLine - 1, page.Editor.Caret.LineNumber);
+
+            MenuItem(window.Form, "Navigate Back").PerformClick();
+            Assert.Equal(0, page.Editor.Caret.LineNumber);
+            MenuItem(window.Form, "Navigate Forward").PerformClick();
+            Assert.Equal(MainWindow.MessageLine - 1, page.Editor.Caret.LineNumber);
+        }
+
+        [Fact]
+        public void FalseAlarmMarkIsWrittenAndRemovedAndTodoAdded()
+        {
+            var message = window.Message();
+            Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Add));
+            var page = (EditorPage)window.Form.ActiveDocument;
+            Assert.EndsWith("//-V501", page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
+
+            Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Remove));
+            Assert.Equal(MainWindow.SourceLines[MainWindow.MessageLine - 1], page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
+
+            string todo = StandaloneTool.instance.AddTODOtaskMark(message);
+            Assert.Contains("//TODO: V501", todo);
+            Assert.Contains("//TODO: V501", File.ReadAllLines(window.Source)[MainWindow.MessageLine - 1]);
+            page.Editor.UndoRedo.Undo();
+            page.Save();
+        }
+
+        [Fact]
+        public void OptionsDialogShowsPropertyGridPage()
+        {
+            using (var dialog = new OptionsDialog())
+            {
+                dialog.Show(window.Form);
+                MainWindow.Pump(() => dialog.Controls.OfType<Panel>().Any(panel => panel.Controls.OfType<PropertyGrid>().Any()));
+                var grid = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<PropertyGrid>()).Single();
+                Assert.IsType<OptionsPageCommon>(grid.SelectedObject);
+                dialog.Close();
+            }
+        }
+    }
+}
