@@ -44,6 +44,8 @@ namespace BelraVex.ObmeRix
         private readonly EVBENORMessageBase _retiredMessageBase;
         public EVBENORMessageBase RetiredMessageBase { get { return _retiredMessageBase; } }
         public static IObmeRixPlugin PluginInstance = null;
+        /// <summary>Set by the host to receive the include files the C++ analyzer lists for a file (the Standalone's code search).</summary>
+        public static Action<IEnumerable<string>> DependenciesFound = null;
         public bool InSelfTestingMode { get { return Utility.IsProcessOpen("SelfTester"); } }
         public bool RunFromCommandLine = false;
         public bool CurrentLogIsIncremental = false;
@@ -1266,6 +1268,8 @@ namespace BelraVex.ObmeRix
 
                     ParsedOutputLines.Add(ei);
                 }
+                if (includes.Count > 0 && DependenciesFound != null)
+                    DependenciesFound(includes);
             }
         }
 

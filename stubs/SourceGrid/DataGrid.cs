@@ -25,7 +25,7 @@ namespace SourceGrid
         private readonly ToolTip _toolTip = new ToolTip();
         private readonly Timer _toolTipDelay = new Timer { Interval = 500 };
         private string _cellToolTip;
-        private bool _vBarShown;
+        private bool _vScrolls;
         private bool _hBarShown;
         private bool _inLayout;
         private bool _layoutAgain;
@@ -50,7 +50,7 @@ namespace SourceGrid
             Rows = new DataGridRows(this);
             Selection = new RowSelection(this);
             LinkedControls = new LinkedControlsList(this);
-            _vBar.Visible = _hBar.Visible = false;
+            _hBar.Visible = false;
             _toolTipDelay.Tick += ToolTipDelay_Tick;
             _vBar.ValueChanged += (s, e) => OnScrolled(true);
             _hBar.ValueChanged += (s, e) => OnScrolled(false);
@@ -130,7 +130,9 @@ namespace SourceGrid
         public object[] SelectedDataRows =>
             Selection.GetSelectionRegion().GetRowsIndex().Select(Rows.IndexToDataSourceRow).Where(r => r != null).ToArray();
 
-        internal int VerticalBarWidth => _vBarShown ? _vBar.Width : 0;
+        /// <summary>The vertical bar always keeps its room (disabled while all rows fit), so columns stretched to the
+        /// control stay fitted when rows come and go.</summary>
+        internal int VerticalBarWidth => SystemInformation.VerticalScrollBarWidth;
 
         internal int HorizontalOffset => _hBarShown ? _hBar.Value : 0;
 
@@ -138,7 +140,7 @@ namespace SourceGrid
 
         private int DataAreaHeight => ClientSize.Height - (_hBarShown ? _hBar.Height : 0);
 
-        private int FirstScrollableRow => FixedRows + (_vBarShown ? _vBar.Value : 0);
+        private int FirstScrollableRow => FixedRows + _vBar.Value;
 
         /// <summary>Grid rows on screen (header rows first) with their top and height.</summary>
         internal IEnumerable<(int Row, int Top, int Height)> DisplayedRows()
@@ -227,7 +229,7 @@ namespace SourceGrid
         /// <summary>Scrolls so a data row is fully on screen.</summary>
         internal void ScrollIntoView(int row)
         {
-            if (!_vBarShown || row < FixedRows)
+            if (!_vScrolls || row < FixedRows)
                 return;
             int first = row - FixedRows;
             if (first < _vBar.Value)
@@ -299,38 +301,31 @@ namespace SourceGrid
             int headerHeight = Enumerable.Range(0, Math.Min(FixedRows, count)).Sum(Rows.GetHeight);
             int dataHeight = RowsHeight(FixedRows, count - 1);
             int totalWidth = Columns.Count == 0 ? 0 : Columns.GetAbsoluteLeft(Columns.Count - 1) + Columns.DisplayWidth(Columns.Count - 1);
-            int barWidth = SystemInformation.VerticalScrollBarWidth;
+            int barWidth = VerticalBarWidth;
             int barHeight = SystemInformation.HorizontalScrollBarHeight;
-            bool v = false, h = false;
-            for (int pass = 0; pass < 2; pass++)
-            {
-                h = totalWidth > ClientSize.Width - (v ? barWidth : 0);
-                v = dataHeight > ClientSize.Height - (h ? barHeight : 0) - headerHeight;
-            }
-            int areaWidth = Math.Max(1, ClientSize.Width - (v ? barWidth : 0));
+            bool h = totalWidth > ClientSize.Width - barWidth;
+            bool v = dataHeight > ClientSize.Height - (h ? barHeight : 0) - headerHeight;
+            int areaWidth = Math.Max(1, ClientSize.Width - barWidth);
             int areaHeight = Math.Max(1, ClientSize.Height - (h ? barHeight : 0));
 
             _settingBars = true;
             try
             {
-                _vBarShown = v;
-                _vBar.Visible = v;
+                _vScrolls = v;
+                _vBar.Enabled = v;
                 _vBar.SetBounds(areaWidth, 0, barWidth, areaHeight);
-                if (v)
+                // The last page holds as many of the last rows as fit, so the bar can reach the end.
+                int lastPage = 0;
+                for (int row = count - 1, room = areaHeight - headerHeight; v && row >= FixedRows; row--)
                 {
-                    // The last page holds as many of the last rows as fit, so the bar can reach the end.
-                    int lastPage = 0;
-                    for (int row = count - 1, room = areaHeight - headerHeight; row >= FixedRows; row--)
-                    {
-                        room -= Rows.GetHeight(row);
-                        if (room < 0 && lastPage > 0)
-                            break;
-                        lastPage++;
-                    }
-                    _vBar.Maximum = count - FixedRows - 1;
-                    _vBar.LargeChange = Math.Max(1, lastPage);
-                    _vBar.SmallChange = 1;
+                    room -= Rows.GetHeight(row);
+                    if (room < 0 && lastPage > 0)
+                        break;
+                    lastPage++;
                 }
+                _vBar.Maximum = v ? count - FixedRows - 1 : 0;
+                _vBar.LargeChange = Math.Max(1, lastPage);
+                _vBar.SmallChange = 1;
                 SetVerticalValue(v ? _vBar.Value : 0);
 
                 _hBarShown = h;
@@ -540,7 +535,7 @@ namespace SourceGrid
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            if (_vBarShown)
+            if (_vScrolls)
                 SetVerticalValue(_vBar.Value - e.Delta / 120 * SystemInformation.MouseWheelScrollLines);
             base.OnMouseWheel(e);
         }

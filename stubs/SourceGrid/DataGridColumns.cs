@@ -56,7 +56,7 @@ namespace SourceGrid
 
         /// <summary>
         /// Room the grid takes from the control's width up to the right edge of the column, before horizontal
-        /// scrolling; a shown vertical scroll bar counts too, so columns stretched to the control end at the bar.
+        /// scrolling; the vertical scroll bar's room counts too, so columns stretched to the control end at the bar.
         /// </summary>
         public int GetAbsoluteRight(int column) => GetAbsoluteLeft(column) + DisplayWidth(column) + _grid.VerticalBarWidth;
 

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BelraVex.ObmeRix;
 using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.Plog;
+using BelraVex.ObmeRix.UI.DynamicErrorList;
 using BelraVex.ObmeRix.Standalone;
 using Xunit;
 
@@ -50,10 +51,11 @@ namespace Standalone.Tests
             File.WriteAllLines(Source, SourceLines);
 
             ProcessingEngine.Instance.RunFromCommandLine = true;
-            WriteReport(Report);
+            Utility.ExceptionsLogName = Path.Combine(Folder, "messages.txt");
             Form = new FormMain(Report);
+            WriteReport(Report);
             Form.Show();
-            Pump(() => BelraVex.ObmeRix.UI.DynamicErrorList.DynamicErrorListControl.Instance != null);
+            Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1);
         }
 
         public ErrorInfo Message()
@@ -88,7 +90,7 @@ namespace Standalone.Tests
             var watch = Stopwatch.StartNew();
             while (!until() && watch.ElapsedMilliseconds < 20000)
             {
-                Application.DoEvents();
+                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
             return until();

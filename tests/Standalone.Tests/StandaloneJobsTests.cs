@@ -39,7 +39,10 @@ namespace Standalone.Tests
         [Fact]
         public void ReportFromCommandLineFillsTheListAndSavesAs()
         {
-            Assert.True(MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1));
+            MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1);
+            Assert.Equal("", File.Exists(Path.Combine(window.Folder, "messages.txt")) ? File.ReadAllText(Path.Combine(window.Folder, "messages.txt")) : "");
+            Assert.Equal(window.Report, DynamicErrorListControl.Instance.CurrentLogFile);
+            Assert.Equal(1, DynamicErrorListControl.Instance.Plog.NumberOfRows);
 
             string copy = Path.Combine(window.Folder, "copy.plog");
             ProcessingEngine.Instance.SaveLog(copy);
@@ -73,7 +76,7 @@ namespace Standalone.Tests
         public void FalseAlarmMarkIsWrittenAndRemovedAndTodoAdded()
         {
             var message = window.Message();
-            Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Add));
+            Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Insert));
             var page = (EditorPage)window.Form.ActiveDocument;
             Assert.EndsWith("//-V501", page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
 

@@ -80,11 +80,11 @@ namespace BelraVex.ObmeRix.DependencyManagement
 
             // The fragment is normalized like the stored paths, so EndsWith can match them.
             partialIncludeName = Common.ExpandDotsInPathFragment(
-                partialIncludeName.ToLower().Replace('/', Path.DirectorySeparatorChar));
+                partialIncludeName.ToLower().Replace('/', Path.DirectorySeparatorChar)).Replace('/', '\\');
 
             try
             {
-                var origName = _settings.TransformPathToRelative(new FileInfo(originFile).FullName.ToLower());
+                var origName = _settings.TransformPathToRelative(new FileInfo(originFile).FullName.ToLower()).Replace("/", @"\");
                 var includeNamesCols = GetIncludeNames(origName);
 
                 foreach (var incNames in includeNamesCols)
@@ -129,7 +129,7 @@ namespace BelraVex.ObmeRix.DependencyManagement
             SynchronizedBindingList<FindResult> results, CancellationToken cancelNotifier,
             SearchMode mode)
         {
-            var origName = _settings.TransformPathToRelative(new FileInfo(originFile).FullName.ToLower());
+            var origName = _settings.TransformPathToRelative(new FileInfo(originFile).FullName.ToLower()).Replace("/", @"\");
             var allFiles = new HashSet<string>();
             var includeNamesCols = GetIncludeNames(origName);
 

@@ -1,13 +1,17 @@
 /*
  * The Standalone's options: the same pages the Visual Studio extension shows under Tools > Options,
  * listed on the left. A property-grid page is shown in a PropertyGrid over the page object, as
- * Visual Studio shows it; a WPF page is hosted in an ElementHost. Pages are made the first time
- * they are chosen. OK applies every page that was opened (each saves the settings) and refreshes
- * the error list; Cancel reloads the saved settings, dropping the edits.
+ * Visual Studio shows it; a WPF page is hosted in an ElementHost. Every page reads and writes
+ * SettingsManager's settings directly, so OK saves the settings and refreshes the error list, and
+ * Cancel reloads the saved settings, dropping the edits.
+ * The pages are Visual Studio DialogPages, whose constructor needs the running Visual Studio shell
+ * (ThreadHelper and assemblies that only Visual Studio installs); the Standalone uses them only as
+ * holders of those properties, so they are made without running that constructor.
  */
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using BelraVex.ObmeRix.UI.DynamicErrorList;
 using BelraVex.ObmeRix.UI.OptionsPages;
@@ -20,16 +24,15 @@ namespace BelraVex.ObmeRix.Standalone
 
         readonly ListBox pageList = new ListBox();
         readonly Panel pageHost = new Panel();
-        readonly Dictionary<string, Func<object>> pageFactories = new Dictionary<string, Func<object>>
+        readonly Dictionary<string, Type> pageTypes = new Dictionary<string, Type>
         {
-            { "Common Analyzer Settings", () => new OptionsPageCommon() },
-            { "Specific Analyzer Settings", () => new OptionsPageSpecific() },
-            { "Detectable Errors (C++)", () => new OptionsPageDetectableErrorsCpp() },
-            { "Detectable Errors (C#)", () => new OptionsPageDetectableErrorsCs() },
-            { DontCheckFiles, () => new OptionsPageDontCheckFiles() },
-            { "Keyword Message Filtering", () => new OptionsPageMessageSuppression() }
+            { "Common Analyzer Settings", typeof(OptionsPageCommon) },
+            { "Specific Analyzer Settings", typeof(OptionsPageSpecific) },
+            { "Detectable Errors (C++)", typeof(OptionsPageDetectableErrorsCpp) },
+            { "Detectable Errors (C#)", typeof(OptionsPageDetectableErrorsCs) },
+            { DontCheckFiles, typeof(OptionsPageDontCheckFiles) },
+            { "Keyword Message Filtering", typeof(OptionsPageMessageSuppression) }
         };
-        readonly Dictionary<string, object> pages = new Dictionary<string, object>();
 
         public OptionsDialog()
         {
@@ -42,7 +45,7 @@ namespace BelraVex.ObmeRix.Standalone
             pageList.Dock = DockStyle.Left;
             pageList.Width = 200;
             pageList.IntegralHeight = false;
-            foreach (string title in pageFactories.Keys)
+            foreach (string title in pageTypes.Keys)
                 pageList.Items.Add(title);
             pageList.SelectedIndexChanged += (sender, e) => ShowPage((string)pageList.SelectedItem);
             pageHost.Dock = DockStyle.Fill;
@@ -72,22 +75,26 @@ namespace BelraVex.ObmeRix.Standalone
             base.OnShown(e);
             if (pageList.SelectedIndex < 0)
                 pageList.SelectedIndex = 0;
+            else
+                ShowPage((string)pageList.SelectedItem);
         }
 
         void ShowPage(string title)
         {
-            object page;
-            if (!pages.TryGetValue(title, out page))
+            try
             {
-                page = pageFactories[title]();
-                pages.Add(title, page);
+                object page = FormatterServices.GetUninitializedObject(pageTypes[title]);
+                Control view = page is PropertyGridOptionsPage
+                    ? new PropertyGrid { SelectedObject = page, ToolbarVisible = false }
+                    : HostWpfPage(page);
+                view.Dock = DockStyle.Fill;
+                pageHost.Controls.Clear();
+                pageHost.Controls.Add(view);
             }
-            Control view = page is PropertyGridOptionsPage
-                ? new PropertyGrid { SelectedObject = page, ToolbarVisible = false }
-                : HostWpfPage(page);
-            view.Dock = DockStyle.Fill;
-            pageHost.Controls.Clear();
-            pageHost.Controls.Add(view);
+            catch (Exception ex)
+            {
+                Utility.ProcessInternalError(ex);
+            }
         }
 
         /// <summary>
@@ -95,26 +102,16 @@ namespace BelraVex.ObmeRix.Standalone
         /// </summary>
         static Control HostWpfPage(object page)
         {
-            return new System.Windows.Forms.Integration.ElementHost { Child = null };
-        }
-
-        static void ApplyWpfPage(object page)
-        {
-            SettingsManager.Instance.Save(string.Empty);
+            return new System.Windows.Forms.Integration.ElementHost { Child = null /* pending WPFHostOptionsPage.HostedControl (core) */ };
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
+            pageHost.Controls.Clear();
             if (DialogResult == DialogResult.OK)
             {
-                foreach (object page in pages.Values)
-                {
-                    if (page is PropertyGridOptionsPage)
-                        SettingsManager.Instance.Save(string.Empty);
-                    else
-                        ApplyWpfPage(page);
-                }
+                SettingsManager.Instance.Save(string.Empty);
                 if (DynamicErrorListControl.Instance != null)
                     DynamicErrorListControl.Instance.RefreshErrorList();
             }
@@ -122,8 +119,6 @@ namespace BelraVex.ObmeRix.Standalone
             {
                 SettingsManager.Instance.Load(string.Empty);
             }
-            pageHost.Controls.Clear();
-            pages.Clear();
         }
     }
 }

@@ -43,6 +43,7 @@ namespace BelraVex.ObmeRix.Standalone
         private StandaloneTool()
         {
             ProcessingEngine.PluginInstance = this;
+            ProcessingEngine.DependenciesFound = DependencyManagement.DependencyManager.Instance.AddDependencyList;
             
             optionsDialog = new OptionsDialog();
 

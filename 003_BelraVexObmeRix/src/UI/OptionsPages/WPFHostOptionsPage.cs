@@ -18,6 +18,12 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
 
         protected abstract UIElement WPFControl { get; }
 
+        /// <summary>The page's control, for a host outside Visual Studio (the Standalone's options dialog).</summary>
+        internal UIElement HostedControl
+        {
+            get { return WPFControl; }
+        }
+
         protected override UIElement Child
         {
             get { return WPFControl; }
