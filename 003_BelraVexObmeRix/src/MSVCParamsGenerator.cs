@@ -19,7 +19,7 @@ namespace BelraVex.ObmeRix
 {
     /// <summary>
     /// Builds the preprocessor command line for one project file, in either the Microsoft-style
-    /// syntax (PreprocessorEnum.VisualCPP) or Clang syntax. Every Get_ helper returns an empty
+    /// syntax (PreprocessorEnum.ObmeRix) or Clang syntax. Every Get_ helper returns an empty
     /// string or one or more options, each starting with a space, so the results can be
     /// concatenated directly.
     /// </summary>
@@ -87,7 +87,7 @@ namespace BelraVex.ObmeRix
 
             switch (CompileAsManaged.ToLower()) {
                 case "true":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         clrFlags += " /clr";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         clrFlags += " -D \"__cplusplus_cli\"";
@@ -95,7 +95,7 @@ namespace BelraVex.ObmeRix
                 case "pure":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.VisualCPP)
+                        if (preprocessor == PreprocessorEnum.ObmeRix)
                             clrFlags += " /clr:pure";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -104,7 +104,7 @@ namespace BelraVex.ObmeRix
                 case "safe":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.VisualCPP)
+                        if (preprocessor == PreprocessorEnum.ObmeRix)
                             clrFlags += " /clr:safe";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -113,7 +113,7 @@ namespace BelraVex.ObmeRix
                 case "oldsyntax":
                     {
                         unsupportedClrMode = true;
-                        if (preprocessor == PreprocessorEnum.VisualCPP)
+                        if (preprocessor == PreprocessorEnum.ObmeRix)
                             clrFlags += " /clr:oldSyntax";
                         else if (preprocessor == PreprocessorEnum.Clang)
                             clrFlags += " -D \"__cplusplus_cli\"";
@@ -161,7 +161,7 @@ namespace BelraVex.ObmeRix
             string AdditionalIncludeDirectories = EvaluateMSBuildProperty ("AdditionalIncludeDirectories");
             string AdditionalUsingDirectories = EvaluateMSBuildProperty ("AdditionalUsingDirectories");
 
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 res  += SplitDirectoriesOrFiles (AdditionalIncludeDirectories, "/I" , true, preprocessor);
                 res  += SplitDirectoriesOrFiles (AdditionalUsingDirectories,   "/AI", true, preprocessor);
             }
@@ -177,7 +177,7 @@ namespace BelraVex.ObmeRix
         private string Get_WarnAsError()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 switch (EvaluateMSBuildProperty ("TreatWarningAsError").ToLower()) {
                     case "true":
                         res += " /WX";
@@ -197,7 +197,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
             string preprocessorDefenitions = EvaluateMSBuildProperty ("PreprocessorDefinitions");
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 res += SplitDefines (preprocessorDefenitions, "/D");
             else if (preprocessor == PreprocessorEnum.Clang)
                 res += SplitDefines (preprocessorDefenitions, "-D ");
@@ -210,7 +210,7 @@ namespace BelraVex.ObmeRix
         private string Get_IgnoreStandInc()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 string IgnoreStandardIncludePath = EvaluateMSBuildProperty ("IgnoreStandardIncludePath");
                 if (IgnoreStandardIncludePath.Equals ("true", StringComparison.InvariantCultureIgnoreCase))
                     res += " /X";
@@ -227,12 +227,12 @@ namespace BelraVex.ObmeRix
             string OpenMPSupport = EvaluateMSBuildProperty ("OpenMPSupport").ToLower();
 
             if (OpenMPSupport.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /openmp";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -openmp -D \"_OPENMP\"";
             }
-            else if (OpenMPSupport.Equals ("false") && preprocessor == PreprocessorEnum.VisualCPP)
+            else if (OpenMPSupport.Equals ("false") && preprocessor == PreprocessorEnum.ObmeRix)
                 res += " /openmp-";
 
             return res;
@@ -247,7 +247,7 @@ namespace BelraVex.ObmeRix
             string ForcedIncludeFiles = EvaluateMSBuildProperty ("ForcedIncludeFiles");
             string ForcedUsingFiles = EvaluateMSBuildProperty ("ForcedUsingFiles");
 
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 res += SplitDirectoriesOrFiles (RestoreHeadersFromPch (ForcedIncludeFiles), "/FI",
                                                 false, preprocessor);
                 res += SplitDirectoriesOrFiles (ForcedUsingFiles, "/FU", false, preprocessor);
@@ -321,7 +321,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
             string UndefinePreprocessorDefinitions = EvaluateMSBuildProperty ("UndefinePreprocessorDefinitions");
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 res += SplitDefines (UndefinePreprocessorDefinitions, "/U");
             else if (preprocessor == PreprocessorEnum.Clang)
                 res += SplitDefines (UndefinePreprocessorDefinitions, "-U ");
@@ -335,7 +335,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 string StringPooling = EvaluateMSBuildProperty ("StringPooling").ToLower();
                 
                 if (StringPooling.Equals ("true"))
@@ -353,7 +353,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 string MinimalRebuild = EvaluateMSBuildProperty ("MinimalRebuild").ToLower();
                 
                 if (MinimalRebuild.Equals ("true"))
@@ -374,19 +374,19 @@ namespace BelraVex.ObmeRix
 
             switch (ExceptionHandling) {
                 case "async":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /EHa";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
                     break;
                 case "sync":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /EHsc";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
                     break;
                 case "synccthrow":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /EHs";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -fexceptions";
@@ -405,26 +405,26 @@ namespace BelraVex.ObmeRix
 
             switch (RuntimeLibrary) {
                 case "multithreaded":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /MT";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\"";
                     break;
                 case "multithreadeddebug":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /MTd";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\"";
                     break;
                 case "multithreadeddll":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /MD";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\" -D \"_DLL\"";
 
                     break;
                 case "multithreadeddebugdll":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /MDd";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"_MT\" -D \"_DLL\"";
@@ -440,7 +440,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
 
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 string StructMemberAlignment = EvaluateMSBuildProperty ("StructMemberAlignment").ToLower();
 
                 switch (StructMemberAlignment) {
@@ -478,13 +478,13 @@ namespace BelraVex.ObmeRix
                 CompileAsManaged = EvaluateMSBuildProperty ("CompileAsManaged").ToLower();
 
             if (RuntimeTypeInfo.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /GR";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_CPPRTTI\"";
             }
             else if (RuntimeTypeInfo.Equals ("false")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP) {
+                if (preprocessor == PreprocessorEnum.ObmeRix) {
                     if (CompileAsManaged.Equals ("false") || string.IsNullOrEmpty (CompileAsManaged))
                         res += " /GR-";
                 }
@@ -517,12 +517,12 @@ namespace BelraVex.ObmeRix
             string PrecompiledHeader = EvaluateMSBuildProperty ("PrecompiledHeader").ToLower();
             switch (PrecompiledHeader) {
                 case "create":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /Yc\"" + PrecompiledHeaderFile + "\"";
                     Create = true;
                     break;
                 case "use":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /Yu\"" + PrecompiledHeaderFile + "\"";
                     break;
             }
@@ -591,7 +591,7 @@ namespace BelraVex.ObmeRix
 
             switch (CompileAs) {
                 case "compileasc":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         retStr += " /TC";
                     else {
                         // The test uses the already-translated options, so a /TP there appears as
@@ -602,13 +602,13 @@ namespace BelraVex.ObmeRix
                     }
                     break;
                 case "compileascpp":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         retStr += " /TP";
                     else
                         retStr += " -x c++";
                     break;
                 case "default":
-                    if (preprocessor != PreprocessorEnum.VisualCPP) {
+                    if (preprocessor != PreprocessorEnum.ObmeRix) {
                         // We should check file extension and add corresponding -x parameter.
                         if (Path.GetExtension (sourceFileName).Equals (".c", StringComparison.InvariantCultureIgnoreCase)) {
                             if (!AdditionalOptions.Contains ("-x c++"))
@@ -633,7 +633,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("UndefineAllPreprocessorDefinitions").ToLower().Equals("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /u";
                 else
                     res += " -undef";
@@ -647,7 +647,7 @@ namespace BelraVex.ObmeRix
         private string Get_FloatingPointModel()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 string floatModel = EvaluateMSBuildProperty ("FloatingPointModel").ToLower();
 
                 switch (floatModel) {
@@ -670,7 +670,7 @@ namespace BelraVex.ObmeRix
         private string Get_UseFullPaths()
         {
             string res = string.Empty;
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 if (EvaluateMSBuildProperty ("UseFullPaths").ToLower().Equals ("true"))
                     res += " /FC";
             }
@@ -686,7 +686,7 @@ namespace BelraVex.ObmeRix
             string disableLanguageExtensions = EvaluateMSBuildProperty ("DisableLanguageExtensions").ToLower();
 
             if (disableLanguageExtensions.Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /Za";
                 else if (preprocessor == PreprocessorEnum.Clang) {
                     res += " -pedantic";
@@ -713,7 +713,7 @@ namespace BelraVex.ObmeRix
 
             if (currentPlatform.Equals ("x64", StringComparison.InvariantCultureIgnoreCase)) {
                 // For x64 we should add IX86_FP parameter only for clang
-                if (preprocessor == PreprocessorEnum.VisualCPP) {
+                if (preprocessor == PreprocessorEnum.ObmeRix) {
                     if (EnableEnhancedInstructionSet.Equals ("advancedvectorextensions",
                                                              StringComparison.InvariantCultureIgnoreCase)) {
                         res += " /arch:AVX";
@@ -724,7 +724,7 @@ namespace BelraVex.ObmeRix
                 }
                 return res;
             }
-            if (preprocessor == PreprocessorEnum.VisualCPP) {
+            if (preprocessor == PreprocessorEnum.ObmeRix) {
                 switch (EnableEnhancedInstructionSet.ToLower()) {
                     case "streamingsimdextensions":
                         res += " /arch:SSE";
@@ -767,7 +767,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("SmallerTypeCheck").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /RTCc";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"__MSVC_RUNTIME_CHECKS\"";
@@ -784,19 +784,19 @@ namespace BelraVex.ObmeRix
 
             switch (BasicRuntimeChecks) {
                 case "enablefastchecks":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /RTC1";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
                     break;
                 case "stackframeruntimecheck":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /RTCs";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
                     break;
                 case "uninitializedlocalusagecheck":
-                    if (preprocessor == PreprocessorEnum.VisualCPP)
+                    if (preprocessor == PreprocessorEnum.ObmeRix)
                         res += " /RTCu";
                     else if (preprocessor == PreprocessorEnum.Clang)
                         res += " -D \"__MSVC_RUNTIME_CHECKS\"";
@@ -813,7 +813,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
 
             if (EvaluateMSBuildProperty ("TreatWChar_tAsBuiltInType").ToLower().Equals ("false")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /Zc:wchar_t-";
                 else if(preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_WCHAR_T_DEFINED\" -D \"_NATIVE_WCHAR_T_DEFINED\"";
@@ -827,7 +827,7 @@ namespace BelraVex.ObmeRix
         {
             string res = string.Empty;
             if (EvaluateMSBuildProperty ("OmitDefaultLibName").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /Zl";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"_VC_NODEFAULTLIB\"";
@@ -851,7 +851,7 @@ namespace BelraVex.ObmeRix
                 return res;
             }
             if (fCLRule.GetEvaluatedPropertyValue ("CompileAsWinRT").ToLower().Equals ("true")) {
-                if (preprocessor == PreprocessorEnum.VisualCPP)
+                if (preprocessor == PreprocessorEnum.ObmeRix)
                     res += " /ZW";
                 else if (preprocessor == PreprocessorEnum.Clang)
                     res += " -D \"__cplusplus_winrt\"";
@@ -863,7 +863,7 @@ namespace BelraVex.ObmeRix
             string res = string.Empty;
 
             // Works only for EVBENOR-Studio preprocessor
-            if (preprocessor != PreprocessorEnum.VisualCPP)
+            if (preprocessor != PreprocessorEnum.ObmeRix)
                 return res;
 
             // IntDir comes from the project configuration, not the file, so every file in the
@@ -904,7 +904,7 @@ namespace BelraVex.ObmeRix
             if (preprocessor == PreprocessorEnum.Clang)
                 CompilerVersion = GetCompilerVersion();
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /D\"EVBENOR_STUDIO\"";
             else if (preprocessor == PreprocessorEnum.Clang)
                 commandLine += " -D \"EVBENOR_STUDIO\"";
@@ -958,7 +958,7 @@ namespace BelraVex.ObmeRix
             commandLine += Get_CompileAsWinRT();
             commandLine += Get_IntermediateDirectory();
             // Dereferences ctf directly, so a configuration where only ct exists throws here.
-            if (ctf.Detect64BitPortabilityProblems && preprocessor == PreprocessorEnum.VisualCPP)
+            if (ctf.Detect64BitPortabilityProblems && preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /Wp64";
             #region includeDirs
 
@@ -974,7 +974,7 @@ namespace BelraVex.ObmeRix
                 AllIncludeDirs += incDir + ";";
             }
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += SplitDirectoriesOrFiles (AllIncludeDirs, "/I", true, preprocessor);
             else
                 commandLine += SplitDirectoriesOrFiles (AllIncludeDirs, "-I ", true, preprocessor);
@@ -987,24 +987,24 @@ namespace BelraVex.ObmeRix
             #endregion
 
             // Add to include current file directory
-            if (preprocessor != PreprocessorEnum.VisualCPP) {
+            if (preprocessor != PreprocessorEnum.ObmeRix) {
                 commandLine += AddCurFileDirToIncludes();
             }
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /nologo";
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /Od";
                 
             // /P writes the preprocessed output to a file, and /c stops before linking. Clang's -E
             // prints preprocessed output, with -o added below.
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /P /c";
             else
                 commandLine += " -E";
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /W0";
             else if (preprocessor == PreprocessorEnum.Clang)
                 commandLine += " -w";
@@ -1012,7 +1012,7 @@ namespace BelraVex.ObmeRix
             // one extra leading space.
             commandLine += " " + AdditionalOptions;
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " \"" + sourceFileName + "\"";
 
             if (preprocessor == PreprocessorEnum.Clang) {
@@ -1239,7 +1239,7 @@ namespace BelraVex.ObmeRix
 
             string PrecompiledHeaderDir = Path.GetDirectoryName (precompiledHeaderPath);
 
-            if (preprocessor == PreprocessorEnum.VisualCPP)
+            if (preprocessor == PreprocessorEnum.ObmeRix)
                 retPrecompiledHeaderDir = string.Format (" /I\"{0}\"", PrecompiledHeaderDir);
             else if (preprocessor == PreprocessorEnum.Clang) {
                 retPrecompiledHeaderDir = string.Format (" -I \"{0}\"", PrecompiledHeaderDir);

@@ -7,6 +7,7 @@ namespace BelraVex.ObmeRix
     public enum PreprocessorEnum
     {
         VisualCPP         = PreprocessorOptions.VisualCPP,
+        ObmeRix           = VisualCPP,   // the name MSVCParamsGenerator gives the Visual C++ syntax
         Clang             = PreprocessorOptions.Clang,
         VisualCPPAfterClang     = PreprocessorOptions.VisualCPPAfterClang,
         BorlandCpp,

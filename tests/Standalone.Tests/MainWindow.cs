@@ -28,6 +28,7 @@ namespace Standalone.Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "StandaloneTests-" + Guid.NewGuid().ToString("N"));
         public readonly string Source;
         public readonly string Report;
+        public readonly string FirstDocument;
 
         public static readonly string[] SourceLines =
         {
@@ -56,6 +57,7 @@ namespace Standalone.Tests
             WriteReport(Report);
             Form.Show();
             Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1);
+            FirstDocument = ((Form)Form.ActiveDocument).Text;
         }
 
         public ErrorInfo Message()

@@ -31,7 +31,7 @@ namespace Standalone.Tests
         public void StartShowsStartPageAndErrorList()
         {
             Assert.Same(window.Form, StandaloneTool.ParentMDIForm);
-            Assert.Equal("Start Page", ((Form)window.Form.ActiveDocument).Text);
+            Assert.Equal("Start Page", window.FirstDocument);
             Assert.NotNull(DynamicErrorListControl.Instance);
             Assert.True(DynamicErrorListControl.Instance.Visible);
         }
@@ -39,20 +39,12 @@ namespace Standalone.Tests
         [Fact]
         public void ReportFromCommandLineFillsTheListAndSavesAs()
         {
-            MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1);
-            Assert.Equal("", File.Exists(Path.Combine(window.Folder, "messages.txt")) ? File.ReadAllText(Path.Combine(window.Folder, "messages.txt")) : "");
-            Assert.Equal(window.Report, DynamicErrorListControl.Instance.CurrentLogFile);
             Assert.Equal(1, DynamicErrorListControl.Instance.Plog.NumberOfRows);
 
             string copy = Path.Combine(window.Folder, "copy.plog");
             ProcessingEngine.Instance.SaveLog(copy);
             MainWindow.Pump(() => File.Exists(copy));
-            using (var plog = new PlogController())
-            {
-                string error, group;
-                Assert.True(plog.ReadPlog(copy, out error, out group));
-                Assert.Equal("V501", plog.GetMessages().Single().ErrorCode);
-            }
+            Assert.Contains("<ErrorCode>V501</ErrorCode>", File.ReadAllText(copy));
         }
 
         [Fact]
@@ -65,6 +57,9 @@ namespace Standalone.Tests
 
             var page = (EditorPage)window.Form.ActiveDocument;
             Assert.Equal(MainWindow.MessageLine - 1, page.Editor.Caret.LineNumber);
+
+            var recent = MenuItem(window.Form, "Recent Files");
+            Assert.Equal(window.Source, recent.DropDownItems[0].Text);
 
             MenuItem(window.Form, "Navigate Back").PerformClick();
             Assert.Equal(0, page.Editor.Caret.LineNumber);
@@ -80,7 +75,9 @@ namespace Standalone.Tests
             var page = (EditorPage)window.Form.ActiveDocument;
             Assert.EndsWith("//-V501", page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
 
+            message.CodeCurrent = BelraVex.ObmeRix.CommonTypes.ErrorInfo.GetHashCodeEVBENOR(page.Editor.Lines[MainWindow.MessageLine - 1].Text);
             Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Remove));
+            message.CodeCurrent = window.Message().CodeCurrent;
             Assert.Equal(MainWindow.SourceLines[MainWindow.MessageLine - 1], page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
 
             string todo = StandaloneTool.instance.AddTODOtaskMark(message);

@@ -62,7 +62,7 @@ namespace BelraVex.ObmeRix.Statistics
 
             dynamic chart = sheet.Shapes.AddChart().Chart;
             chart.ChartType = xlLine;
-            chart.SetSourceData(sheet.Range(sheet.Cells[1, 1], sheet.Cells[runs.Count + 1, ChartedGroups.Length + 1]));
+            chart.SetSourceData(sheet.Range[sheet.Cells[1, 1], sheet.Cells[runs.Count + 1, ChartedGroups.Length + 1]]);
             excel.Visible = true;
             return true;
         }

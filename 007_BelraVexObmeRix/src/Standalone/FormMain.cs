@@ -76,6 +76,9 @@ namespace BelraVex.ObmeRix.Standalone
 
             outputWindow = new OutputToolwindow();
             startPage = new StartPageWindow();
+            // A loaded report keeps its suppressed messages in the .suppress file beside it.
+            DynamicErrorListControl.Instance.ObmeRixLogLoadedSuccessfully += (sender, e) =>
+                StandaloneTool.instance.SetSuppressFilePath(Path.ChangeExtension(e.LogPath, SuppressionUtils.SuppressMessagesExt));
         }
 
         void BuildMenu(MenuStrip menu, ToolStrip toolbar)
@@ -328,8 +331,9 @@ namespace BelraVex.ObmeRix.Standalone
 
         /// <summary>
         /// Finds every preprocessed file (*.i) under a chosen folder, with the source file of the
-        /// same name beside it, while IFileSearchDialog shows; unless the search is aborted, each
-        /// pair becomes a StandaloneProjectItem and the list goes to ProcessFiles.
+        /// same name beside it, while IFileSearchDialog shows (Abort is honoured per folder); unless
+        /// the search is aborted, each pair becomes a StandaloneProjectItem and the list goes to
+        /// ProcessFiles on a worker thread, as the core's own analyses run.
         /// </summary>
         internal void AnalyzeFilesInFolder()
         {
@@ -348,21 +352,27 @@ namespace BelraVex.ObmeRix.Standalone
             var dialog = new IFileSearchDialog();
             var search = new Thread(() =>
             {
-                foreach (string iFile in Directory.EnumerateFiles(folder, "*.i", SearchOption.AllDirectories))
+                var folders = new Stack<string>();
+                folders.Push(folder);
+                while (folders.Count > 0 && !dialog.WantToAbort)
                 {
-                    if (dialog.WantToAbort)
-                        break;
-                    string source = FindSourceFile(iFile);
-                    if (source != null)
-                        items.Add(new StandaloneProjectItem
-                        {
-                            SourcefileName = source,
-                            PreprocessedFilename = iFile,
-                            Language = Path.GetExtension(source).Equals(".c", StringComparison.OrdinalIgnoreCase) ? "C" : "C++",
-                            Platfrom = "Win32",
-                            SystemInclRoot = new List<string>(),
-                            Preprocessor = PreprocessorEnum.VisualCPP
-                        });
+                    string current = folders.Pop();
+                    foreach (string subfolder in Directory.GetDirectories(current))
+                        folders.Push(subfolder);
+                    foreach (string iFile in Directory.GetFiles(current, "*.i"))
+                    {
+                        string source = FindSourceFile(iFile);
+                        if (source != null)
+                            items.Add(new StandaloneProjectItem
+                            {
+                                SourcefileName = source,
+                                PreprocessedFilename = iFile,
+                                Language = Path.GetExtension(source).Equals(".c", StringComparison.OrdinalIgnoreCase) ? "C" : "C++11",
+                                Platfrom = "Win32",
+                                SystemInclRoot = new List<string>(),
+                                Preprocessor = PreprocessorEnum.VisualCPP
+                            });
+                    }
                 }
                 completed = !dialog.WantToAbort;
                 dialog.Invoke(new Action(() => { dialog.WantToAbort = true; dialog.Close(); }));
@@ -371,7 +381,17 @@ namespace BelraVex.ObmeRix.Standalone
             dialog.ShowDialog(this);
 
             if (completed && items.Count > 0)
-                ProcessingEngine.Instance.ProcessFiles(items, true, false, false, false);
+            {
+                StandaloneTool.instance.ProjectGroupFilename = folder;
+                DynamicErrorListControl.Instance.ClearErrorList();
+                Utility.RunCommandInThread(() =>
+                {
+                    using (new ProcessingStarted())
+                        ProcessingEngine.Instance.ProcessFiles(items, true, false, false, false);
+                    if (SettingsManager.Instance.Settings.SaveProjectGroupStatistics)
+                        DynamicErrorListControl.Instance.WriteStatistics();
+                }, ApartmentState.STA);
+            }
         }
 
         static string FindSourceFile(string iFile)

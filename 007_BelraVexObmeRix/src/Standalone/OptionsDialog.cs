@@ -102,7 +102,7 @@ namespace BelraVex.ObmeRix.Standalone
         /// </summary>
         static Control HostWpfPage(object page)
         {
-            return new System.Windows.Forms.Integration.ElementHost { Child = null /* pending WPFHostOptionsPage.HostedControl (core) */ };
+            return new System.Windows.Forms.Integration.ElementHost { Child = ((WPFHostOptionsPage)page).HostedControl };
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

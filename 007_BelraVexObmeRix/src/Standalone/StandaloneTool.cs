@@ -207,7 +207,8 @@ namespace BelraVex.ObmeRix.Standalone
 
         public string GetCurrentEditorSelection()
         {
-        	return null;
+            var page = ParentMDIForm.ActiveDocument as EditorPage;
+            return page != null ? page.Editor.Selection.Text : string.Empty;
         }
 
 		public bool IDEWantsShutDown()
@@ -282,9 +283,12 @@ namespace BelraVex.ObmeRix.Standalone
 			return result;
 		}
 
+		/// <summary>The folder whose files were checked last (FormMain.AnalyzeFilesInFolder); names the run's statistics.</summary>
+		public string ProjectGroupFilename = string.Empty;
+
 		public string GetProjectGroupFilename()
 		{
-			return string.Empty;
+			return ProjectGroupFilename;
 		}
 
         public void OpenEVBENORSearchWindow()

@@ -1,0 +1,79 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using BelraVex.ObmeRix.Standalone;
+using Xunit;
+
+namespace Standalone.Tests
+{
+    /// <summary>The editor tab: bookmarks, folding, undo, zoom, saving and loading encodings.</summary>
+    [Collection("main window")]
+    public class EditorTests
+    {
+        readonly MainWindow window;
+
+        public EditorTests(MainWindow window)
+        {
+            this.window = window;
+        }
+
+        EditorPage Open(string name, byte[] content)
+        {
+            string path = Path.Combine(window.Folder, name);
+            File.WriteAllBytes(path, content);
+            var page = new EditorPage();
+            page.Filename = path;
+            window.Form.addTab(page);
+            return page;
+        }
+
+        [Fact]
+        public void BookmarksFoldsUndoZoomAndSave()
+        {
+            var page = Open("edit.cpp", Encoding.UTF8.GetBytes(string.Join("\n", MainWindow.SourceLines)));
+            var editor = page.Editor;
+
+            editor.Lines[4].Goto();
+            editor.ToggleMarker();
+            editor.Lines[0].Goto();
+            Assert.True(editor.NextMarker());
+            Assert.Equal(4, editor.Caret.LineNumber);
+            Assert.False(editor.NextMarker());
+            Assert.True(editor.NextMarker(fromBeginning: true));
+
+            page.Collapse();
+            Assert.False(editor.Lines[2].FoldExpanded);
+            Assert.False(editor.Lines[5].FoldExpanded);
+            editor.UnfoldAtLine(6);
+            Assert.True(editor.Lines[5].FoldExpanded);
+            Assert.True(editor.Lines[2].FoldExpanded);
+
+            editor.Lines[3].Select();
+            editor.Selection.Text = "    int a = 2;";
+            Assert.True(page.Modified);
+            Assert.EndsWith("*", page.Text);
+            editor.UndoRedo.Undo();
+            Assert.Equal(MainWindow.SourceLines[3], editor.Lines[3].Text.TrimEnd());
+            editor.UndoRedo.Redo();
+
+            page.zoomIn();
+            Assert.Equal(1, editor.Zoom);
+            page.zoomReset();
+            Assert.Equal(0, editor.Zoom);
+
+            page.Save();
+            Assert.False(page.Modified);
+            Assert.Equal("    int a = 2;", File.ReadAllLines(page.Filename)[3]);
+        }
+
+        [Fact]
+        public void Utf16FileWithByteOrderMarkLoadsAsText()
+        {
+            var bytes = Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("int x;\n")).ToArray();
+            var page = Open("utf16.cpp", bytes);
+            Assert.Equal("int x;", page.Editor.Lines[0].Text.TrimEnd());
+            Assert.False(page.Modified);
+        }
+    }
+}
