@@ -56,7 +56,7 @@ namespace Standalone.Tests
             Form = new FormMain(Report);
             WriteReport(Report);
             Form.Show();
-            Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1);
+            Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1 && !ProcessingStarted.IsRunning);
             FirstDocument = ((Form)Form.ActiveDocument).Text;
         }
 

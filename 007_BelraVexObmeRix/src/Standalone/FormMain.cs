@@ -331,7 +331,7 @@ namespace BelraVex.ObmeRix.Standalone
 
         /// <summary>
         /// Finds every preprocessed file (*.i) under a chosen folder, with the source file of the
-        /// same name beside it, while IFileSearchDialog shows (Abort is honoured per folder); unless
+        /// same name beside it, while IFileSearchDialog shows (Abort is honoured per folder; folders it may not read are skipped); unless
         /// the search is aborted, each pair becomes a StandaloneProjectItem and the list goes to
         /// ProcessFiles on a worker thread, as the core's own analyses run.
         /// </summary>
@@ -357,9 +357,18 @@ namespace BelraVex.ObmeRix.Standalone
                 while (folders.Count > 0 && !dialog.WantToAbort)
                 {
                     string current = folders.Pop();
-                    foreach (string subfolder in Directory.GetDirectories(current))
-                        folders.Push(subfolder);
-                    foreach (string iFile in Directory.GetFiles(current, "*.i"))
+                    string[] iFiles;
+                    try
+                    {
+                        foreach (string subfolder in Directory.GetDirectories(current))
+                            folders.Push(subfolder);
+                        iFiles = Directory.GetFiles(current, "*.i");
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        continue;
+                    }
+                    foreach (string iFile in iFiles)
                     {
                         string source = FindSourceFile(iFile);
                         if (source != null)

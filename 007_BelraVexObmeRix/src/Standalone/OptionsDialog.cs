@@ -102,7 +102,10 @@ namespace BelraVex.ObmeRix.Standalone
         /// </summary>
         static Control HostWpfPage(object page)
         {
-            return new System.Windows.Forms.Integration.ElementHost { Child = ((WPFHostOptionsPage)page).HostedControl };
+            var wpfPage = (WPFHostOptionsPage)page;
+            var host = new System.Windows.Forms.Integration.ElementHost { Child = wpfPage.HostedControl };
+            wpfPage.Open();
+            return host;
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)

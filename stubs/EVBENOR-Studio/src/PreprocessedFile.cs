@@ -3,8 +3,8 @@
  * with the original file and line it comes from. Line markers of a preprocessed file set them:
  * gcc/clang `# 12 "file" flags` (flag 3: a system header) and Visual C++ `#line 12 "file"`; the
  * line after a marker is that line of that file. Without markers (a source file read as it is)
- * the lines are the source file's own. Other directives and comments are skipped. The files
- * named by markers, less the source file and gcc's <built-in>/<command-line>, are its
+ * the lines are the source file's own. Other directives and comments are skipped. The source
+ * file and the files named by markers, less gcc's <built-in>/<command-line>, are its
  * dependencies. The original files are read for the texts of reported lines (the error list
  * hashes them to find the line again); a file that can't be read gives the text seen here.
  */
@@ -62,10 +62,10 @@ namespace BelraVex.ObmeRix.CppAnalyzer
             return text;
         }
 
-        /// <summary>The included files in the order met (not the source file, not gcc's pseudo files).</summary>
+        /// <summary>The source file, then the included files in the order met (not gcc's pseudo files).</summary>
         public IEnumerable<string> Dependencies
         {
-            get { return Enumerable.Range(1, Files.Count - 1).Where(i => !PseudoFiles.Contains(i)).Select(i => Files[i]); }
+            get { return Enumerable.Range(0, Files.Count).Where(i => !PseudoFiles.Contains(i)).Select(i => Files[i]); }
         }
 
         /// <summary>Text of a line of an original file (1-based); empty outside the file.</summary>

@@ -24,6 +24,12 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
             get { return WPFControl; }
         }
 
+        /// <summary>Activates the page for such a host, as Visual Studio does before showing it (PreviewOpenPage fills the control).</summary>
+        internal void Open()
+        {
+            OnActivate(new CancelEventArgs());
+        }
+
         protected override UIElement Child
         {
             get { return WPFControl; }
