@@ -720,7 +720,7 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
             for (int lineIdx = 0; lineIdx < lines.Length; lineIdx++)
             {
                 // Skips blank lines and lines that start with a NUL character.
-                if (!String.IsNullOrWhiteSpace(lines[lineIdx]) && !lines[lineIdx].StartsWith("\0"))
+                if (!String.IsNullOrWhiteSpace(lines[lineIdx]) && !lines[lineIdx].StartsWith("\0", StringComparison.Ordinal))
                 {
                     ErrorInfo err = Common.GetErrorInfo(lines[lineIdx].Trim(), task.PreprocessedItem.SourcefileName, String.Empty);
 
