@@ -1,3 +1,4 @@
+// Stand-in for ScintillaNET 2.x (the native SciLexer.dll editor control, not on NuGet): see Scintilla.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+// Stand-in for .NET Framework WCF server types on net10.0 (no package serves them): see ServiceHost.cs.
 namespace System.ServiceModel
 {
     public class NetNamedPipeBinding
