@@ -1088,6 +1088,12 @@ namespace BelraVex.ObmeRix {
             }
         }
         
+        internal static string EVBENORLogFormat {
+            get {
+                return ResourceManager.GetString("EVBENORLogFormat", resourceCulture);
+            }
+        }
+        
         internal static string EVBENORTrayInProgress {
             get {
                 return ResourceManager.GetString("EVBENORTrayInProgress", resourceCulture);

@@ -1147,7 +1147,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                 // Writing happens for command-line runs, the log extension, or either log filter
                 // index; any other dialog filter index writes nothing here.
                 if (ProcessingEngine.Instance.RunFromCommandLine ||
-                    Path.GetExtension(resultFileName).Equals(".plog", StringComparison.InvariantCultureIgnoreCase) ||
+                    Path.GetExtension(resultFileName).Equals("." + Resources.EVBENORLogFormat, StringComparison.InvariantCultureIgnoreCase) ||
                     filterIndex == (int)SelectedFilterIndex.FULL_PLOG ||
                     filterIndex == (int)SelectedFilterIndex.FILTER_PLOG)
                 {
