@@ -75,9 +75,7 @@ namespace Standalone.Tests
             var page = (EditorPage)window.Form.ActiveDocument;
             Assert.EndsWith("//-V501", page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
 
-            message.CodeCurrent = BelraVex.ObmeRix.CommonTypes.ErrorInfo.GetHashCodeEVBENOR(page.Editor.Lines[MainWindow.MessageLine - 1].Text);
             Assert.True(StandaloneTool.instance.PlaceFalseAlarmMarkInCode(message, ProcessLineCommand.Remove));
-            message.CodeCurrent = window.Message().CodeCurrent;
             Assert.Equal(MainWindow.SourceLines[MainWindow.MessageLine - 1], page.Editor.Lines[MainWindow.MessageLine - 1].Text.TrimEnd());
 
             string todo = StandaloneTool.instance.AddTODOtaskMark(message);

@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace BelraVex.ObmeRix.CommonTypes
 {
@@ -57,14 +58,16 @@ namespace BelraVex.ObmeRix.CommonTypes
         }
 
         /// <summary>
-        /// Hash of a source line that ignores white space, so re-indenting a line keeps its hash;
-        /// an empty or blank line gives 0, which means "no fingerprint".
+        /// Hash of a source line that ignores white space and false-alarm marks ("//-V501"), so
+        /// re-indenting a line or marking it keeps its hash (the rows keep the hash they were made
+        /// with); an empty or blank line gives 0, which means "no fingerprint".
         /// </summary>
         public static uint GetHashCodeEVBENOR(string line)
         {
             uint hash = 0;
             if (line == null)
                 return hash;
+            line = Regex.Replace(line, @"//-V\d+", string.Empty);
 
             unchecked
             {

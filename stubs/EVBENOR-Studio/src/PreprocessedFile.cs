@@ -7,6 +7,8 @@
  * file and the files named by markers, less gcc's <built-in>/<command-line>, are its
  * dependencies. The original files are read for the texts of reported lines (the error list
  * hashes them to find the line again); a file that can't be read gives the text seen here.
+ * A relative marker name is relative to the folder gcc ran in: it is looked for from the source's
+ * folder, the analyzed file's, the current folder, then each folder above the source's.
  */
 using System;
 using System.Collections.Generic;
@@ -37,7 +39,8 @@ namespace BelraVex.ObmeRix.CppAnalyzer
 
         private PreprocessedFile(string sourceFile, string analyzedFile)
         {
-            searchDirs = new[] { Path.GetDirectoryName(Path.GetFullPath(sourceFile)), Path.GetDirectoryName(Path.GetFullPath(analyzedFile)), Environment.CurrentDirectory };
+            searchDirs = new[] { Path.GetDirectoryName(Path.GetFullPath(sourceFile)), Path.GetDirectoryName(Path.GetFullPath(analyzedFile)), Environment.CurrentDirectory }
+                .Concat(FoldersUp(Path.GetDirectoryName(Path.GetDirectoryName(Path.GetFullPath(sourceFile))))).ToArray();
             Files.Add(Path.GetFullPath(sourceFile));
         }
 
@@ -88,6 +91,12 @@ namespace BelraVex.ObmeRix.CppAnalyzer
             if (lines != null)
                 return line >= 1 && line <= lines.Length ? lines[line - 1] : string.Empty;
             return seenLines.TryGetValue(Key(file, line), out text) ? text : string.Empty;
+        }
+
+        private static IEnumerable<string> FoldersUp(string dir)
+        {
+            for (; dir != null; dir = Path.GetDirectoryName(dir))
+                yield return dir;
         }
 
         private static long Key(int file, int line)

@@ -3874,6 +3874,9 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     {
                         hideAllMessagesFromToolStripMenuItem.Visible = true;
                         string curPath = pathRes;
+                        // Folders keep the separator of the message's file (a backslash from Common.GetErrorInfo),
+                        // whichever one Path.GetDirectoryName gives back ('/' under Mono).
+                        char separator = pathRes.Contains("\\") ? '\\' : Path.DirectorySeparatorChar;
                         // Adds the file path, then each parent folder with a trailing separator;
                         // the last entry added is dropped.
                         do
@@ -3881,7 +3884,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                             hideAllMessagesFromToolStripMenuItem.DropDownItems.Add(
                                 (curPath.Equals(pathRes, StringComparison.InvariantCultureIgnoreCase))
                                     ? curPath
-                                    : curPath + Path.DirectorySeparatorChar);
+                                    : curPath.Replace(Path.DirectorySeparatorChar, separator) + separator);
                             curPath = Path.GetDirectoryName(curPath);
                         } while (!string.IsNullOrEmpty(curPath));
                         hideAllMessagesFromToolStripMenuItem.DropDownItems.RemoveAt(
