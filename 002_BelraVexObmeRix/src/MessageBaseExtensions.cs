@@ -311,8 +311,9 @@ namespace BelraVex.ObmeRix
       // is.
       if (IsOnTheSameLogicalDrive(suppressPath, projectFileName))
       {
-        var suppressUri = new Uri(suppressPath, UriKind.Absolute);
-        var projectUri = new Uri(projectFileName, UriKind.Absolute);
+        // Full paths give Mono's form of a path written with backslashes (Common.GetErrorInfo), which a Uri can read.
+        var suppressUri = new Uri(Path.GetFullPath(suppressPath), UriKind.Absolute);
+        var projectUri = new Uri(Path.GetFullPath(projectFileName), UriKind.Absolute);
         // MakeRelativeUri measures from the suppress file's directory and returns URI form with
         // forward slashes and escaped characters, e.g. C:\a\b\x.suppress and C:\a\c\p.proj give
         // ../c/p.proj.

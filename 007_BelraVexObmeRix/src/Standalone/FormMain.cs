@@ -391,14 +391,22 @@ namespace BelraVex.ObmeRix.Standalone
 
             if (completed && items.Count > 0)
             {
-                StandaloneTool.instance.ProjectGroupFilename = folder;
+                // The run's suppressed messages are kept beside the checked folder, named after it, as a
+                // project's are beside the project (SuppressionUtils.GetSuppressPath).
+                StandaloneTool.instance.SetSuppressFilePath(SuppressionUtils.GetSuppressPath(folder));
                 DynamicErrorListControl.Instance.ClearErrorList();
                 Utility.RunCommandInThread(() =>
                 {
                     using (new ProcessingStarted())
                         ProcessingEngine.Instance.ProcessFiles(items, true, false, false, false);
                     if (SettingsManager.Instance.Settings.SaveProjectGroupStatistics)
+                    {
+                        // The folder names the statistics only; the run's report names no project group
+                        // (Solution_Path), so a later start opens it without the other-solution note.
+                        StandaloneTool.instance.ProjectGroupFilename = folder;
                         DynamicErrorListControl.Instance.WriteStatistics();
+                        StandaloneTool.instance.ProjectGroupFilename = string.Empty;
+                    }
                 }, ApartmentState.STA);
             }
         }

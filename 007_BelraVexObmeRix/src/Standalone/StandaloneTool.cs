@@ -283,7 +283,7 @@ namespace BelraVex.ObmeRix.Standalone
 			return result;
 		}
 
-		/// <summary>The folder whose files were checked last (FormMain.AnalyzeFilesInFolder); names the run's statistics.</summary>
+		/// <summary>The checked folder while its run's statistics are written (FormMain.AnalyzeFilesInFolder), else empty.</summary>
 		public string ProjectGroupFilename = string.Empty;
 
 		public string GetProjectGroupFilename()

@@ -3582,11 +3582,12 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                         ErrorInfo error = DataTableUtils.ConvertDataRowtoErrorInfo(row.Row);
 
                         // Already retired messages are skipped; the others are added once for each
-                        // project they belong to.
+                        // project they belong to, a message of no project (the Standalone's) under the
+                        // empty project name, from which Un-suppress takes it back.
                         if (error.IsRetired)
                             continue;
 
-                        foreach (var proj in error.ProjectNames)
+                        foreach (var proj in error.ProjectNames.DefaultIfEmpty(string.Empty))
                             AddMessageToBase(row.Row, proj);
                     }
 
