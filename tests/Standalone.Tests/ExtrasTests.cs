@@ -16,8 +16,8 @@ using Xunit;
 namespace Standalone.Tests
 {
     /// <summary>
-    /// The comment window and external tool, a code's documentation page and the statistics of
-    /// runs, each started from the error list or the window as the user starts it.
+    /// The comment window and external tool, a code's documentation page, suppressing a message and
+    /// the statistics of runs, each started from the error list or the window as the user starts it.
     /// </summary>
     [Collection("main window")]
     public class ExtrasTests
@@ -112,6 +112,34 @@ namespace Standalone.Tests
             var page = Assert.IsType<BrowserPage>(window.Form.ActiveDocument);
             Assert.Equal(new Uri("http://www.analyzer-help.example/en/V501"), page.URL);
             page.Close();
+        }
+
+        [Fact]
+        public void ReportMessageIsSuppressedIntoTheBaseBesideTheReport()
+        {
+            string suppress = Path.ChangeExtension(window.Report, "suppress");
+            var messageBase = ProcessingEngine.Instance.RetiredMessageBase;
+            try
+            {
+                var grid = Grid();
+                grid.Selection.ResetSelection(false);
+                grid.Selection.SelectRow(grid.FixedRows, true);
+                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
+                menu.Show(grid, MessageCell(grid, 4));
+                menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Add selected messages to suppression base").PerformClick();
+                menu.Close();
+
+                Assert.True(File.Exists(suppress));
+                Assert.True(messageBase.ContainsMessage(suppress, window.Message()));
+            }
+            finally
+            {
+                messageBase.RemoveMessage(suppress, window.Message());
+                messageBase.SaveAllProjects();
+                File.Delete(suppress);
+                ProcessingEngine.Instance.LoadLog(window.Report);
+                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning);
+            }
         }
 
         [Fact]
