@@ -43,7 +43,8 @@ namespace Core.Tests
             string source = Path.Combine(folder, "same.c");
             string[] lines = { "int same(int a, int b)", "{", "    if (a == a)", "        return b;", "    return 0;", "}" };
             File.WriteAllLines(source, lines);
-            File.WriteAllLines(Path.ChangeExtension(source, ".i"), new[] { "# 1 \"" + source + "\"" }.Concat(lines));
+            // Preprocessed from the folder above, as `gcc -E name/same.c -o name/same.i` writes it: a relative marker.
+            File.WriteAllLines(Path.ChangeExtension(source, ".i"), new[] { "# 1 \"" + Path.GetFileName(folder) + "/same.c\"" }.Concat(lines));
 
             IObmeRixPlugin oldPlugin = ProcessingEngine.PluginInstance;
             ProcessingEngine.PluginInstance = (IObmeRixPlugin)new OpenGroupPlugin().GetTransparentProxy();

@@ -31,9 +31,10 @@ namespace Core.Tests
                 Assert.False(messageBase.AddMessage(suppress, Message(dir.Path, 10)));
                 messageBase.SaveAllProjects();
 
-                // Another base reads the file; the message is found though its line moved.
+                // Another base reads the file; the message is found though its line moved, and with the
+                // backslashes of a C/C++ run's file names (Common.GetErrorInfo).
                 var reloaded = new EVBENORMessageBase();
-                Assert.True(reloaded.ContainsMessage(suppress, Message(dir.Path, 25)));
+                Assert.True(reloaded.ContainsMessage(suppress, Message(dir.Path.Replace('/', '\\'), 25)));
                 Assert.False(reloaded.AddMessage(suppress, new ErrorInfo { ErrorCode = "V501", Message = "m", FileName = dir.File("a.cpp") }));
             }
         }

@@ -16,8 +16,8 @@ using Xunit;
 namespace Standalone.Tests
 {
     /// <summary>
-    /// The comment window and external tool, a code's documentation page, suppressing a message and
-    /// the statistics of runs, each started from the error list or the window as the user starts it.
+    /// The comment window and external tool, a code's documentation page, suppressing and hiding
+    /// messages and the statistics of runs, each started from the error list or the window as the user starts it.
     /// </summary>
     [Collection("main window")]
     public class ExtrasTests
@@ -139,6 +139,48 @@ namespace Standalone.Tests
                 File.Delete(suppress);
                 ProcessingEngine.Instance.LoadLog(window.Report);
                 MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning);
+            }
+        }
+
+        [Fact]
+        public void FolderEntryOfTheListMenuHidesTheFolderMessages()
+        {
+            // A C/C++ run's messages name their files with backslashes (Common.GetErrorInfo).
+            string report = Path.Combine(window.Folder, "backslash.plog");
+            var message = window.Message();
+            message.FileName = window.Source.Replace('/', '\\');
+            using (var plog = new BelraVex.ObmeRix.Plog.PlogController())
+            {
+                ErrorInfo bad;
+                plog.AppendMessages(new List<ErrorInfo> { message }, out bad);
+                plog.WritePlog(report, BelraVex.ObmeRix.Plog.WriteMode.Full, string.Empty, "Standalone");
+            }
+            var settings = SettingsManager.Instance.Settings;
+            string[] pathMasks = settings.PathMasks;
+            try
+            {
+                ProcessingEngine.Instance.LoadLog(report);
+                Assert.True(MainWindow.Pump(() => !ProcessingStarted.IsRunning && ShowsReport()
+                    && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == message.FileName));
+                var grid = Grid();
+                grid.Selection.ResetSelection(false);
+                grid.Selection.SelectRow(grid.FixedRows, true);
+                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
+                menu.Show(grid, MessageCell(grid, 4));
+                var hideFrom = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Don't check files and hide all messages from"));
+                string folder = Path.GetDirectoryName(window.Source).Replace('/', '\\') + "\\";
+                hideFrom.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == folder).PerformClick();
+                menu.Close();
+
+                Assert.Contains(folder, settings.PathMasks);
+                Assert.True(MainWindow.Pump(() => grid.Rows.Count == grid.FixedRows));
+            }
+            finally
+            {
+                settings.PathMasks = pathMasks;
+                SettingsManager.Instance.Save(string.Empty);
+                ProcessingEngine.Instance.LoadLog(window.Report);
+                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == window.Source);
             }
         }
 
