@@ -65,6 +65,16 @@ namespace Standalone.Tests
             return new Point(x + 2, y + 2);
         }
 
+        /// <summary>The error list's context menu, shown on its first message row, which it selects.</summary>
+        static ContextMenuStrip MenuOnFirstMessage(SourceGrid.DataGrid grid)
+        {
+            grid.Selection.ResetSelection(false);
+            grid.Selection.SelectRow(grid.FixedRows, true);
+            var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
+            menu.Show(grid, MessageCell(grid, 4));
+            return menu;
+        }
+
         [Fact]
         public void MessageGoesToExternalToolWithComment()
         {
@@ -75,11 +85,7 @@ namespace Standalone.Tests
             settings.ExternalToolCommandLine = "-c 'echo \"$@\" > \"$0\"' " + output + " %code %filename %line %comment";
             try
             {
-                var grid = Grid();
-                grid.Selection.ResetSelection(false);
-                grid.Selection.SelectRow(grid.FixedRows, true);
-                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
-                menu.Show(grid, MessageCell(grid, 4));
+                var menu = MenuOnFirstMessage(Grid());
                 var send = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Send this message to external tool"));
                 Assert.True(MainWindow.Pump(() => send.Visible));
                 send.PerformClick();
@@ -121,11 +127,7 @@ namespace Standalone.Tests
             var messageBase = ProcessingEngine.Instance.RetiredMessageBase;
             try
             {
-                var grid = Grid();
-                grid.Selection.ResetSelection(false);
-                grid.Selection.SelectRow(grid.FixedRows, true);
-                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
-                menu.Show(grid, MessageCell(grid, 4));
+                var menu = MenuOnFirstMessage(Grid());
                 menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Add selected messages to suppression base").PerformClick();
                 menu.Close();
 
@@ -163,10 +165,7 @@ namespace Standalone.Tests
                 Assert.True(MainWindow.Pump(() => !ProcessingStarted.IsRunning && ShowsReport()
                     && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == message.FileName));
                 var grid = Grid();
-                grid.Selection.ResetSelection(false);
-                grid.Selection.SelectRow(grid.FixedRows, true);
-                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
-                menu.Show(grid, MessageCell(grid, 4));
+                var menu = MenuOnFirstMessage(grid);
                 var hideFrom = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Don't check files and hide all messages from"));
                 string folder = Path.GetDirectoryName(window.Source).Replace('/', '\\') + "\\";
                 hideFrom.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == folder).PerformClick();
