@@ -16,8 +16,8 @@ using Xunit;
 namespace Standalone.Tests
 {
     /// <summary>
-    /// The comment window and external tool, a code's documentation page and the statistics of
-    /// runs, each started from the error list or the window as the user starts it.
+    /// The comment window and external tool, a code's documentation page, suppressing and hiding
+    /// messages and the statistics of runs, each started from the error list or the window as the user starts it.
     /// </summary>
     [Collection("main window")]
     public class ExtrasTests
@@ -65,6 +65,16 @@ namespace Standalone.Tests
             return new Point(x + 2, y + 2);
         }
 
+        /// <summary>The error list's context menu, shown on its first message row, which it selects.</summary>
+        static ContextMenuStrip MenuOnFirstMessage(SourceGrid.DataGrid grid)
+        {
+            grid.Selection.ResetSelection(false);
+            grid.Selection.SelectRow(grid.FixedRows, true);
+            var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
+            menu.Show(grid, MessageCell(grid, 4));
+            return menu;
+        }
+
         [Fact]
         public void MessageGoesToExternalToolWithComment()
         {
@@ -75,11 +85,7 @@ namespace Standalone.Tests
             settings.ExternalToolCommandLine = "-c 'echo \"$@\" > \"$0\"' " + output + " %code %filename %line %comment";
             try
             {
-                var grid = Grid();
-                grid.Selection.ResetSelection(false);
-                grid.Selection.SelectRow(grid.FixedRows, true);
-                var menu = DynamicErrorListControl.Instance.ContextMenuStrip;
-                menu.Show(grid, MessageCell(grid, 4));
+                var menu = MenuOnFirstMessage(Grid());
                 var send = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Send this message to external tool"));
                 Assert.True(MainWindow.Pump(() => send.Visible));
                 send.PerformClick();
@@ -112,6 +118,69 @@ namespace Standalone.Tests
             var page = Assert.IsType<BrowserPage>(window.Form.ActiveDocument);
             Assert.Equal(new Uri("http://www.analyzer-help.example/en/V501"), page.URL);
             page.Close();
+        }
+
+        [Fact]
+        public void ReportMessageIsSuppressedIntoTheBaseBesideTheReport()
+        {
+            string suppress = Path.ChangeExtension(window.Report, "suppress");
+            var messageBase = ProcessingEngine.Instance.RetiredMessageBase;
+            try
+            {
+                var menu = MenuOnFirstMessage(Grid());
+                menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text == "Add selected messages to suppression base").PerformClick();
+                menu.Close();
+
+                Assert.True(File.Exists(suppress));
+                Assert.True(messageBase.ContainsMessage(suppress, window.Message()));
+            }
+            finally
+            {
+                messageBase.RemoveMessage(suppress, window.Message());
+                messageBase.SaveAllProjects();
+                File.Delete(suppress);
+                ProcessingEngine.Instance.LoadLog(window.Report);
+                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning);
+            }
+        }
+
+        [Fact]
+        public void FolderEntryOfTheListMenuHidesTheFolderMessages()
+        {
+            // A C/C++ run's messages name their files with backslashes (Common.GetErrorInfo).
+            string report = Path.Combine(window.Folder, "backslash.plog");
+            var message = window.Message();
+            message.FileName = window.Source.Replace('/', '\\');
+            using (var plog = new BelraVex.ObmeRix.Plog.PlogController())
+            {
+                ErrorInfo bad;
+                plog.AppendMessages(new List<ErrorInfo> { message }, out bad);
+                plog.WritePlog(report, BelraVex.ObmeRix.Plog.WriteMode.Full, string.Empty, "Standalone");
+            }
+            var settings = SettingsManager.Instance.Settings;
+            string[] pathMasks = settings.PathMasks;
+            try
+            {
+                ProcessingEngine.Instance.LoadLog(report);
+                Assert.True(MainWindow.Pump(() => !ProcessingStarted.IsRunning && ShowsReport()
+                    && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == message.FileName));
+                var grid = Grid();
+                var menu = MenuOnFirstMessage(grid);
+                var hideFrom = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Don't check files and hide all messages from"));
+                string folder = Path.GetDirectoryName(window.Source).Replace('/', '\\') + "\\";
+                hideFrom.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == folder).PerformClick();
+                menu.Close();
+
+                Assert.Contains(folder, settings.PathMasks);
+                Assert.True(MainWindow.Pump(() => grid.Rows.Count == grid.FixedRows));
+            }
+            finally
+            {
+                settings.PathMasks = pathMasks;
+                SettingsManager.Instance.Save(string.Empty);
+                ProcessingEngine.Instance.LoadLog(window.Report);
+                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == window.Source);
+            }
         }
 
         [Fact]

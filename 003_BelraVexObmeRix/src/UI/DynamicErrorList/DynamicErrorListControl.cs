@@ -3582,11 +3582,12 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                         ErrorInfo error = DataTableUtils.ConvertDataRowtoErrorInfo(row.Row);
 
                         // Already retired messages are skipped; the others are added once for each
-                        // project they belong to.
+                        // project they belong to, a message of no project (the Standalone's) under the
+                        // empty project name, from which Un-suppress takes it back.
                         if (error.IsRetired)
                             continue;
 
-                        foreach (var proj in error.ProjectNames)
+                        foreach (var proj in error.ProjectNames.DefaultIfEmpty(string.Empty))
                             AddMessageToBase(row.Row, proj);
                     }
 
@@ -3874,6 +3875,9 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     {
                         hideAllMessagesFromToolStripMenuItem.Visible = true;
                         string curPath = pathRes;
+                        // Folders keep the separator of the message's file (a backslash from Common.GetErrorInfo),
+                        // whichever one Path.GetDirectoryName gives back ('/' under Mono).
+                        char separator = pathRes.Contains("\\") ? '\\' : Path.DirectorySeparatorChar;
                         // Adds the file path, then each parent folder with a trailing separator;
                         // the last entry added is dropped.
                         do
@@ -3881,7 +3885,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                             hideAllMessagesFromToolStripMenuItem.DropDownItems.Add(
                                 (curPath.Equals(pathRes, StringComparison.InvariantCultureIgnoreCase))
                                     ? curPath
-                                    : curPath + Path.DirectorySeparatorChar);
+                                    : curPath.Replace(Path.DirectorySeparatorChar, separator) + separator);
                             curPath = Path.GetDirectoryName(curPath);
                         } while (!string.IsNullOrEmpty(curPath));
                         hideAllMessagesFromToolStripMenuItem.DropDownItems.RemoveAt(
