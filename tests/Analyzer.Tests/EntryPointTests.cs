@@ -17,7 +17,7 @@ namespace Analyzer.Tests
         {
             var run = new AnalyzerRun();
             run.WriteSettings("Settings.xml");
-            run.Write("App.sln", "not\na\nsolution\nfile\n");
+            run.Write("App.sln", "this is not a solution\n");
 
             var (exitCode, output) = run.Start(args);
 

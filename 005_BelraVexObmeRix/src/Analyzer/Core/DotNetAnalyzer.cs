@@ -463,11 +463,9 @@ namespace BelraVex.ObmeRix.Analyzer.Core
         private string GetToolsVersionSolution(string filePath)
         {
             var readLines = File.ReadLines(filePath);
-            // Only the first four lines are checked for the version header; fewer than four lines
-            // makes First throw.
-            for (int i = 0; i < 4; i++)
+            // Only the first four lines are checked for the version header.
+            foreach (var element in readLines.Take(4))
             {
-                var element = readLines.Skip(i).First();
                 int number;
                 // The header number must be one of the keys in listVSVersilon; for "# Visual
                 // Studio 14" this yields "14.0".
