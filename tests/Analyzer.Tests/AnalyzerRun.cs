@@ -16,6 +16,9 @@ namespace Analyzer.Tests
         public string Folder { get; }
         public string UserDataFolder => Path.Combine(Folder, "config", "EVBENOR-Studio");
 
+        /// <summary>Runs as a new user: no XDG_CONFIG_HOME, and a home (Folder/home) with no .config folder yet.</summary>
+        public bool NewUser { get; set; }
+
         public AnalyzerRun()
         {
             Folder = Path.Combine(AppContext.BaseDirectory, "AnalyzerTestRuns", Guid.NewGuid().ToString("N"));
@@ -54,6 +57,11 @@ namespace Analyzer.Tests
             foreach (var arg in args)
                 info.ArgumentList.Add(arg);
             info.Environment["XDG_CONFIG_HOME"] = Path.Combine(Folder, "config");
+            if (NewUser)
+            {
+                info.Environment.Remove("XDG_CONFIG_HOME");
+                info.Environment["HOME"] = Directory.CreateDirectory(Path.Combine(Folder, "home")).FullName;
+            }
             // The analyzer skips files in the temp folder; where the checkout itself lies in it, give the run its own.
             info.Environment["TMPDIR"] = Directory.CreateDirectory(Path.Combine(Folder, "tmp")).FullName;
 

@@ -23,6 +23,20 @@ namespace Analyzer.Tests
         }
 
         [Fact]
+        public void NewUserWithoutConfigFolderGetsTheLicenceFileInHisHome()
+        {
+            var run = new AnalyzerRun { NewUser = true };
+            var project = run.WriteProject("App", "class C { }");
+            run.WriteSettings("Settings.xml", "<UserName>Someone</UserName><SerialNumber>0000-0000</SerialNumber>");
+
+            var (exitCode, output) = run.Start("-t", project, "-s", "Settings.xml");
+
+            Assert.True(exitCode == 6, output);
+            Assert.True(File.Exists(Path.Combine(run.Folder, "home", ".config", "EVBENOR-Studio", "EVBENOR-Studio.lic")), output);
+            Assert.False(Directory.Exists(Path.Combine(run.Folder, "EVBENOR-Studio")));
+        }
+
+        [Fact]
         public void SettingsWithoutLicenceRemoveTheLicenceFileAndRunAsDemo()
         {
             var run = new AnalyzerRun();

@@ -38,7 +38,7 @@ namespace BelraVex.ObmeRix.CommonTypes
         /// </summary>
         public static string GetCurrentUserEVBENORDataFolder()
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), AppName);
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), AppName);
         }
 
         /// <summary>Folder of the running program's binaries.</summary>
