@@ -343,11 +343,10 @@ namespace BelraVex.ObmeRix.CLMonitoring
                             preprocessor, environmantVariables));
                         }
                     }
-                }
 
-                // processInfoList.Count is read outside the lock, so the printed number is only
-                // approximate.
-                Console.WriteLine("Compiler invocations detected: " + processInfoList.Count.ToString());
+                    // Trace mode also keeps the processes it could not read fully; only compiler runs are counted.
+                    Console.WriteLine("Compiler invocations detected: " + processInfoList.Count(info => info.preprocessor != CLMonitoringPreprocessor.Undetermined).ToString());
+                }
             }
             catch (Exception ex)
             {

@@ -25,16 +25,37 @@ namespace BelraVex.ObmeRix.CLMonitoring
             return Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess;
         }
 
+        /// <summary>
+        /// A child between fork and exec still runs its parent's image; it is listed only once it
+        /// runs its own program, as Windows lists a new process with its image.
+        /// </summary>
         public static uint[] GetProcessIds()
         {
             List<uint> ids = new List<uint>();
             foreach (string dir in Directory.EnumerateDirectories("/proc"))
             {
                 uint pid;
-                if (uint.TryParse(Path.GetFileName(dir), out pid))
+                if (uint.TryParse(Path.GetFileName(dir), out pid) && !IsForkedNotExecuted(pid))
                     ids.Add(pid);
             }
             return ids.ToArray();
+        }
+
+        /// <summary>
+        /// The kernel's PF_FORKNOEXEC flag (0x40) in the flags field of /proc/PID/stat, the seventh
+        /// after "(name)": set by fork, cleared by exec.
+        /// </summary>
+        private static bool IsForkedNotExecuted(uint pid)
+        {
+            try
+            {
+                string stat = Encoding.UTF8.GetString(ReadProcFile("/proc/" + pid + "/stat"));
+                return (uint.Parse(stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[6]) & 0x40) != 0;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
