@@ -2,19 +2,11 @@ using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.Diagnostics;
 using Microsoft.CodeAnalysis.MSBuild;
 using System.Collections.Concurrent;
-using EVBENOR_Studio_Cs;
-using EVBENOR_Studio_Cs.Rules.GeneralyMethodsRules;
 using BelraVex.ObmeRix.Analyzer.Core;
-using EVBENOR_Studio_Cs.Utils;
 using System.Threading;
 using Microsoft.CodeAnalysis.FindSymbols;
-using EVBENOR_Studio.Cs;
 using System.Collections.Immutable;
-using EVBENOR_Studio_Cs.Rules;
 using BelraVex.ObmeRix.Analyzer.Core.Utils;
-using EVBENOR_Studio_Cs.GlobalRules;
-using BelraVex.ObmeRix.Analyzer.Core.SettingTable;
-using BelraVex.ObmeRix.Analyzer.Core.RuleAnalyzer;
 
 namespace BelraVex.ObmeRix.Analyzer.Core
 {
