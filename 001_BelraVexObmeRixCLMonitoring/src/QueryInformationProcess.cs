@@ -5,6 +5,7 @@
  * is the process id.
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
@@ -27,7 +28,9 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
         /// <summary>
         /// A child between fork and exec still runs its parent's image; it is listed only once it
-        /// runs its own program, as Windows lists a new process with its image.
+        /// runs its own program, as Windows lists a new process with its image. A process that was
+        /// read before it ran exec (a shell's last command) is left out once, so that it is read
+        /// again with its new image.
         /// </summary>
         public static uint[] GetProcessIds()
         {
@@ -35,11 +38,19 @@ namespace BelraVex.ObmeRix.CLMonitoring
             foreach (string dir in Directory.EnumerateDirectories("/proc"))
             {
                 uint pid;
-                if (uint.TryParse(Path.GetFileName(dir), out pid) && !IsForkedNotExecuted(pid))
+                string readImage;
+                if (!uint.TryParse(Path.GetFileName(dir), out pid) || IsForkedNotExecuted(pid))
+                    continue;
+                if (readImages.TryGetValue(pid, out readImage) && readImage != ReadLink(dir + "/exe"))
+                    readImages.TryRemove(pid, out readImage);
+                else
                     ids.Add(pid);
             }
             return ids.ToArray();
         }
+
+        /// <summary>The image each process ran when its command line was read.</summary>
+        private static readonly ConcurrentDictionary<uint, string> readImages = new ConcurrentDictionary<uint, string>();
 
         /// <summary>
         /// The kernel's PF_FORKNOEXEC flag (0x40) in the flags field of /proc/PID/stat, the seventh
@@ -109,6 +120,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
                 string[] args = SplitAtNulls(ReadProcFile(procDir + "cmdline"));
                 if (args.Length > 0)
                     commandLine = string.Join(" ", args.Select(QuoteArgument));
+                readImages[(uint)ProcessHandle.ToInt64()] = ReadLink(procDir + "exe");
 
                 EnvironmentAsArray = ReadProcFile(procDir + "environ");
                 foreach (string variable in SplitAtNulls(EnvironmentAsArray))

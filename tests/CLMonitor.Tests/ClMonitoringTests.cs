@@ -80,25 +80,28 @@ namespace CLMonitor.Tests
         /// <summary>
         /// A compiler started from a script: the shell's child runs the shell's image until it execs
         /// the compiler (here a second later); the run is caught once, as that process, not as one of
-        /// the compiler's own children before they exec.
+        /// the compiler's own children before they exec. The script's own last command is exec'd in
+        /// the shell's process, which was listed as the shell: it is caught as well.
         /// </summary>
         [Fact]
         public void Monitoring_CatchesCompilerThatAScriptsChildExecsLater()
         {
             File.WriteAllText(Path.Combine(dir, "a.c"), "int a(void) { return 0; }\n");
+            File.WriteAllText(Path.Combine(dir, "b.c"), "int b(void) { return 0; }\n");
             var monitor = new ClMonitoring(new TraceSource("CLMonitor.Tests"));
             MonitoringCompletedEventArgs result = null;
             var completed = new ManualResetEventSlim();
             monitor.MonitoringCompleted += (sender, e) => { result = e; completed.Set(); };
 
             monitor.StartMonitoring();
-            var script = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"(sleep 1; exec gcc -c a.c -o a.o) & echo $!; wait\"") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true });
+            var script = Process.Start(new ProcessStartInfo("/bin/sh", "-c \"(sleep 1; exec gcc -c a.c -o a.o) & echo $!; wait; sleep 1; exec gcc -c b.c -o b.o\"") { WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true });
             int gccPid = int.Parse(script.StandardOutput.ReadLine());
             script.WaitForExit();
             monitor.StopMonitoring();
 
             Assert.True(completed.Wait(60000));
             Assert.Equal(gccPid, Assert.Single(result.PreprocessingList, info => info.SourceFileName == Path.Combine(dir, "a.c")).OwnerPID);
+            Assert.Equal(script.Id, Assert.Single(result.PreprocessingList, info => info.SourceFileName == Path.Combine(dir, "b.c")).OwnerPID);
         }
     }
 }
