@@ -3,8 +3,9 @@
  * only, not on NuGet). Only the members that the Standalone's Editor, EditorPage and StandaloneTool
  * call are here, working over a managed RichTextBox: positions are character indices into Text,
  * lines end at '\n', markers are bit masks kept per line, folding follows brace depth, undo keeps
- * snapshots of the text, zoom adds points to the font size as Scintilla's zoom does. A left margin
- * draws line numbers (margin 0), bookmarks (margin 1) and fold signs (margin 2; a click toggles).
+ * snapshots of the text (also on Ctrl+Z and Ctrl+Y), zoom adds points to the font size as
+ * Scintilla's zoom does. A left margin draws line numbers (margin 0), bookmarks (margin 1) and fold
+ * signs (margin 2; a click toggles).
  * Collapsed lines are drawn in a one-point font, so they take almost no room.
  */
 using System;
@@ -25,7 +26,7 @@ namespace ScintillaNET
         List<int> lineStarts;
         int lastLineCount = 1;
         internal bool Restoring;
-        bool modified;
+        bool modified, relayoutPending;
         int zoom;
 
         public Scintilla()
@@ -60,6 +61,7 @@ namespace ScintillaNET
             NativeInterface = new NativeInterface();
             Encoding = Encoding.UTF8;
             Box.TextChanged += Box_TextChanged;
+            Box.KeyDown += Box_KeyDown;
             Box.SelectionChanged += (s, e) => { OnSelectionChanged(e); margin.Invalidate(); };
             Box.VScroll += (s, e) => margin.Invalidate();
             Box.Resize += (s, e) => margin.Invalidate();
@@ -295,6 +297,37 @@ namespace ScintillaNET
             Restoring = wasRestoring;
             modified = wasModified;
             margin.Invalidate();
+            if (!relayoutPending && IsHandleCreated)
+            {
+                relayoutPending = true;
+                BeginInvoke(new Action(Relayout));
+            }
+        }
+
+        /// <summary>
+        /// Mono's RichTextBox measures formatted lines again only up to the first one whose height
+        /// stays the same, so unfolded lines after such a line keep their one-point height and are
+        /// drawn over each other; turning word wrap on and off measures every line. Done once for
+        /// all the fold changes of one command.
+        /// </summary>
+        void Relayout()
+        {
+            relayoutPending = false;
+            Box.WordWrap = true;
+            Box.WordWrap = false;
+            margin.Invalidate();
+        }
+
+        /// <summary>Ctrl+Z and Ctrl+Y undo and redo, as in Scintilla (not the box's own undo).</summary>
+        void Box_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == (Keys.Control | Keys.Z))
+                UndoRedo.Undo();
+            else if (e.KeyData == (Keys.Control | Keys.Y))
+                UndoRedo.Redo();
+            else
+                return;
+            e.Handled = e.SuppressKeyPress = true;
         }
 
         internal int MarginWidth(int index)

@@ -7,7 +7,10 @@ using Xunit;
 
 namespace Standalone.Tests
 {
-    /// <summary>The editor tab: bookmarks, folding, undo, zoom, saving and loading encodings.</summary>
+    /// <summary>
+    /// The editor tab: bookmarks, folding, undo, zoom and saving from the main menu on the tab shown,
+    /// loading encodings.
+    /// </summary>
     [Collection("main window")]
     public class EditorTests
     {
@@ -28,26 +31,35 @@ namespace Standalone.Tests
             return page;
         }
 
+        void Menu(string text)
+        {
+            StandaloneJobsTests.MenuItem(window.Form, text).PerformClick();
+        }
+
         [Fact]
         public void BookmarksFoldsUndoZoomAndSave()
         {
+            Open("other.cpp", Encoding.UTF8.GetBytes("int other;\n"));
             var page = Open("edit.cpp", Encoding.UTF8.GetBytes(string.Join("\n", MainWindow.SourceLines)));
             var editor = page.Editor;
 
             editor.Lines[4].Goto();
-            editor.ToggleMarker();
+            Menu("Toggle Bookmark");
             editor.Lines[0].Goto();
             Assert.True(editor.NextMarker());
             Assert.Equal(4, editor.Caret.LineNumber);
             Assert.False(editor.NextMarker());
             Assert.True(editor.NextMarker(fromBeginning: true));
 
-            page.Collapse();
+            Menu("Fold All");
             Assert.False(editor.Lines[2].FoldExpanded);
             Assert.False(editor.Lines[5].FoldExpanded);
-            editor.UnfoldAtLine(6);
+            Menu("Unfold All");
             Assert.True(editor.Lines[5].FoldExpanded);
             Assert.True(editor.Lines[2].FoldExpanded);
+            var box = editor.Controls.OfType<RichTextBox>().Single();
+            Assert.True(MainWindow.Pump(() => box.GetPositionFromCharIndex(editor.Lines[9].StartPosition).Y
+                - box.GetPositionFromCharIndex(editor.Lines[3].StartPosition).Y >= 6 * box.Font.Height));
 
             editor.Lines[3].Select();
             editor.Selection.Text = "    int a = 2;";
@@ -57,12 +69,12 @@ namespace Standalone.Tests
             Assert.Equal(MainWindow.SourceLines[3], editor.Lines[3].Text.TrimEnd());
             editor.UndoRedo.Redo();
 
-            page.zoomIn();
+            Menu("Zoom In");
             Assert.Equal(1, editor.Zoom);
-            page.zoomReset();
+            Menu("Reset Zoom");
             Assert.Equal(0, editor.Zoom);
 
-            page.Save();
+            Menu("Save File");
             Assert.False(page.Modified);
             Assert.Equal("    int a = 2;", File.ReadAllLines(page.Filename)[3]);
         }

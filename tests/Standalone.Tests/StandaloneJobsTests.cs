@@ -20,7 +20,7 @@ namespace Standalone.Tests
             this.window = window;
         }
 
-        static ToolStripMenuItem MenuItem(Form form, string text)
+        internal static ToolStripMenuItem MenuItem(Form form, string text)
         {
             return form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
                 .SelectMany(menu => menu.DropDownItems.OfType<ToolStripMenuItem>())

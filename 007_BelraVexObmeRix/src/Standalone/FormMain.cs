@@ -221,9 +221,13 @@ namespace BelraVex.ObmeRix.Standalone
                 e.Cancel = true;
         }
 
+        /// <summary>
+        /// The tab shown among the documents. Under Mono DockPanelSuite's activation does not follow
+        /// a clicked tab, so DockPanel.ActiveDocument can name another one; the pane's does.
+        /// </summary>
         public IDockContent ActiveDocument
         {
-            get { return dockPanel.ActiveDocument; }
+            get { return dockPanel.ActiveDocumentPane != null ? dockPanel.ActiveDocumentPane.ActiveContent : dockPanel.ActiveDocument; }
         }
 
         /// <summary>
