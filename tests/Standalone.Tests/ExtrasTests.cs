@@ -17,7 +17,8 @@ namespace Standalone.Tests
 {
     /// <summary>
     /// The comment window and external tool, a code's documentation page and the statistics of
-    /// runs, each started from the error list or the window as the user starts it.
+    /// runs (whose chart needs Excel), each started from the error list or the window as the user
+    /// starts it.
     /// </summary>
     [Collection("main window")]
     public class ExtrasTests
@@ -87,6 +88,7 @@ namespace Standalone.Tests
 
                 var comment = ReportWindow.Instance;
                 Assert.True(MainWindow.Pump(() => comment.Visible));
+                Assert.Equal(SystemColors.ControlText, Descendants(comment).OfType<CheckBox>().Single().ForeColor);
                 comment.RichTextBoxReport.Text = "checked by hand";
                 Descendants(comment).OfType<Button>().Single(button => button.Text == "Start External tool").PerformClick();
 
@@ -130,6 +132,9 @@ namespace Standalone.Tests
                     dialog.Show(window.Form);
                     var list = Descendants(dialog).OfType<ListBox>().Single();
                     Assert.True(MainWindow.Pump(() => list.Items.Contains(id)));
+                    Descendants(dialog).OfType<CheckBox>().First(box => box.Parent is TableLayoutPanel).Checked = true;
+                    Descendants(dialog).OfType<Button>().Single(button => button.Text == "Show in Excel").PerformClick();
+                    Assert.Contains(Resources.StatisticsExcelNotFound, File.ReadAllText(Path.Combine(window.Folder, "messages.txt")));
                     dialog.Close();
                 }
             }

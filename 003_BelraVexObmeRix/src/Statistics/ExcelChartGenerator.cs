@@ -29,9 +29,20 @@ namespace BelraVex.ObmeRix.Statistics
             _stats = stats;
         }
 
+        /// <summary>False also where there is no COM activation to reach Excel by (Mono throws there).</summary>
         public static bool IsExcelInstalled
         {
-            get { return Type.GetTypeFromProgID(ExcelProgId) != null; }
+            get
+            {
+                try
+                {
+                    return Type.GetTypeFromProgID(ExcelProgId) != null;
+                }
+                catch (NotImplementedException)
+                {
+                    return false;
+                }
+            }
         }
 
         public bool Render(out string errorMessage, bool includeSuppressed)

@@ -77,7 +77,7 @@ namespace BelraVex.ObmeRix.UI
       this.buttonOpen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
       this.buttonOpen.Location = new System.Drawing.Point(451, 369);
       this.buttonOpen.Name = "buttonOpen";
-      this.buttonOpen.Size = new System.Drawing.Size(111, 23);
+      this.buttonOpen.Size = new System.Drawing.Size(111, 26);
       this.buttonOpen.TabIndex = 3;
       this.buttonOpen.Text = "Show in Excel";
       this.buttonOpen.UseVisualStyleBackColor = true;
@@ -88,7 +88,7 @@ namespace BelraVex.ObmeRix.UI
       this.buttonClear.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
       this.buttonClear.Location = new System.Drawing.Point(12, 369);
       this.buttonClear.Name = "buttonClear";
-      this.buttonClear.Size = new System.Drawing.Size(154, 23);
+      this.buttonClear.Size = new System.Drawing.Size(154, 26);
       this.buttonClear.TabIndex = 5;
       this.buttonClear.Text = "Clear Statistical Data";
       this.buttonClear.UseVisualStyleBackColor = true;
@@ -208,7 +208,7 @@ namespace BelraVex.ObmeRix.UI
       this.buttonClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       this.buttonClose.Location = new System.Drawing.Point(568, 369);
       this.buttonClose.Name = "buttonClose";
-      this.buttonClose.Size = new System.Drawing.Size(75, 23);
+      this.buttonClose.Size = new System.Drawing.Size(75, 26);
       this.buttonClose.TabIndex = 4;
       this.buttonClose.Text = "Close";
       this.buttonClose.UseVisualStyleBackColor = true;

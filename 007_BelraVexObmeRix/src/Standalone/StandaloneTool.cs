@@ -196,7 +196,7 @@ namespace BelraVex.ObmeRix.Standalone
                 System.Drawing.Color color =
                     index == EVBENORColorIndexes.GridLink ? System.Drawing.SystemColors.HotTrack :
                     index == EVBENORColorIndexes.ToolStripPressedButtonBackground || name.StartsWith("MenuMouseOver") ? System.Drawing.SystemColors.Highlight :
-                    name.EndsWith("Text") || name.EndsWith("Glyph") || name.EndsWith("Highlight") ? System.Drawing.SystemColors.ControlText :
+                    name.Contains("Text") || name.EndsWith("Glyph") || name.EndsWith("Highlight") ? System.Drawing.SystemColors.ControlText :
                     name.StartsWith("Grid") || name.StartsWith("SearchField") || name.StartsWith("Property") ? System.Drawing.SystemColors.Window :
                     System.Drawing.SystemColors.Control;
                 colors[index] = color;
