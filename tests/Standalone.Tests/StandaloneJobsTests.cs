@@ -92,6 +92,7 @@ namespace Standalone.Tests
         {
             using (var dialog = new OptionsDialog())
             {
+                dialog.ShowDontCheckFilesPage(); // a WPF page, which Mono cannot show
                 dialog.Show(window.Form);
                 MainWindow.Pump(() => dialog.Controls.OfType<Panel>().Any(panel => panel.Controls.OfType<PropertyGrid>().Any()));
                 var grid = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<PropertyGrid>()).Single();

@@ -94,6 +94,8 @@ namespace BelraVex.ObmeRix.Standalone
             catch (Exception ex)
             {
                 Utility.ProcessInternalError(ex);
+                // A page that cannot show (a WPF page under Mono) is not the one to open on next time.
+                pageList.SelectedIndex = 0;
             }
         }
 
