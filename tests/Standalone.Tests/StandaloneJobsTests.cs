@@ -98,6 +98,7 @@ namespace Standalone.Tests
                 var grid = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<PropertyGrid>()).Single();
                 Assert.IsType<OptionsPageCommon>(grid.SelectedObject);
                 dialog.Close();
+                Utility.ProcessInternalErrorFlag = false; // the page's internal error would cut the next analysis run short
             }
         }
     }
