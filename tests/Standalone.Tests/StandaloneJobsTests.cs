@@ -20,7 +20,7 @@ namespace Standalone.Tests
             this.window = window;
         }
 
-        static ToolStripMenuItem MenuItem(Form form, string text)
+        internal static ToolStripMenuItem MenuItem(Form form, string text)
         {
             return form.MainMenuStrip.Items.Cast<ToolStripMenuItem>()
                 .SelectMany(menu => menu.DropDownItems.OfType<ToolStripMenuItem>())
@@ -90,11 +90,13 @@ namespace Standalone.Tests
         {
             using (var dialog = new OptionsDialog())
             {
+                dialog.ShowDontCheckFilesPage(); // a WPF page, which Mono cannot show
                 dialog.Show(window.Form);
                 MainWindow.Pump(() => dialog.Controls.OfType<Panel>().Any(panel => panel.Controls.OfType<PropertyGrid>().Any()));
                 var grid = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<PropertyGrid>()).Single();
                 Assert.IsType<OptionsPageCommon>(grid.SelectedObject);
                 dialog.Close();
+                Utility.ProcessInternalErrorFlag = false; // the page's internal error would cut the next analysis run short
             }
         }
     }
