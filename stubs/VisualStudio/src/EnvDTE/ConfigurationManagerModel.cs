@@ -5,7 +5,7 @@ using System.Collections;
 using System.Linq;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ConfigurationManagerModel : ConfigurationManager
     {

@@ -4,7 +4,7 @@ using System;
 using EnvDTE;
 using VSLangProj;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class CsProjectItemObject : VSProjectItem
     {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ProjectItemModel : ProjectItem
     {
@@ -68,10 +68,19 @@ namespace VisualStudioHost
             get { return project.DTE; }
         }
 
-        /// <summary>A C# file's build action; a C++ file has no such properties here.</summary>
+        /// <summary>
+        /// A C# file's properties, in the order the C# project system gives them (BuildAction 6th, 1 = Compile);
+        /// a C++ file has none here.
+        /// </summary>
         public Properties Properties
         {
-            get { return project.Kind == ProjectModel.CSharpKind ? new PropertiesModel(this, "BuildAction", 1) : null; }
+            get
+            {
+                if (project.Kind != ProjectModel.CSharpKind)
+                    return null;
+                return new PropertiesModel(this, "FileName", Name, "FullPath", fullPath, "LocalPath", fullPath, "URL", new Uri(fullPath).AbsoluteUri,
+                                           "Extension", Path.GetExtension(fullPath), "BuildAction", 1, "CustomTool", string.Empty, "SubType", "Code");
+            }
         }
 
         public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
@@ -82,7 +91,7 @@ namespace VisualStudioHost
         public bool Saved { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
         public ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
         public FileCodeModel FileCodeModel { get { throw new NotImplementedException(); } }
-        public Document Document { get { throw new NotImplementedException(); } }
+        public EnvDTE.Document Document { get { throw new NotImplementedException(); } }
         public Project SubProject { get { throw new NotImplementedException(); } }
         public bool SaveAs(string NewFileName) { throw new NotImplementedException(); }
         public Window Open(string ViewKind) { throw new NotImplementedException(); }

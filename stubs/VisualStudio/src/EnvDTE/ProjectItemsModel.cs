@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ProjectItemsModel : ProjectItems
     {

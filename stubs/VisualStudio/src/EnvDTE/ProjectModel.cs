@@ -8,7 +8,7 @@ using System.Linq;
 using System.Xml.Linq;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ProjectModel : Project
     {
@@ -108,7 +108,7 @@ namespace VisualStudioHost
             get { return Solution.DTE; }
         }
 
-        public Projects Collection
+        public EnvDTE.Projects Collection
         {
             get { return Solution.Projects; }
         }

@@ -4,9 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
-    public class ProjectsModel : Projects
+    public class ProjectsModel : EnvDTE.Projects
     {
         private readonly DTE dte;
         private readonly List<Project> projects;

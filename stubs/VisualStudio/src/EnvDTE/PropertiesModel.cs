@@ -1,20 +1,22 @@
-// Stands in for Visual Studio: the properties of a project item (EnvDTE.Properties), here the one the package
-// reads (a C# file's BuildAction), 1-based.
+// Stands in for Visual Studio: the properties of a project item (EnvDTE.Properties), 1-based or by name.
 using System;
 using System.Collections;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class PropertiesModel : Properties
     {
         private readonly object parent;
         private readonly PropertyModel[] properties;
 
-        public PropertiesModel(object parent, string name, object value)
+        /// <param name="namesAndValues">name, value, name, value, ... in the collection's order.</param>
+        public PropertiesModel(object parent, params object[] namesAndValues)
         {
             this.parent = parent;
-            properties = new[] { new PropertyModel(this, name, value) };
+            properties = new PropertyModel[namesAndValues.Length / 2];
+            for (int i = 0; i < properties.Length; i++)
+                properties[i] = new PropertyModel(this, (string)namesAndValues[2 * i], namesAndValues[2 * i + 1]);
         }
 
         public int Count

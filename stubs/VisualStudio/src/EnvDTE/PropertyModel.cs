@@ -2,7 +2,7 @@
 using System;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class PropertyModel : Property
     {

@@ -3,15 +3,15 @@
 using System;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SelectedItemModel : SelectedItem
     {
-        private readonly SelectedItems collection;
+        private readonly EnvDTE.SelectedItems collection;
         private readonly Project project;
         private readonly ProjectItem projectItem;
 
-        public SelectedItemModel(SelectedItems collection, Project project, ProjectItem projectItem)
+        public SelectedItemModel(EnvDTE.SelectedItems collection, Project project, ProjectItem projectItem)
         {
             this.collection = collection;
             this.project = project;
@@ -33,7 +33,7 @@ namespace VisualStudioHost
             get { return project != null ? project.Name : projectItem.Name; }
         }
 
-        public SelectedItems Collection
+        public EnvDTE.SelectedItems Collection
         {
             get { return collection; }
         }

@@ -5,9 +5,9 @@ using System.Collections;
 using System.Collections.Generic;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
-    public class SelectedItemsModel : SelectedItems
+    public class SelectedItemsModel : EnvDTE.SelectedItems
     {
         private readonly DTE dte;
         private readonly List<SelectedItem> items = new List<SelectedItem>();

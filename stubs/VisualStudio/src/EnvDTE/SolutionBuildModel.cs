@@ -7,7 +7,7 @@ using System.Linq;
 using EnvDTE;
 using EnvDTE80;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SolutionBuildModel : SolutionBuild2
     {
@@ -86,7 +86,7 @@ namespace VisualStudioHost
         }
 
         public DTE DTE { get { throw new NotImplementedException(); } }
-        public Solution Parent { get { throw new NotImplementedException(); } }
+        public EnvDTE.Solution Parent { get { throw new NotImplementedException(); } }
         public BuildDependencies BuildDependencies { get { throw new NotImplementedException(); } }
         public vsBuildState BuildState { get { throw new NotImplementedException(); } }
         public int LastBuildInfo { get { throw new NotImplementedException(); } }

@@ -4,7 +4,7 @@ using System;
 using EnvDTE;
 using EnvDTE80;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SolutionConfigurationModel : SolutionConfiguration2
     {

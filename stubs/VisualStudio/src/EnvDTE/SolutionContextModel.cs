@@ -3,7 +3,7 @@
 using System;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SolutionContextModel : SolutionContext
     {

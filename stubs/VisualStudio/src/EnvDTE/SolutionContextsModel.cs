@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using EnvDTE;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SolutionContextsModel : SolutionContexts
     {

@@ -11,9 +11,9 @@ using EnvDTE80;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
-    public class SolutionModel : Solution2
+    public class SolutionModel : EnvDTE.Solution, Solution2
     {
         private readonly DTE dte;
         private readonly SolutionFile file;
@@ -61,7 +61,7 @@ namespace VisualStudioHost
             get { return FullName; }
         }
 
-        public Projects Projects
+        public EnvDTE.Projects Projects
         {
             get { return projects; }
         }

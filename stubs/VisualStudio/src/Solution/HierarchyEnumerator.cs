@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.Shell.Interop;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class HierarchyEnumerator : IEnumHierarchies
     {

@@ -7,7 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ProjectBuilder
     {

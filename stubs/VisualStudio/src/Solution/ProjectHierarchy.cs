@@ -8,7 +8,7 @@ using Microsoft.VisualStudio.Shell.Interop;
 using EnvDTE;
 using OLE = Microsoft.VisualStudio.OLE.Interop;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class ProjectHierarchy : IVsHierarchy
     {

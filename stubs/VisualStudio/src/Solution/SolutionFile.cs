@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class SolutionFile
     {

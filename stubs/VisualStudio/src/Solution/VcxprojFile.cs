@@ -3,7 +3,8 @@
 // configuration (PropertyGroups, with their Conditions on Configuration and Platform), the ClCompile
 // definitions of each configuration (ItemDefinitionGroup) and the ClCompile/ClInclude items with their own
 // metadata. Imports (Microsoft.Cpp.*.props/targets) are not read: what they would define is empty here,
-// except the defaults Visual Studio gives IntDir and OutDir (with this system's folder separator).
+// except the defaults Visual Studio gives IntDir and OutDir (with this system's folder separator) and
+// VCInstallDir and IncludePath (the C++ tools of VCInstallation).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +12,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class VcxprojFile
     {
@@ -87,6 +88,8 @@ namespace VisualStudioHost
                 case "MSBuildProjectDirectory": return Path.GetDirectoryName(FullName);
                 case "SolutionDir": return SolutionDir;
                 case "OutDir": return Evaluate(configuration, parts[1] == "Win32" ? "$(SolutionDir)$(Configuration)" + separator : "$(SolutionDir)$(Platform)" + separator + "$(Configuration)" + separator);
+                case "VCInstallDir": return VCInstallation.InstallDir(GetProperty(configuration, "PlatformToolset"));
+                case "IncludePath": return Evaluate(configuration, "$(VCInstallDir)include");
                 case "IntDir": return Evaluate(configuration, parts[1] == "Win32" ? "$(Configuration)" + separator : "$(Platform)" + separator + "$(Configuration)" + separator);
             }
             return Environment.GetEnvironmentVariable(name) ?? string.Empty;

@@ -1,7 +1,7 @@
 // Stands in for Visual Studio: one ClCompile or ClInclude item of a .vcxproj, as the VC project engine reads it.
 using System.Xml.Linq;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class VcxprojItem
     {

@@ -3,7 +3,7 @@
 // package as (VCInterop.Present).
 using System;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [AttributeUsage(AttributeTargets.Class)]
     public class PresentedAsAttribute : Attribute

@@ -5,7 +5,7 @@
 using System;
 using CompileAsOptions = Microsoft.VisualStudio.VCProjectEngine.CompileAsOptions;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCCLCompilerTool", "IVCRulePropertyStorage")]
     public class VCCLCompilerToolObject

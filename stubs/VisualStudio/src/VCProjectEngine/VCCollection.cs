@@ -6,7 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("IVCCollection")]
     public class VCCollection

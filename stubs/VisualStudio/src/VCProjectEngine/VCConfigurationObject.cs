@@ -2,7 +2,7 @@
 // project's own declaration) with its tools, its rules and its evaluated properties, from the .vcxproj.
 using System;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCConfiguration")]
     public class VCConfigurationObject

@@ -3,7 +3,7 @@
 // Visual Studio runs the step's command through cmd.exe.
 using System;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCCustomBuildTool")]
     public class VCCustomBuildToolObject

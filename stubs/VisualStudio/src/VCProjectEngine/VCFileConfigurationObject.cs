@@ -3,7 +3,7 @@
 // build, macro evaluation and its project configuration.
 using System;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCFileConfiguration")]
     public class VCFileConfigurationObject

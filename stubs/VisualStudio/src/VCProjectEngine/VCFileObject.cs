@@ -3,7 +3,7 @@
 using System;
 using System.IO;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCFile")]
     public class VCFileObject

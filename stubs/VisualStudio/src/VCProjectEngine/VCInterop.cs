@@ -11,7 +11,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public static class VCInterop
     {

@@ -6,7 +6,7 @@ using VCProjectEngine = Microsoft.VisualStudio.VCProjectEngine.VCProjectEngine;
 using VCToolFile = Microsoft.VisualStudio.VCProjectEngine.VCToolFile;
 using IVCProjectBuildService = Microsoft.VisualStudio.VCProjectEngine.IVCProjectBuildService;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class VCProjectEngineObject : VCProjectEngine
     {

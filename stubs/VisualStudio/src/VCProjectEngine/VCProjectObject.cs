@@ -2,7 +2,7 @@
 // VCProjectItem), the Object of a C++ EnvDTE.Project: its configurations from the .vcxproj and its engine.
 using System;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("VCProject")]
     public class VCProjectObject

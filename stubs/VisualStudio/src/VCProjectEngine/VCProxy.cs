@@ -7,7 +7,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     public class VCProxy : DispatchProxy
     {

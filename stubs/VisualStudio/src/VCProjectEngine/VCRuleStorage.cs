@@ -2,7 +2,7 @@
 // declaration), here ConfigurationDirectories, whose properties (IncludePath, ...) are the configuration's
 // evaluated properties in the .vcxproj.
 
-namespace VisualStudioHost
+namespace DevEnv
 {
     [PresentedAs("IVCRulePropertyStorage")]
     public class VCRuleStorage
