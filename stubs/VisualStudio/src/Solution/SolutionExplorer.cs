@@ -17,8 +17,6 @@ namespace DevEnv
 {
     public class SolutionExplorer : Panel
     {
-        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_INVISIBLE = 0x20;
-
         private SolutionModel solution;
         private SelectedItemsModel selectedItems;
 
@@ -137,11 +135,11 @@ namespace DevEnv
                 Guid set = button.Set;
                 OLECMD[] status = { new OLECMD { cmdID = (uint)button.ID } };
                 ((IOleCommandTarget)Program.Package).QueryStatus(ref set, 1, status, IntPtr.Zero);
-                if ((status[0].cmdf & OLECMDF_SUPPORTED) == 0 || (status[0].cmdf & OLECMDF_INVISIBLE) != 0)
+                if ((status[0].cmdf & (uint)OLECMDF.OLECMDF_SUPPORTED) == 0 || (status[0].cmdf & (uint)OLECMDF.OLECMDF_INVISIBLE) != 0)
                     continue;
                 menu.Items.Add(new ToolStripMenuItem(button.Text, null, (s, e) => Program.Window.Exec(button, null))
                 {
-                    Enabled = (status[0].cmdf & OLECMDF_ENABLED) != 0
+                    Enabled = (status[0].cmdf & (uint)OLECMDF.OLECMDF_ENABLED) != 0
                 });
             }
             return menu.Items.Count > 0 ? menu : null;
