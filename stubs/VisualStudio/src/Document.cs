@@ -32,6 +32,16 @@ namespace DevEnv
             get { return path; }
         }
 
+        public EnvDTE.Window ActiveWindow
+        {
+            get { return StandIn.For<EnvDTE.Window>(new DocumentWindow(this)); }
+        }
+
+        public EnvDTE.ProjectItem ProjectItem
+        {
+            get { return Program.Explorer.Solution.FindProjectItem(path); }
+        }
+
         public string Name
         {
             get { return System.IO.Path.GetFileName(path); }

@@ -10,7 +10,6 @@ namespace DevEnv
         public readonly AutomationEvents EventObjects = new AutomationEvents();
         public readonly Solution SolutionObject = new Solution();
         public readonly Documents DocumentObjects = new Documents();
-        public readonly SelectedItems SelectedItemObjects = new SelectedItems();
 
         public EnvDTE.Events Events
         {
@@ -19,7 +18,7 @@ namespace DevEnv
 
         public EnvDTE.Solution Solution
         {
-            get { return StandIn.For<ISolution>(SolutionObject); }
+            get { return Program.Explorer.Solution; }
         }
 
         public EnvDTE.Documents Documents
@@ -34,7 +33,22 @@ namespace DevEnv
 
         public EnvDTE.SelectedItems SelectedItems
         {
-            get { return StandIn.For<EnvDTE.SelectedItems>(SelectedItemObjects); }
+            get { return Program.Explorer.SelectedItems; }
+        }
+
+        public object ActiveSolutionProjects
+        {
+            get { return Program.Explorer.ActiveSolutionProjects; }
+        }
+
+        public int QueryService(ref System.Guid guidService, ref System.Guid riid, out System.IntPtr ppvObject)
+        {
+            return Program.Services.QueryService(ref guidService, ref riid, out ppvObject);
+        }
+
+        public EnvDTE80.ToolWindows ToolWindows
+        {
+            get { return StandIn.For<EnvDTE80.ToolWindows>(new ToolWindowsObject()); }
         }
 
         public EnvDTE.StatusBar StatusBar

@@ -2,5 +2,5 @@
 namespace DevEnv
 {
     /// <summary>The two interfaces of the automation object the package casts it to.</summary>
-    public interface IDte : EnvDTE.DTE, EnvDTE80.DTE2 { }
+    public interface IDte : EnvDTE.DTE, EnvDTE80.DTE2, Microsoft.VisualStudio.OLE.Interop.IServiceProvider { }
 }

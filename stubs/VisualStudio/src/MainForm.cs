@@ -36,6 +36,8 @@ namespace DevEnv
             status.Items.Add(StatusText);
             status.Items.Add(StatusProgress);
             Controls.Add(split);
+            Program.Explorer = new SolutionExplorer();
+            Controls.Add(Program.Explorer);
             Controls.Add(status);
             Controls.Add(menu);
             MainMenuStrip = menu;
@@ -46,6 +48,9 @@ namespace DevEnv
             menu.Items.Add(file);
             foreach (var table in Program.Table.Menus())
                 menu.Items.Add(PackageMenu(table.Item1, table.Item2));
+            ToolStripMenuItem build = new ToolStripMenuItem("&Build");
+            build.DropDownItems.Add("&Build Solution", null, (s, e) => ExecuteCommand("Build.BuildSolution", string.Empty));
+            menu.Items.Add(build);
             ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
             tools.DropDownItems.Add("&Options...", null, (s, e) => ExecuteCommand("Tools.Options", string.Empty));
             menu.Items.Add(tools);
@@ -135,6 +140,8 @@ namespace DevEnv
                     Exec(button, argument);
                     return;
                 }
+            if (Program.Explorer.ExecuteCommand(name, argument))
+                return;
             switch (name)
             {
                 case "Tools.Options":

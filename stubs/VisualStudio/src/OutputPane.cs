@@ -26,6 +26,11 @@ namespace DevEnv
             return OutputString(pszOutputString);
         }
 
+        public string Text
+        {
+            get { return text.Text; }
+        }
+
         public int Clear()
         {
             text.Clear();

@@ -33,6 +33,11 @@ namespace DevEnv
             return 0;
         }
 
+        public IEnumerable<Guid> PaneGuids
+        {
+            get { return panes.Keys; }
+        }
+
         public int GetPane(ref Guid rguidPane, out IVsOutputWindowPane ppPane)
         {
             return panes.TryGetValue(rguidPane, out ppPane) ? 0 : Program.E_FAIL;

@@ -28,6 +28,7 @@ namespace DevEnv
         public static Shell Shell;
         public static SolutionService Solution;
         public static OutputWindow OutputWindow;
+        public static SolutionExplorer Explorer;
         public static BelraVex.ObmeRix.ObmeRix Package;
 
         [STAThread]
@@ -96,6 +97,7 @@ namespace DevEnv
         {
             CloseSolution();
             Dte.SolutionObject.Open(path);
+            Explorer.Open(path);
             Window.Text = Path.GetFileNameWithoutExtension(path) + " - Microsoft Visual Studio (stand-in)";
             Solution.Opened();
             Dte.EventObjects.Solution.RaiseOpened();
@@ -108,6 +110,7 @@ namespace DevEnv
             Dte.EventObjects.Solution.RaiseBeforeClosing();
             Solution.Closing();
             Dte.SolutionObject.Close();
+            Explorer.Close();
             Solution.Closed();
             Dte.EventObjects.Solution.RaiseAfterClosing();
         }

@@ -1,9 +1,9 @@
-// Stands in for Visual Studio: DTE.Solution, the open solution.
+// Stands in for Visual Studio: the path of the open solution (DTE.Solution itself is SolutionExplorer's SolutionModel).
 using System.IO;
 
 namespace DevEnv
 {
-    /// <summary>The solution file given to the host (none: no solution is open) and its projects.</summary>
+    /// <summary>The solution file given to the host (none: no solution is open).</summary>
     public class Solution
     {
         public string FullName { get; private set; } = string.Empty;
@@ -16,11 +16,6 @@ namespace DevEnv
         public string FileName
         {
             get { return FullName; }
-        }
-
-        public EnvDTE.Projects Projects
-        {
-            get { return StandIn.For<EnvDTE.Projects>(new Projects()); }
         }
 
         public void Open(string path)

@@ -23,6 +23,33 @@ namespace DevEnv
             return 0;
         }
 
+        public int GetProjectEnum(uint grfEnumFlags, ref System.Guid rguidEnumOnlyThisType, out IEnumHierarchies ppenum)
+        {
+            ppenum = Program.Explorer.Solution.EnumHierarchies(grfEnumFlags, rguidEnumOnlyThisType);
+            return 0;
+        }
+
+        public int GetProjectOfUniqueName(string pszUniqueName, out IVsHierarchy ppHierarchy)
+        {
+            ProjectModel project = Program.Explorer.Solution.FindProject(pszUniqueName);
+            ppHierarchy = project != null ? Program.Explorer.Solution.Hierarchy(project) : null;
+            return project != null ? 0 : Program.E_FAIL;
+        }
+
+        public int GetProjectOfGuid(ref System.Guid rguidProjectID, out IVsHierarchy ppHierarchy)
+        {
+            ProjectModel project = Program.Explorer.Solution.FindProject(rguidProjectID);
+            ppHierarchy = project != null ? Program.Explorer.Solution.Hierarchy(project) : null;
+            return project != null ? 0 : Program.E_FAIL;
+        }
+
+        public int GetProjectTypeGuid(uint dwReserved, string pszMkProject, out System.Guid pguidProjectType)
+        {
+            ProjectModel project = Program.Explorer.Solution.FindProject(pszMkProject);
+            pguidProjectType = project != null ? new System.Guid(project.Kind) : System.Guid.Empty;
+            return project != null ? 0 : Program.E_FAIL;
+        }
+
         public void Opened()
         {
             foreach (IVsSolutionEvents sink in new List<IVsSolutionEvents>(sinks.Values))
