@@ -86,7 +86,14 @@ namespace DevEnv
         {
             int start = Position(startLine, startColumn);
             Text.Select(start, System.Math.Max(0, Position(endLine, endColumn) - start));
+            ShowCaret();
+        }
+
+        /// <summary>Scrolls to the caret and shows its line in the status bar ("Ln 5").</summary>
+        public void ShowCaret()
+        {
             Text.ScrollToCaret();
+            Program.Window.CaretPosition.Text = "Ln " + (Text.GetLineFromCharIndex(Text.SelectionStart) + 1);
         }
 
         /// <summary>The index into the text of a line (0-based) and column, kept within the text.</summary>

@@ -23,6 +23,7 @@ namespace DevEnv
         private readonly TabControl toolTabs = new TabControl { Dock = DockStyle.Fill };
         public readonly ToolStripStatusLabel StatusText = new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft };
         public readonly ToolStripProgressBar StatusProgress = new ToolStripProgressBar { Visible = false };
+        public readonly ToolStripStatusLabel CaretPosition = new ToolStripStatusLabel();
         public readonly List<ToolWindowFrame> Frames = new List<ToolWindowFrame>();
 
         public MainForm()
@@ -35,6 +36,7 @@ namespace DevEnv
             var status = new StatusStrip();
             status.Items.Add(StatusText);
             status.Items.Add(StatusProgress);
+            status.Items.Add(CaretPosition);
             Controls.Add(split);
             Controls.Add(status);
             Controls.Add(menu);

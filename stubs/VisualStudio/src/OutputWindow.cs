@@ -18,7 +18,7 @@ namespace DevEnv
 
         public OutputWindow()
         {
-            Frame = StandIn.For<IVsWindowFrame>(new ToolWindowFrame(null, ToolWindowGuid, "Output", panesView));
+            Frame = StandIn.For<IWindowFrame>(new ToolWindowFrame(null, ToolWindowGuid, "Output", panesView));
         }
 
         public int CreatePane(ref Guid rguidPane, string pszPaneName, int fInitVisible, int fClearWithSolution)

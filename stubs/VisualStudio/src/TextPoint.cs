@@ -1,4 +1,4 @@
-// Stands in for Visual Studio: EnvDTE.TextPoint, a place in a document's text.
+// Stands in for Visual Studio: EnvDTE.TextPoint (and VirtualPoint), a place in a document's text.
 namespace DevEnv
 {
     /// <summary>A line of a document (1-based, as DTE counts).</summary>

@@ -16,9 +16,9 @@ namespace DevEnv
             get { return document.Text.GetLineFromCharIndex(document.Text.SelectionStart + document.Text.SelectionLength) + 1; }
         }
 
-        public EnvDTE.TextPoint TopPoint
+        public EnvDTE.VirtualPoint TopPoint
         {
-            get { return StandIn.For<EnvDTE.TextPoint>(new TextPoint(document.Text.GetLineFromCharIndex(document.Text.SelectionStart) + 1)); }
+            get { return StandIn.For<EnvDTE.VirtualPoint>(new TextPoint(document.Text.GetLineFromCharIndex(document.Text.SelectionStart) + 1)); }
         }
 
         public string Text
@@ -30,7 +30,7 @@ namespace DevEnv
         {
             int start = document.Position(Line - 1, 0);
             document.Text.Select(start, Select ? document.Position(Line, 0) - start : 0);
-            document.Text.ScrollToCaret();
+            document.ShowCaret();
         }
 
         /// <summary>Selects the caret's whole line with its line end.</summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell.Interop;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
@@ -24,12 +25,22 @@ namespace DevEnv
             return 0;
         }
 
+        /// <summary>
+        /// The frame of a tool window already created (null if there is none), or of a shell window made on demand
+        /// (FTW_fForceCreate): the Output window, or the Find and Replace window, which the host only shows empty.
+        /// </summary>
         public int FindToolWindow(uint grfFTW, ref Guid rguidPersistenceSlot, out IVsWindowFrame ppWindowFrame)
         {
-            if (!toolWindows.TryGetValue(rguidPersistenceSlot, out ppWindowFrame)
-                && rguidPersistenceSlot == OutputWindow.ToolWindowGuid && (grfFTW & (uint)__VSFINDTOOLWIN.FTW_fForceCreate) != 0)
-                toolWindows[rguidPersistenceSlot] = ppWindowFrame = Program.OutputWindow.Frame;
-            return ppWindowFrame != null ? 0 : Program.E_FAIL;
+            if (toolWindows.TryGetValue(rguidPersistenceSlot, out ppWindowFrame) || (grfFTW & (uint)__VSFINDTOOLWIN.FTW_fForceCreate) == 0)
+                return 0;
+            if (rguidPersistenceSlot == OutputWindow.ToolWindowGuid)
+                ppWindowFrame = Program.OutputWindow.Frame;
+            else if (rguidPersistenceSlot == new Guid(EnvDTE.Constants.vsWindowKindFindReplace))
+                ppWindowFrame = StandIn.For<IWindowFrame>(new ToolWindowFrame(null, rguidPersistenceSlot, "Find and Replace", new Panel()));
+            else
+                return Program.E_FAIL;
+            toolWindows[rguidPersistenceSlot] = ppWindowFrame;
+            return 0;
         }
 
         /// <summary>Modal dialogs of the package are shown while the main window stays as it is.</summary>
