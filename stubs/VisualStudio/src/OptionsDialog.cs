@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
@@ -11,15 +12,15 @@ namespace DevEnv
 {
     /// <summary>
     /// The pages of the package's ProvideOptionPage registrations, listed by their category and page names; a page's
-    /// window is asked from the package (IVsPackage.GetPropertyPage) and shown beside the list. OK applies every page
-    /// shown, as Visual Studio's property sheet does.
+    /// window is shown beside the list. OK applies every page opened, as Visual Studio's property sheet does.
     /// </summary>
     public class OptionsDialog : Form
     {
         private readonly ListBox pages = new ListBox { Dock = DockStyle.Left, Width = 260, IntegralHeight = false };
         private readonly Panel pagePanel = new Panel { Dock = DockStyle.Fill };
         private readonly List<Type> registrations = new List<Type>();
-        private readonly Dictionary<Guid, Control> shown = new Dictionary<Guid, Control>();
+        private readonly Dictionary<Type, Control> shown = new Dictionary<Type, Control>();
+        private readonly List<DialogPage> opened = new List<DialogPage>();
 
         /// <summary>Opens at the page whose GUID is given (Tools.Options' argument), or at the first page.</summary>
         public OptionsDialog(string pageGuid)
@@ -61,19 +62,49 @@ namespace DevEnv
             return new ResourceManager().LoadResourceString(ref package, 0, "@" + resourceId, out text) == 0 ? text : name;
         }
 
+        /// <summary>
+        /// The page's window. Visual Studio asks IVsPackage.GetPropertyPage; under Mono that fails for this package (it
+        /// reads every option page registration, and the WPF pages' types can't load without WPF), and so does the
+        /// package's GetDialogPage, since DialogPage's constructor needs Microsoft.Internal.VisualStudio.Interop, which
+        /// only an installed Visual Studio has. So the host makes the page without its constructor (as the Standalone's
+        /// options dialog does) and shows the page's default window, a property grid of its properties.
+        /// </summary>
         private void ShowPage(Type pageType)
         {
-            Guid page = pageType.GUID;
             Control window;
-            if (!shown.TryGetValue(page, out window))
+            if (!shown.TryGetValue(pageType, out window))
             {
-                VSPROPSHEETPAGE[] sheet = new VSPROPSHEETPAGE[1];
-                ((IVsPackage)Program.Package).GetPropertyPage(ref page, sheet);
-                shown[page] = window = Control.FromHandle(sheet[0].hwndDlg);
+                try
+                {
+                    DialogPage page = (DialogPage)FormatterServices.GetUninitializedObject(pageType);
+                    window = new PropertyGrid { SelectedObject = page };
+                    opened.Add(page);
+                }
+                catch (Exception e)
+                {
+                    window = new Label { Text = (e.InnerException ?? e).Message };
+                }
                 window.Dock = DockStyle.Fill;
+                shown[pageType] = window;
             }
             pagePanel.Controls.Clear();
             pagePanel.Controls.Add(window);
+        }
+
+        /// <summary>OK: each page opened is applied (DialogPage.OnApply, as the property sheet's PSN_APPLY does) and saved.</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            if (DialogResult != DialogResult.OK)
+                return;
+            foreach (DialogPage page in opened)
+            {
+                Type arguments = typeof(DialogPage).GetNestedType("PageApplyEventArgs", BindingFlags.NonPublic);
+                object apply = Activator.CreateInstance(arguments);
+                typeof(DialogPage).GetMethod("OnApply", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new[] { apply });
+                if (arguments.GetProperty("ApplyBehavior").GetValue(apply).ToString() == "Apply")
+                    page.SaveSettingsToStorage();
+            }
         }
     }
 }
