@@ -35,7 +35,7 @@ namespace Core.Tests
             File.WriteAllText(Path.Combine(folder, "App", "App.vcxproj"),
                 "<Project xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">" +
                 "<ItemGroup><ProjectConfiguration Include=\"Debug|Win32\" /></ItemGroup>" +
-                "<PropertyGroup><PlatformToolset>v110</PlatformToolset></PropertyGroup>" +
+                "<PropertyGroup><PlatformToolset>v140</PlatformToolset></PropertyGroup>" +
                 "<ItemDefinitionGroup><ClCompile><PreprocessorDefinitions>WIN32;_DEBUG</PreprocessorDefinitions></ClCompile></ItemDefinitionGroup>" +
                 "<ItemGroup><ClCompile Include=\"same.cpp\" /><ClCompile Include=\"clean.cpp\" /></ItemGroup></Project>");
             File.WriteAllLines(Path.Combine(folder, "App", "same.cpp"), new[] { "int same(int a, int b)", "{", "    return a == b && a == b;", "}" });

@@ -21,7 +21,7 @@ namespace BelraVex.ObmeRix.CommonTypes
         /// Visual Studio versions (registry version numbers) whose C++ compilers are supported,
         /// oldest first.
         /// </summary>
-        public static readonly string[] SupportedMSVC = { "8.0", "9.0", "10.0", "11.0" };
+        public static readonly string[] SupportedMSVC = { "8.0", "9.0", "10.0", "11.0", "12.0", "14.0" };
 
         /// <summary>
         /// Product name: the C++ analyzer's process name, the name of the user's data folder and
