@@ -54,9 +54,9 @@ namespace DevEnv
         }
 
         /// <summary>DTE.MainWindow's window handle.</summary>
-        public int HWnd
+        public IntPtr HWnd
         {
-            get { return (int)Handle; }
+            get { return Handle; }
         }
 
         public string Caption

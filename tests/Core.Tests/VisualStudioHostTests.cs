@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BelraVex.ObmeRix;
+using BelraVex.ObmeRix.CommonTypes;
+using BelraVex.ObmeRix.Plog;
+using Xunit;
+
+namespace Core.Tests
+{
+    /// <summary>The package in the Visual Studio stand-in (devenv.exe): a report opened by its menu command.</summary>
+    public class VisualStudioHostTests
+    {
+        [Fact]
+        public void OpenAnalysisReportListsTheReportInTheResultsWindow()
+        {
+            IObmeRixPlugin oldPlugin = ProcessingEngine.PluginInstance;
+            using (var dir = new TempDir())
+            {
+                File.WriteAllText(dir.File("App.sln"), string.Empty);
+                using (var controller = new PlogController())
+                {
+                    ErrorInfo incorrect;
+                    controller.AppendMessages(new[] { Message("V501", 5), Message("V559", 8) }, out incorrect);
+                    controller.FillMetadataTable(dir.File("App.sln"), "VS2015");
+                    controller.WritePlog(dir.File("App.plog"), WriteMode.Full, dir.File("App.sln"), "VS2015");
+                }
+                try
+                {
+                    DevEnv.Program.Start();
+                    DevEnv.Program.Window.Show();
+                    DevEnv.Program.Shell.ShellIsUp();
+                    DevEnv.Program.Window.ExecuteCommand("ObmeRix.OpenAnalysisReport", dir.File("App.plog"));
+
+                    var results = BelraVex.ObmeRix.ObmeRix.EVBENORErrorList_pane.control;
+                    var watch = Stopwatch.StartNew();
+                    while ((results.VisibleRowsCount < 2 || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 20000)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Assert.Equal(2, results.VisibleRowsCount);
+                    Assert.Equal(new[] { "V501", "V559" }, results.Plog.GetMessages(false).Select(m => m.ErrorCode).OrderBy(c => c));
+                    Assert.Equal(dir.File("App.plog"), results.CurrentLogFile);
+                }
+                finally
+                {
+                    DevEnv.Program.Window.Close();
+                    ProcessingEngine.PluginInstance = oldPlugin;
+                }
+            }
+        }
+
+        private static ErrorInfo Message(string code, int line)
+        {
+            return new ErrorInfo
+            {
+                ErrorCode = code, Message = "message " + line, FileName = "/src/a.cpp", LineNumber = line, Level = 1,
+                AnalyzerType = AnalyzerType.General, ProjectNames = new List<string> { "App" },
+            };
+        }
+    }
+}
