@@ -16,7 +16,7 @@ namespace DevEnv
     /// </summary>
     public class MainForm : Form
     {
-        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_LATCHED = 4, OLECMDF_INVISIBLE = 0x20;
+        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_LATCHED = 4, OLECMDF_INVISIBLE = 0x10;
 
         private readonly MenuStrip menu = new MenuStrip();
         private readonly TabControl documentTabs = new TabControl { Dock = DockStyle.Fill };
