@@ -32,11 +32,23 @@ namespace Core.Tests
                     DevEnv.Program.Start();
                     DevEnv.Program.Window.Show();
                     DevEnv.Program.Shell.ShellIsUp();
+                    // A file that is not a report first: its error is logged (command-line mode), and the report after it opens.
+                    File.WriteAllBytes(dir.File("Bad.plog"), new byte[] { 0x3c, 0xff, 0xfe, 0x00, 0x81 });
+                    ProcessingEngine.Instance.RunFromCommandLine = true;
+                    Utility.ExceptionsLogName = dir.File("errors.txt");
+                    DevEnv.Program.Window.ExecuteCommand("ObmeRix.OpenAnalysisReport", dir.File("Bad.plog"));
+                    var watch = Stopwatch.StartNew();
+                    while ((!File.Exists(Utility.ExceptionsLogName) || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 60000)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Assert.True(File.Exists(Utility.ExceptionsLogName), "the bad file's error is reported");
                     DevEnv.Program.Window.ExecuteCommand("ObmeRix.OpenAnalysisReport", dir.File("App.plog"));
 
                     var results = BelraVex.ObmeRix.ObmeRix.EVBENORErrorList_pane.control;
-                    var watch = Stopwatch.StartNew();
-                    while ((results.VisibleRowsCount < 2 || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 20000)
+                    watch.Restart();
+                    while ((results.VisibleRowsCount < 2 || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 60000)
                     {
                         System.Windows.Forms.Application.DoEvents();
                         Thread.Sleep(20);
@@ -48,6 +60,8 @@ namespace Core.Tests
                 finally
                 {
                     DevEnv.Program.Window.Close();
+                    ProcessingEngine.Instance.RunFromCommandLine = false;
+                    Utility.ExceptionsLogName = string.Empty;
                     ProcessingEngine.PluginInstance = oldPlugin;
                 }
             }

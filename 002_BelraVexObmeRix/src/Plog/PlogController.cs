@@ -793,14 +793,21 @@ namespace BelraVex.ObmeRix.Plog
                 DtdProcessing = DtdProcessing.Prohibit,
                 XmlResolver = null
             };
-            using (XmlReader reader = XmlReader.Create(filename, readerSettings))
+            try
             {
-                // ReadXml adds rows to the existing tables; rows with a duplicate key replace or
-                // throw according to the table rules.
-                readMode = set.ReadXml(reader);
+                using (XmlReader reader = XmlReader.Create(filename, readerSettings))
+                {
+                    // ReadXml adds rows to the existing tables; rows with a duplicate key replace or
+                    // throw according to the table rules.
+                    readMode = set.ReadXml(reader);
+                }
             }
-            // Detaches the tables so the model owns them again and the DataSet can be dropped.
-            set.Tables.Clear();
+            finally
+            {
+                // Detaches the tables so the model owns them again and the DataSet can be dropped, also when the
+                // file can't be read.
+                set.Tables.Clear();
+            }
 
             this._model.FullTable.DefaultView.RowFilter = filterCache;
             this._model.FullTable.DefaultView.AllowNew = false;
