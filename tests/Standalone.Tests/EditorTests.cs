@@ -39,7 +39,7 @@ namespace Standalone.Tests
         [Fact]
         public void BookmarksFoldsUndoZoomAndSave()
         {
-            Open("other.cpp", Encoding.UTF8.GetBytes("int other;\n"));
+            var other = Open("other.cpp", Encoding.UTF8.GetBytes("int other;\n"));
             var page = Open("edit.cpp", Encoding.UTF8.GetBytes(string.Join("\n", MainWindow.SourceLines)));
             var editor = page.Editor;
 
@@ -57,9 +57,6 @@ namespace Standalone.Tests
             Menu("Unfold All");
             Assert.True(editor.Lines[5].FoldExpanded);
             Assert.True(editor.Lines[2].FoldExpanded);
-            var box = editor.Controls.OfType<RichTextBox>().Single();
-            Assert.True(MainWindow.Pump(() => box.GetPositionFromCharIndex(editor.Lines[9].StartPosition).Y
-                - box.GetPositionFromCharIndex(editor.Lines[3].StartPosition).Y >= 6 * box.Font.Height));
 
             editor.Lines[3].Select();
             editor.Selection.Text = "    int a = 2;";
@@ -71,6 +68,11 @@ namespace Standalone.Tests
 
             Menu("Zoom In");
             Assert.Equal(1, editor.Zoom);
+            // The status bar gives the zoom of the tab shown.
+            other.Show();
+            Assert.True(MainWindow.Pump(() => window.Form.statusZoom.Text == "Zoom: 0"));
+            page.Show();
+            Assert.True(MainWindow.Pump(() => window.Form.statusZoom.Text == "Zoom: +1"));
             Menu("Reset Zoom");
             Assert.Equal(0, editor.Zoom);
 

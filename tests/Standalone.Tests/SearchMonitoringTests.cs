@@ -10,6 +10,7 @@ using BelraVex.ObmeRix;
 using BelraVex.ObmeRix.Standalone;
 using BelraVex.ObmeRix.StandaloneEngine;
 using BelraVex.ObmeRix.UI;
+using BelraVex.ObmeRix.UI.DynamicErrorList;
 using Xunit;
 using Action = System.Action;
 using Application = System.Windows.Forms.Application;
@@ -31,31 +32,27 @@ namespace Standalone.Tests
         }
 
         [Fact]
-        public void AnalyzedIncludeLinesLetTheEditorOpenTheIncludedFile()
+        public void CheckedFolderLetsTheEditorOpenTheIncludedFile()
         {
             // Lower-case path: DependencyManager keeps paths lower-cased (as on Windows), and Mono's IOMAP maps '\\' but not case.
             string folder = Path.Combine(Path.GetTempPath(), "standalone-search-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string source = Path.Combine(folder, "main.c"), header = Path.Combine(folder, "util.h");
-            string[] lines = { "#include \"util.h\"", "int main(void) { struct point p = { 1 }; return p.x; }" };
+            string[] lines = { "#include \"util.h\"", "int main(void) { struct point p = { 1 }; return p.x - p.x; }" };
             File.WriteAllLines(source, lines);
             File.WriteAllText(header, "struct point { int x; };\n");
             File.WriteAllLines(Path.ChangeExtension(source, ".i"), new[]
             {
                 "# 1 \"" + source + "\"", "# 1 \"" + header + "\" 1", "struct point { int x; };", "# 2 \"" + source + "\" 2", lines[1]
             });
-            var item = new StandaloneProjectItem
-            {
-                SourcefileName = source,
-                PreprocessedFilename = Path.ChangeExtension(source, ".i"),
-                Language = "C",
-                Platfrom = "Win32",
-                SystemInclRoot = new List<string>(),
-                Preprocessor = PreprocessorEnum.VisualCPP
-            };
             try
             {
-                ProcessingEngine.Instance.ProcessFiles(new List<IProcessableItem> { item }, false, true, false, false);
+                // Analysis > Check Preprocessed Files in Folder, with the folder chosen.
+                window.Form.AnalyzeFilesInFolder(folder);
+                Assert.True(MainWindow.Pump(() => !ProcessingStarted.IsRunning
+                    && DynamicErrorListControl.Instance.Plog.GetMessages(false).Any(m => m.FileName.EndsWith("main.c"))));
+                // The run's suppressed messages go to the base beside the checked folder.
+                Assert.Equal(folder + ".suppress", StandaloneTool.instance.GetSuppressFilePath(string.Empty));
 
                 Assert.True(StandaloneTool.instance.OpenFileInIDEAndNavigateTo(source, 0, 1));
                 var menu = ((EditorPage)window.Form.ActiveDocument).Editor.ContextMenuStrip;
@@ -69,6 +66,8 @@ namespace Standalone.Tests
             }
             finally
             {
+                ProcessingEngine.Instance.LoadLog(window.Report);
+                MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1 && !ProcessingStarted.IsRunning);
                 Directory.Delete(folder, true);
             }
         }

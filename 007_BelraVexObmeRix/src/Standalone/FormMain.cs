@@ -242,6 +242,8 @@ namespace BelraVex.ObmeRix.Standalone
                 page.Editor.NextBookmarkClick += (sender, e) => NextBookmark(page.Editor);
                 page.Editor.PreviousBookmarkClick += (sender, e) => PreviousBookmark(page.Editor);
             }
+            // The pane shows one tab at a time: another tab shown changes the zoom in the status bar.
+            tab.VisibleChanged += (sender, e) => UpdateZoomStatus();
             tab.Show(dockPanel, DockState.Document);
         }
 
@@ -348,6 +350,12 @@ namespace BelraVex.ObmeRix.Standalone
                     return;
                 folder = fbd.SelectedPath;
             }
+            AnalyzeFilesInFolder(folder);
+        }
+
+        /// <summary>Checks the preprocessed files found in the folder and its subfolders.</summary>
+        public void AnalyzeFilesInFolder(string folder)
+        {
             if (!ProcessingEngine.Instance.LogModificationCheck(ProcessingEngine.LogModificationCheckType.OnFileProcessing))
                 return;
 
@@ -393,7 +401,7 @@ namespace BelraVex.ObmeRix.Standalone
             dialog.Shown += (sender, e) => search.Start();
             dialog.ShowDialog(this);
 
-            if (completed && items.Count > 0)
+            if (completed)
             {
                 // The run's suppressed messages are kept beside the checked folder, named after it, as a
                 // project's are beside the project (SuppressionUtils.GetSuppressPath).
