@@ -10,7 +10,7 @@ namespace Core.Tests
     /// <summary>
     /// Check Solution from the command line of the Visual Studio stand-in (bin/devenv.exe): the package collects the C++
     /// project's files and compiler settings through the host's solution, runs the C++ analyzer stand-in on them, writes
-    /// the .plog and exits.
+    /// the .plog and exits. The configuration's defines count: the finding under #else of its _DEBUG is not reported.
     /// </summary>
     public class CheckSolutionCommandTests
     {
@@ -38,7 +38,7 @@ namespace Core.Tests
                 "<PropertyGroup><PlatformToolset>v140</PlatformToolset></PropertyGroup>" +
                 "<ItemDefinitionGroup><ClCompile><PreprocessorDefinitions>WIN32;_DEBUG</PreprocessorDefinitions></ClCompile></ItemDefinitionGroup>" +
                 "<ItemGroup><ClCompile Include=\"same.cpp\" /><ClCompile Include=\"clean.cpp\" /></ItemGroup></Project>");
-            File.WriteAllLines(Path.Combine(folder, "App", "same.cpp"), new[] { "int same(int a, int b)", "{", "    return a == b && a == b;", "}" });
+            File.WriteAllLines(Path.Combine(folder, "App", "same.cpp"), new[] { "int same(int a, int b)", "{", "#ifdef _DEBUG", "    return a == b && a == b;", "#else", "    return a - a;", "#endif", "}" });
             File.WriteAllLines(Path.Combine(folder, "App", "clean.cpp"), new[] { "int add(int a, int b)", "{", "    return a + b;", "}" });
             string plog = Path.Combine(folder, "out.plog");
 
@@ -66,7 +66,7 @@ namespace Core.Tests
                     Assert.Equal(Path.Combine(folder, "App.sln"), solution);
                     var finding = reader.GetMessages(false).Single();
                     Assert.Equal("V501", finding.ErrorCode);
-                    Assert.Equal(3, finding.LineNumber);
+                    Assert.Equal(4, finding.LineNumber);
                     Assert.EndsWith("same.cpp", finding.FileName);
                 }
             }

@@ -4,13 +4,15 @@
  * ProcessingEngine (003) and CLMonitor (001) start it from the program folder:
  *   EVBENOR-Studio.exe --cfg "<source>.EVBENOR-Studio.cfg"
  *     reads the .cfg (source-file, i-file, skip-cl-exe, analysis-mode, exclude-path, trial-code,
- *     display-dependencies, ...), reads the preprocessed file (i-file when skip-cl-exe = yes, else
- *     the source file as it is), performs the checks of Checks.cs on its text and prints one line
+ *     display-dependencies, cl-params, ...), reads the preprocessed file (i-file when skip-cl-exe =
+ *     yes, else the source file preprocessed by gcc with the -D, -U and -I of cl-params, see
+ *     Preprocessor.cs), performs the checks of Checks.cs on its text and prints one line
  *     per finding in the form Common.GetErrorInfo parses (OutputMarkers), after the
  *     "<}include{>" dependency lines when display-dependencies = yes. Findings in system headers
  *     (gcc marker flag 3) and in excluded paths are not printed; "//-Vnnn" on the line marks a
- *     false alarm. language, preprocessor, platform, timeout and the other keys change nothing
- *     in these checks (both marker styles are read whatever the preprocessor).
+ *     false alarm. preprocessor, platform, timeout and the other keys change nothing in these
+ *     checks (both marker styles are read whatever the preprocessor); language only picks C or C++
+ *     for gcc.
  *   EVBENOR-Studio.exe --analyzer-db-file "<file> " --stage finish
  *     the finish stage: prints nothing, exit code 0 (the stand-in keeps no cross-file data).
  * Licence and trial, as the other programs: an entered licence is read from the user's
@@ -68,8 +70,17 @@ namespace BelraVex.ObmeRix.CppAnalyzer
                 bool trial = license.RegistrationState != LicenseInfo.RegistrationStates.Valid
                              && cfg.Get("trial-code") != TrialCode(Path.GetFileName(sourceFile.ToLower())).ToString();
 
-                string analyzedFile = cfg.IsYes("skip-cl-exe") ? cfg.Get("i-file") ?? sourceFile : sourceFile;
+                bool preprocess = !cfg.IsYes("skip-cl-exe");
+                string errors = null;
+                string analyzedFile = preprocess ? Preprocessor.Run(cfg, sourceFile, out errors) : cfg.Get("i-file") ?? sourceFile;
+                if (analyzedFile == null)
+                {
+                    Console.Error.Write(errors);
+                    return 1;
+                }
                 PreprocessedFile text = PreprocessedFile.Read(analyzedFile, sourceFile);
+                if (preprocess)
+                    File.Delete(analyzedFile);
 
                 if (cfg.IsYes("display-dependencies"))
                 {
