@@ -458,7 +458,8 @@ namespace BelraVex.ObmeRix.CLMonitoring
                 {
                     uint[] currentPID = QueryInformationProcess.GetProcessIds();
 
-                    // Forgets PIDs that have exited so that a reused PID is queried again.
+                    // Forgets PIDs that have exited so that a reused PID is queried again, and those
+                    // that ran exec since they were read, so that they are queried again below.
                     for (int i = ListPID.Count - 1; i >= 0; i--)
                     {
                         uint leftPID = ListPID[i];
@@ -471,7 +472,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
                                 break;
                             }
                         }
-                        if (!isExists)
+                        if (!isExists || QueryInformationProcess.HasExecutedSinceRead(leftPID))
                         {
                             ListPID.RemoveAt(i);
                         }

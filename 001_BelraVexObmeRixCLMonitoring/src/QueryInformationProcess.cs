@@ -28,9 +28,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
         /// <summary>
         /// A child between fork and exec still runs its parent's image; it is listed only once it
-        /// runs its own program, as Windows lists a new process with its image. A process that was
-        /// read before it ran exec (a shell's last command) is left out once, so that it is read
-        /// again with its new image.
+        /// runs its own program, as Windows lists a new process with its image.
         /// </summary>
         public static uint[] GetProcessIds()
         {
@@ -38,15 +36,21 @@ namespace BelraVex.ObmeRix.CLMonitoring
             foreach (string dir in Directory.EnumerateDirectories("/proc"))
             {
                 uint pid;
-                string readImage;
-                if (!uint.TryParse(Path.GetFileName(dir), out pid) || IsForkedNotExecuted(pid))
-                    continue;
-                if (readImages.TryGetValue(pid, out readImage) && readImage != ReadLink(dir + "/exe"))
-                    readImages.TryRemove(pid, out readImage);
-                else
+                if (uint.TryParse(Path.GetFileName(dir), out pid) && !IsForkedNotExecuted(pid))
                     ids.Add(pid);
             }
             return ids.ToArray();
+        }
+
+        /// <summary>
+        /// True, once, for a process that was read before it ran exec (a shell's last command), so
+        /// that it is read again with its new image in the same pass.
+        /// </summary>
+        public static bool HasExecutedSinceRead(uint pid)
+        {
+            string readImage;
+            return readImages.TryGetValue(pid, out readImage) && readImage != ReadLink("/proc/" + pid + "/exe")
+                && readImages.TryRemove(pid, out readImage);
         }
 
         /// <summary>The image each process ran when its command line was read.</summary>
