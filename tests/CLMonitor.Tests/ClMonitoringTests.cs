@@ -81,13 +81,15 @@ namespace CLMonitor.Tests
         /// A compiler started from a script: the shell's child runs the shell's image until it execs
         /// the compiler (here a second later); the run is caught once, as that process, not as one of
         /// the compiler's own children before they exec. The script's own last command is exec'd in
-        /// the shell's process, which was listed as the shell: it is caught as well.
+        /// the shell's process, which was listed as the shell: it is caught as well. Each source
+        /// (ten thousand statements) takes gcc most of a second, so a poll can't miss it.
         /// </summary>
         [Fact]
         public void Monitoring_CatchesCompilerThatAScriptsChildExecsLater()
         {
-            File.WriteAllText(Path.Combine(dir, "a.c"), "int a(void) { return 0; }\n");
-            File.WriteAllText(Path.Combine(dir, "b.c"), "int b(void) { return 0; }\n");
+            string body = "#define T(x) x x x x x x x x x x\nint f(void) { int s = 0; T(T(T(T(s = s * 3 + 1;)))) return s; }\n";
+            File.WriteAllText(Path.Combine(dir, "a.c"), body);
+            File.WriteAllText(Path.Combine(dir, "b.c"), body);
             var monitor = new ClMonitoring(new TraceSource("CLMonitor.Tests"));
             MonitoringCompletedEventArgs result = null;
             var completed = new ManualResetEventSlim();
