@@ -4,9 +4,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using Microsoft.VisualStudio.Settings;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
+using Microsoft.VisualStudio.Threading;
 
 namespace DevEnv
 {
@@ -77,6 +80,10 @@ namespace DevEnv
                 try
                 {
                     DialogPage page = (DialogPage)FormatterServices.GetUninitializedObject(pageType);
+                    // The settings store the constructor would set up and SaveSettingsToStorage reads: DialogPage asks
+                    // its site for SVsSettingsPersistenceManager, and a page of this host has none, so there is none.
+                    typeof(DialogPage).GetField("settingsManager2Lazy", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .SetValue(page, new AsyncLazy<ISettingsManager2>(() => Task.FromResult<ISettingsManager2>(null)));
                     window = new PropertyGrid { SelectedObject = page };
                     opened.Add(page);
                 }
@@ -91,7 +98,10 @@ namespace DevEnv
             pagePanel.Controls.Add(window);
         }
 
-        /// <summary>OK: each page opened is applied (DialogPage.OnApply, as the property sheet's PSN_APPLY does) and saved.</summary>
+        /// <summary>
+        /// OK: each page opened is applied (DialogPage.OnApply, as the property sheet's PSN_APPLY does; DialogPage's own
+        /// OnApply saves the page with SaveSettingsToStorage).
+        /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             base.OnFormClosed(e);
@@ -99,11 +109,8 @@ namespace DevEnv
                 return;
             foreach (DialogPage page in opened)
             {
-                Type arguments = typeof(DialogPage).GetNestedType("PageApplyEventArgs", BindingFlags.NonPublic);
-                object apply = Activator.CreateInstance(arguments);
+                object apply = Activator.CreateInstance(typeof(DialogPage).GetNestedType("PageApplyEventArgs", BindingFlags.NonPublic));
                 typeof(DialogPage).GetMethod("OnApply", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new[] { apply });
-                if (arguments.GetProperty("ApplyBehavior").GetValue(apply).ToString() == "Apply")
-                    page.SaveSettingsToStorage();
             }
         }
     }
