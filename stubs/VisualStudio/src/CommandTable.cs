@@ -58,10 +58,15 @@ namespace DevEnv
                 string menuName = (string)strings.Element(ns + "CommandName") ?? Regex.Replace((string)strings.Element(ns + "ButtonText"), "[^A-Za-z0-9]", "");
                 var groups = new List<List<Button>>();
                 foreach (XElement group in Children(commands.Element(ns + "Groups").Elements(ns + "Group"), menuId))
-                    groups.Add(Children(commands.Element(ns + "Buttons").Elements(ns + "Button"), (string)group.Attribute("id"))
-                        .Select(b => MakeButton(b, menuName)).ToList());
+                    groups.Add(Group((string)group.Attribute("id"), menuName));
                 yield return Tuple.Create((string)strings.Element(ns + "ButtonText"), groups);
             }
+        }
+
+        /// <summary>The buttons whose parent is the group, in the table's order, named after the menu given (none: no name).</summary>
+        public List<Button> Group(string groupId, string menuName)
+        {
+            return Children(commands.Element(ns + "Buttons").Elements(ns + "Button"), groupId).Select(b => MakeButton(b, menuName)).ToList();
         }
 
         /// <summary>Every button of the menus, for finding a command by its DTE name.</summary>
@@ -100,7 +105,7 @@ namespace DevEnv
                 Set = guids[(string)button.Attribute("guid")],
                 ID = ids[(string)button.Attribute("id")],
                 Text = text,
-                Name = menuName + "." + Regex.Replace(text, "[^A-Za-z0-9]", ""),
+                Name = menuName == null ? null : menuName + "." + Regex.Replace(text, "[^A-Za-z0-9]", ""),
                 CommandWellOnly = button.Elements(ns + "CommandFlag").Any(flag => flag.Value == "CommandWellOnly"),
                 Bindings = Bindings(guids[(string)button.Attribute("guid")], ids[(string)button.Attribute("id")])
             };

@@ -16,8 +16,6 @@ namespace DevEnv
     /// </summary>
     public class MainForm : Form
     {
-        private const uint OLECMDF_SUPPORTED = 1, OLECMDF_ENABLED = 2, OLECMDF_LATCHED = 4, OLECMDF_INVISIBLE = 0x10;
-
         private readonly MenuStrip menu = new MenuStrip();
         private readonly TabControl documentTabs = new TabControl { Dock = DockStyle.Fill };
         private readonly TabControl toolTabs = new TabControl { Dock = DockStyle.Fill };
@@ -98,16 +96,16 @@ namespace DevEnv
             return top;
         }
 
-        /// <summary>Asks the package's command target whether the command is visible, enabled and checked.</summary>
-        private void QueryStatus(ToolStripMenuItem item)
+        /// <summary>Asks the package's command target whether the item's command (its Tag) is visible, enabled and checked.</summary>
+        public void QueryStatus(ToolStripMenuItem item)
         {
             CommandTable.Button button = (CommandTable.Button)item.Tag;
             Guid set = button.Set;
             OLECMD[] status = { new OLECMD { cmdID = (uint)button.ID } };
             ((IOleCommandTarget)Program.Package).QueryStatus(ref set, 1, status, IntPtr.Zero);
-            item.Visible = (status[0].cmdf & OLECMDF_SUPPORTED) != 0 && (status[0].cmdf & OLECMDF_INVISIBLE) == 0;
-            item.Enabled = (status[0].cmdf & OLECMDF_ENABLED) != 0;
-            item.Checked = (status[0].cmdf & OLECMDF_LATCHED) != 0;
+            item.Visible = (status[0].cmdf & (uint)OLECMDF.OLECMDF_SUPPORTED) != 0 && (status[0].cmdf & (uint)OLECMDF.OLECMDF_INVISIBLE) == 0;
+            item.Enabled = (status[0].cmdf & (uint)OLECMDF.OLECMDF_ENABLED) != 0;
+            item.Checked = (status[0].cmdf & (uint)OLECMDF.OLECMDF_LATCHED) != 0;
         }
 
         /// <summary>Executes a package command through its command target, with its argument as a VARIANT.</summary>

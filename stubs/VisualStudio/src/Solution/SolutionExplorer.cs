@@ -7,10 +7,8 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using EnvDTE;
 using Microsoft.VisualStudio;
-using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Shell.Interop;
 
 namespace DevEnv
@@ -118,29 +116,14 @@ namespace DevEnv
         /// </summary>
         private ContextMenuStrip ContextMenuFor(string kind)
         {
-            XNamespace ns = "http://schemas.microsoft.com/VisualStudio/2005-10-18/CommandTable";
-            XElement table = XDocument.Load(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeRix.vsct")).Root;
-            string group = kind == "project" ? "grpProjectNode" : "grpItemNode";
             ContextMenuStrip menu = new ContextMenuStrip();
-            foreach (XElement element in table.Descendants(ns + "Button").Where(b => b.Elements(ns + "Parent").Any(p => (string)p.Attribute("id") == group)))
+            foreach (CommandTable.Button button in Program.Table.Group(kind == "project" ? "grpProjectNode" : "grpItemNode", null))
             {
-                XElement symbol = table.Descendants(ns + "GuidSymbol").First(g => (string)g.Attribute("name") == (string)element.Attribute("guid"));
-                string id = (string)symbol.Elements(ns + "IDSymbol").First(i => (string)i.Attribute("name") == (string)element.Attribute("id")).Attribute("value");
-                CommandTable.Button button = new CommandTable.Button
-                {
-                    Set = new Guid((string)symbol.Attribute("value")),
-                    ID = Convert.ToInt32(id, id.StartsWith("0x") ? 16 : 10),
-                    Text = (string)element.Element(ns + "Strings").Element(ns + "ButtonText")
-                };
-                Guid set = button.Set;
-                OLECMD[] status = { new OLECMD { cmdID = (uint)button.ID } };
-                ((IOleCommandTarget)Program.Package).QueryStatus(ref set, 1, status, IntPtr.Zero);
-                if ((status[0].cmdf & (uint)OLECMDF.OLECMDF_SUPPORTED) == 0 || (status[0].cmdf & (uint)OLECMDF.OLECMDF_INVISIBLE) != 0)
-                    continue;
-                menu.Items.Add(new ToolStripMenuItem(button.Text, null, (s, e) => Program.Window.Exec(button, null))
-                {
-                    Enabled = (status[0].cmdf & (uint)OLECMDF.OLECMDF_ENABLED) != 0
-                });
+                CommandTable.Button command = button;
+                ToolStripMenuItem item = new ToolStripMenuItem(button.Text, null, (s, e) => Program.Window.Exec(command, null)) { Tag = button };
+                Program.Window.QueryStatus(item);
+                if (item.Available)
+                    menu.Items.Add(item);
             }
             return menu.Items.Count > 0 ? menu : null;
         }
