@@ -8,7 +8,6 @@ namespace DevEnv
     public class Dte
     {
         public readonly AutomationEvents EventObjects = new AutomationEvents();
-        public readonly Solution SolutionObject = new Solution();
         public readonly Documents DocumentObjects = new Documents();
 
         public EnvDTE.Events Events

@@ -96,7 +96,6 @@ namespace DevEnv
         public static void OpenSolution(string path)
         {
             CloseSolution();
-            Dte.SolutionObject.Open(path);
             Explorer.Open(path);
             Window.Text = Path.GetFileNameWithoutExtension(path) + " - Microsoft Visual Studio (stand-in)";
             Solution.Opened();
@@ -105,11 +104,10 @@ namespace DevEnv
 
         public static void CloseSolution()
         {
-            if (!Dte.SolutionObject.IsOpen)
+            if (!Explorer.Solution.IsOpen)
                 return;
             Dte.EventObjects.Solution.RaiseBeforeClosing();
             Solution.Closing();
-            Dte.SolutionObject.Close();
             Explorer.Close();
             Solution.Closed();
             Dte.EventObjects.Solution.RaiseAfterClosing();
