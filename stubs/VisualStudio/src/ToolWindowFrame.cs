@@ -56,21 +56,10 @@ namespace DevEnv
             return 0;
         }
 
-        public int ShowNoActivate()
-        {
-            Program.Window.ShowFrame(this, false);
-            return 0;
-        }
-
         public int Hide()
         {
             Program.Window.HideFrame(this);
             return 0;
-        }
-
-        public int CloseFrame(uint grfSaveOptions)
-        {
-            return Hide();
         }
 
         /// <summary>As an automation window (DTE.Windows): closing a tool window hides it.</summary>

@@ -31,17 +31,7 @@ namespace DevEnv
 
         public object SupportedPlatforms
         {
-            get { return PlatformNames; }
-        }
-
-        public object PlatformNames
-        {
             get { return project.ProjectConfigurations.Select(c => c.Split('|')[1]).Distinct().ToArray(); }
-        }
-
-        public object ConfigurationRowNames
-        {
-            get { return project.ProjectConfigurations.Select(c => c.Split('|')[0]).Distinct().ToArray(); }
         }
 
         public int Count
@@ -55,6 +45,8 @@ namespace DevEnv
         }
 
         public DTE DTE { get { throw new NotImplementedException(); } }
+        public object PlatformNames { get { throw new NotImplementedException(); } }
+        public object ConfigurationRowNames { get { throw new NotImplementedException(); } }
         public IEnumerator GetEnumerator() { throw new NotImplementedException(); }
         public Configuration Item(object index, string Platform) { throw new NotImplementedException(); }
         public Configurations ConfigurationRow(string Name) { throw new NotImplementedException(); }
