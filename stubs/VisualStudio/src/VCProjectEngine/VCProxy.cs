@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace DevEnv
 {
@@ -24,9 +25,10 @@ namespace DevEnv
             {
                 result = method.Invoke(Model, args);
             }
-            catch (TargetInvocationException ex)
+            catch (TargetInvocationException e)
             {
-                throw ex.InnerException;
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
             if (targetMethod.ReturnType.IsEnum)
                 return Enum.ToObject(targetMethod.ReturnType, result);
