@@ -69,8 +69,9 @@ namespace DevEnv
         }
 
         /// <summary>
-        /// A C# file's properties, in the order the C# project system gives them (BuildAction 6th, 1 = Compile);
-        /// a C++ file has none here.
+        /// A C# file's properties, in the order the C# project system gives them (BuildAction 6th, 1 = Compile): the
+        /// package (VCsProjectEngine.GetPropertyValue) reads Item(6) before it looks for the name, and an index past
+        /// Count throws. A C++ file has none here.
         /// </summary>
         public Properties Properties
         {
