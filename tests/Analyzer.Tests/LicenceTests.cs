@@ -6,33 +6,21 @@ namespace Analyzer.Tests
     public class LicenceTests
     {
         [Fact]
-        public void EnteredLicenceIsWrittenAndRefusedWithoutReport()
+        public void EnteredLicenceIsWrittenInTheNewUsersHomeAndRefusedWithoutReport()
         {
-            var run = new AnalyzerRun();
+            var run = new AnalyzerRun { NewUser = true };
             var project = run.WriteProject("App", "class C { }");
             run.WriteSettings("Settings.xml", "<UserName>Someone</UserName><SerialNumber>0000-0000</SerialNumber>");
 
             var (exitCode, output) = run.Start("-t", project, "-o", "App.plog", "-s", "Settings.xml");
 
             // No serial can be verified here, so the licence is not Valid and the analysis is refused (IncorrectLicense).
-            Assert.Equal(6, exitCode);
+            Assert.True(exitCode == 6, output);
             Assert.Contains("licence is not valid", output);
             Assert.False(File.Exists(Path.Combine(run.Folder, "App.plog")));
-            var lic = File.ReadAllLines(Path.Combine(run.UserDataFolder, "EVBENOR-Studio.lic"), System.Text.Encoding.Unicode);
+            // A new user has no ~/.config yet: it is made, and nothing lands in the solution's folder.
+            var lic = File.ReadAllLines(Path.Combine(run.Folder, "home", ".config", "EVBENOR-Studio", "EVBENOR-Studio.lic"), System.Text.Encoding.Unicode);
             Assert.Equal(new[] { "Someone", "0000-0000" }, lic);
-        }
-
-        [Fact]
-        public void NewUserWithoutConfigFolderGetsTheLicenceFileInHisHome()
-        {
-            var run = new AnalyzerRun { NewUser = true };
-            var project = run.WriteProject("App", "class C { }");
-            run.WriteSettings("Settings.xml", "<UserName>Someone</UserName><SerialNumber>0000-0000</SerialNumber>");
-
-            var (exitCode, output) = run.Start("-t", project, "-s", "Settings.xml");
-
-            Assert.True(exitCode == 6, output);
-            Assert.True(File.Exists(Path.Combine(run.Folder, "home", ".config", "EVBENOR-Studio", "EVBENOR-Studio.lic")), output);
             Assert.False(Directory.Exists(Path.Combine(run.Folder, "EVBENOR-Studio")));
         }
 
