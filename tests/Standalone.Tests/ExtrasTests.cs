@@ -31,8 +31,8 @@ namespace Standalone.Tests
             // Other test classes of the fixture may have replaced the report; the tests here start on it, once its
             // load has ended (the window's commands are locked while it runs).
             if (!ShowsReport())
-                ProcessingEngine.Instance.LoadLog(window.Report);
-            Assert.True(MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning));
+                window.LoadReport();
+            Assert.True(ShowsReport());
         }
 
         static bool ShowsReport()
@@ -141,8 +141,7 @@ namespace Standalone.Tests
                 messageBase.RemoveMessage(suppress, window.Message());
                 messageBase.SaveAllProjects();
                 File.Delete(suppress);
-                ProcessingEngine.Instance.LoadLog(window.Report);
-                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning);
+                window.LoadReport();
             }
         }
 
@@ -163,9 +162,8 @@ namespace Standalone.Tests
             string[] pathMasks = settings.PathMasks;
             try
             {
-                ProcessingEngine.Instance.LoadLog(report);
-                Assert.True(MainWindow.Pump(() => !ProcessingStarted.IsRunning && ShowsReport()
-                    && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == message.FileName));
+                Assert.True(MainWindow.Loads(() => ProcessingEngine.Instance.LoadLog(report)));
+                Assert.Equal(message.FileName, DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName);
                 var grid = Grid();
                 var menu = MenuOnFirstMessage(grid);
                 var hideFrom = menu.Items.OfType<ToolStripMenuItem>().Single(item => item.Text.StartsWith("Don't check files and hide all messages from"));
@@ -180,8 +178,7 @@ namespace Standalone.Tests
             {
                 settings.PathMasks = pathMasks;
                 SettingsManager.Instance.Save(string.Empty);
-                ProcessingEngine.Instance.LoadLog(window.Report);
-                MainWindow.Pump(() => ShowsReport() && !ProcessingStarted.IsRunning && DynamicErrorListControl.Instance.Plog.GetMessages(false)[0].FileName == window.Source);
+                window.LoadReport();
             }
         }
 

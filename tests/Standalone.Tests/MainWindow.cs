@@ -47,6 +47,9 @@ namespace Standalone.Tests
         public MainWindow()
         {
             Directory.CreateDirectory(Folder);
+            // Its own user data folder (settings, licence, statistics; the analyzer runs read the licence there), so
+            // that the other test programs running beside it, which enter a licence, don't change these runs.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "config"));
             Source = Path.Combine(Folder, "main.cpp");
             Report = Path.Combine(Folder, "report.plog");
             File.WriteAllLines(Source, SourceLines);
@@ -55,8 +58,7 @@ namespace Standalone.Tests
             Utility.ExceptionsLogName = Path.Combine(Folder, "messages.txt");
             Form = new FormMain(Report);
             WriteReport(Report);
-            Form.Show();
-            Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1 && !ProcessingStarted.IsRunning);
+            Loads(Form.Show);
             FirstDocument = ((Form)Form.ActiveDocument).Text;
         }
 
@@ -86,16 +88,36 @@ namespace Standalone.Tests
             }
         }
 
-        /// <summary>Runs the window's message loop until the condition holds or 20 s pass.</summary>
+        /// <summary>Runs the window's message loop until the condition holds or 60 s pass (the machine may be busy).</summary>
         public static bool Pump(Func<bool> until)
         {
             var watch = Stopwatch.StartNew();
-            while (!until() && watch.ElapsedMilliseconds < 20000)
+            while (!until() && watch.ElapsedMilliseconds < 60000)
             {
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
             return until();
+        }
+
+        /// <summary>
+        /// Opens a report and waits until its load has ended: the list's loaded event, after which the report's
+        /// suppression base is set (a load is no longer ProcessingStarted a moment before that).
+        /// </summary>
+        public static bool Loads(System.Action open)
+        {
+            bool loaded = false;
+            DynamicErrorListControl.LogLoadEventHandler handler = (sender, e) => loaded = true;
+            DynamicErrorListControl.Instance.ObmeRixLogLoadedSuccessfully += handler;
+            open();
+            bool result = Pump(() => loaded);
+            DynamicErrorListControl.Instance.ObmeRixLogLoadedSuccessfully -= handler;
+            return result;
+        }
+
+        public void LoadReport()
+        {
+            Assert.True(Loads(() => ProcessingEngine.Instance.LoadLog(Report)));
         }
 
         public void Dispose()

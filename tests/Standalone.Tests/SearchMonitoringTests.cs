@@ -66,8 +66,7 @@ namespace Standalone.Tests
             }
             finally
             {
-                ProcessingEngine.Instance.LoadLog(window.Report);
-                MainWindow.Pump(() => DynamicErrorListControl.Instance.Plog.NumberOfRows == 1 && !ProcessingStarted.IsRunning);
+                window.LoadReport();
                 Directory.Delete(folder, true);
             }
         }
