@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace BelraVex.ObmeRix.CLMonitoring
 {
@@ -170,8 +171,8 @@ namespace BelraVex.ObmeRix.CLMonitoring
         }
 
         /// <summary>
-        /// Only sets a flag. The polling loop sees it on its next pass, then joins the query
-        /// threads and builds the results on the monitoring thread.
+        /// Only sets a flag. The polling loop sees it on its next pass, then waits for the
+        /// queries and builds the results on the monitoring thread.
         /// </summary>
         public void StopMonitoring()
         {
@@ -213,7 +214,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
         }
 
         /// <summary>
-        /// Runs on its own thread for each newly seen PID, so every list access below is done under
+        /// Runs on a thread-pool thread for each newly seen PID, so every list access below is done under
         /// processInfoListLocker.
         /// </summary>
         private void QueryProcessEnvironment(object parameter)
@@ -439,7 +440,8 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
         /// <summary>
         /// Busy-polls with Sleep(0) to catch compiler processes that only live briefly. Each new
-        /// PID gets one query thread.
+        /// PID gets one query on the thread pool, so a pass does not wait for a new thread to start
+        /// (on a busy machine a short compile would end meanwhile).
         /// </summary>
         private void PerformMonitoring()
         {
@@ -451,7 +453,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
                 bMonitoring = true;
 
-                List<Thread> listThreads = new List<Thread>();
+                List<Task> listThreads = new List<Task>();
                 List<uint> ListPID = new List<uint>();
 
                 do
@@ -483,10 +485,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
                         if (!ListPID.Contains(pid))
                         {
                             ListPID.Add(pid);
-                            Thread y = new Thread(new ParameterizedThreadStart(QueryProcessEnvironment));
-                            y.Name = "CLMonitor Querry Environment";
-                            y.Start(pid);
-                            listThreads.Add(y);
+                            listThreads.Add(Task.Factory.StartNew(QueryProcessEnvironment, pid));
                         }
                     }
 
@@ -495,12 +494,9 @@ namespace BelraVex.ObmeRix.CLMonitoring
                 while (!WantToStopMonitoring);
 
 
-                // Waits for all query threads before processInfoList is read without the lock
+                // Waits for all queries before processInfoList is read without the lock
                 // below.
-                foreach (Thread th in listThreads)
-                {
-                    th.Join();
-                }
+                Task.WaitAll(listThreads.ToArray());
 
                 if (!RemoveIntermediateFiles)
                 {
