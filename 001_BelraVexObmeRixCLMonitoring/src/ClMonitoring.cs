@@ -453,7 +453,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
                 bMonitoring = true;
 
-                List<Task> listThreads = new List<Task>();
+                List<Task> listQueries = new List<Task>();
                 List<uint> ListPID = new List<uint>();
 
                 do
@@ -485,7 +485,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
                         if (!ListPID.Contains(pid))
                         {
                             ListPID.Add(pid);
-                            listThreads.Add(Task.Factory.StartNew(QueryProcessEnvironment, pid));
+                            listQueries.Add(Task.Factory.StartNew(QueryProcessEnvironment, pid));
                         }
                     }
 
@@ -496,7 +496,7 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
                 // Waits for all queries before processInfoList is read without the lock
                 // below.
-                Task.WaitAll(listThreads.ToArray());
+                Task.WaitAll(listQueries.ToArray());
 
                 if (!RemoveIntermediateFiles)
                 {

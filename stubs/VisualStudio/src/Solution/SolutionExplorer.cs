@@ -119,8 +119,7 @@ namespace DevEnv
             ContextMenuStrip menu = new ContextMenuStrip();
             foreach (CommandTable.Button button in Program.Table.Group(kind == "project" ? "grpProjectNode" : "grpItemNode", null))
             {
-                CommandTable.Button command = button;
-                ToolStripMenuItem item = new ToolStripMenuItem(button.Text, null, (s, e) => Program.Window.Exec(command, null)) { Tag = button };
+                ToolStripMenuItem item = new ToolStripMenuItem(button.Text, null, (s, e) => Program.Window.Exec(button, null)) { Tag = button };
                 Program.Window.QueryStatus(item);
                 if (item.Available)
                     menu.Items.Add(item);
