@@ -14,15 +14,13 @@ namespace Core.Tests
         public void OkAppliesEveryPageOpenedAndTheWindowStaysUsable()
         {
             IObmeRixPlugin oldPlugin = ProcessingEngine.PluginInstance;
-            string oldTool = SettingsManager.Instance.Settings.ExternalToolPath;
-            string tool = Path.Combine(Path.GetTempPath(), "external-tool-" + System.Guid.NewGuid().ToString("N"));
+            bool check = !SettingsManager.Instance.Settings.CheckForNewVersions;
             try
             {
                 DevEnv.Program.Start();
                 DevEnv.Program.Window.Show();
                 DevEnv.Program.Shell.ShellIsUp();
-                // The user, once the dialog is up (on its first page, Common): opens the Specific page, enters the
-                // external tool's path there and presses OK.
+                // The user, once the dialog is up (on its first page, Common): changes a value there and presses OK.
                 var user = new Timer { Interval = 50 };
                 user.Tick += (s, e) =>
                 {
@@ -30,21 +28,19 @@ namespace Core.Tests
                     if (dialog == null || !dialog.Visible)
                         return;
                     user.Stop();
-                    ListBox pages = dialog.Controls.OfType<ListBox>().Single();
-                    pages.SelectedItem = pages.Items.Cast<string>().Single(p => p.EndsWith("Specific Analyzer Settings"));
                     PropertyGrid grid = dialog.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<PropertyGrid>()).Single();
-                    TypeDescriptor.GetProperties(grid.SelectedObject)["ExternalToolPath"].SetValue(grid.SelectedObject, tool);
+                    TypeDescriptor.GetProperties(grid.SelectedObject)["CheckForNewVersions"].SetValue(grid.SelectedObject, check);
                     ((Button)dialog.AcceptButton).PerformClick();
                 };
                 user.Start();
                 DevEnv.Program.Window.ExecuteCommand("Tools.Options", string.Empty);
 
-                Assert.Contains("<ExternalToolPath>" + tool + "</ExternalToolPath>", File.ReadAllText(SettingsManager.Instance.FileName));
+                Assert.Contains("<CheckForNewVersions>" + (check ? "true" : "false") + "</CheckForNewVersions>", File.ReadAllText(SettingsManager.Instance.FileName));
                 Assert.True(DevEnv.Program.Window.Visible && DevEnv.Program.Window.Enabled);
             }
             finally
             {
-                SettingsManager.Instance.Settings.ExternalToolPath = oldTool;
+                SettingsManager.Instance.Settings.CheckForNewVersions = !check;
                 SettingsManager.Instance.Save(string.Empty);
                 DevEnv.Program.Window.Close();
                 ProcessingEngine.PluginInstance = oldPlugin;

@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading.Tasks;
 using System.Windows.Forms;
-using Microsoft.VisualStudio.Settings;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
-using Microsoft.VisualStudio.Threading;
 
 namespace DevEnv
 {
@@ -80,10 +77,6 @@ namespace DevEnv
                 try
                 {
                     DialogPage page = (DialogPage)FormatterServices.GetUninitializedObject(pageType);
-                    // The settings store the constructor would set up and SaveSettingsToStorage reads: DialogPage asks
-                    // its site for SVsSettingsPersistenceManager, and a page of this host has none, so there is none.
-                    typeof(DialogPage).GetField("settingsManager2Lazy", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .SetValue(page, new AsyncLazy<ISettingsManager2>(() => Task.FromResult<ISettingsManager2>(null)));
                     window = new PropertyGrid { SelectedObject = page };
                     opened.Add(page);
                 }

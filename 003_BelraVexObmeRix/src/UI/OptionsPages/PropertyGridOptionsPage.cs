@@ -9,5 +9,15 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
     public abstract class PropertyGridOptionsPage : DialogPage
     {
         protected abstract string GetPageName();
+
+        // The properties read and write SettingsManager's settings: Visual Studio's storage is kept out,
+        // and OK saves those settings.
+        public override void SaveSettingsToStorage() { }
+        public override void LoadSettingsFromStorage() { }
+
+        protected override void OnApply(PageApplyEventArgs e)
+        {
+            SettingsManager.Instance.Save(string.Empty);
+        }
     }
 }
