@@ -39,7 +39,14 @@ namespace Standalone.Tests
         [Fact]
         public void BookmarksFoldsUndoZoomAndSave()
         {
+            // As at the window's start: the Start Page shown, no zoom given yet, the window laid out (the status strip
+            // collapsed with nothing to show). The first source opened then has its zoom in the strip, laid out to hold it.
+            Menu("Start Page");
+            window.Form.statusZoom.Text = string.Empty;
+            window.Form.PerformLayout();
             var other = Open("other.cpp", Encoding.UTF8.GetBytes("int other;\n"));
+            var zoom = window.Form.statusZoom;
+            Assert.True(MainWindow.Pump(() => zoom.Text == "Zoom: 0" && zoom.Owner.DisplayRectangle.Contains(zoom.Bounds)));
             var page = Open("edit.cpp", Encoding.UTF8.GetBytes(string.Join("\n", MainWindow.SourceLines)));
             var editor = page.Editor;
 

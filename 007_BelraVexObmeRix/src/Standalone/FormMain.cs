@@ -271,12 +271,13 @@ namespace BelraVex.ObmeRix.Standalone
         void UpdateZoomStatus()
         {
             var page = ActiveDocument as EditorPage;
-            statusZoom.Visible = page != null;
             if (page != null)
             {
                 statusZoom.Text = string.Format("Zoom: {0:+0;-0;0}", page.Editor.Zoom);
                 StripProgressLeftFiller.Visible = false;
             }
+            // Shown after its text is set: the status strip takes its height from the items as they are shown.
+            statusZoom.Visible = page != null;
         }
 
         public IntPtr GetWindowHandle()
