@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -37,22 +38,12 @@ namespace Core.Tests
                     ProcessingEngine.Instance.RunFromCommandLine = true;
                     Utility.ExceptionsLogName = dir.File("errors.txt");
                     DevEnv.Program.Window.ExecuteCommand("ObmeRix.OpenAnalysisReport", dir.File("Bad.plog"));
-                    var watch = Stopwatch.StartNew();
-                    while ((!File.Exists(Utility.ExceptionsLogName) || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 60000)
-                    {
-                        System.Windows.Forms.Application.DoEvents();
-                        Thread.Sleep(20);
-                    }
+                    Pump(() => File.Exists(Utility.ExceptionsLogName) && !ProcessingStarted.IsRunning);
                     Assert.True(File.Exists(Utility.ExceptionsLogName), "the bad file's error is reported");
                     DevEnv.Program.Window.ExecuteCommand("ObmeRix.OpenAnalysisReport", dir.File("App.plog"));
 
                     var results = BelraVex.ObmeRix.ObmeRix.EVBENORErrorList_pane.control;
-                    watch.Restart();
-                    while ((results.VisibleRowsCount < 2 || ProcessingStarted.IsRunning) && watch.ElapsedMilliseconds < 60000)
-                    {
-                        System.Windows.Forms.Application.DoEvents();
-                        Thread.Sleep(20);
-                    }
+                    Pump(() => results.VisibleRowsCount >= 2 && !ProcessingStarted.IsRunning);
                     Assert.Equal(2, results.VisibleRowsCount);
                     Assert.Equal(new[] { "V501", "V559" }, results.Plog.GetMessages(false).Select(m => m.ErrorCode).OrderBy(c => c));
                     Assert.Equal(dir.File("App.plog"), results.CurrentLogFile);
@@ -64,6 +55,17 @@ namespace Core.Tests
                     Utility.ExceptionsLogName = string.Empty;
                     ProcessingEngine.PluginInstance = oldPlugin;
                 }
+            }
+        }
+
+        /// <summary>Runs the window's message loop until the condition holds or 60 s pass (the machine may be busy).</summary>
+        private static void Pump(Func<bool> until)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!until() && watch.ElapsedMilliseconds < 60000)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
             }
         }
 
