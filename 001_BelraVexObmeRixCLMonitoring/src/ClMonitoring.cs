@@ -131,8 +131,8 @@ namespace BelraVex.ObmeRix.CLMonitoring
             _supportedPreprocessors.Add(CLMonitoringPreprocessor.CL, new List<string>() { "cl" });
             // A leading '*' means a suffix match, so "*gcc" accepts names such as
             // "arm-none-eabi-gcc". Names without '*' must match exactly, ignoring case.
-            _supportedPreprocessors.Add(CLMonitoringPreprocessor.GCC, new List<string>() { "*gcc", "*g++", "cc", "*c++" });
             _supportedPreprocessors.Add(CLMonitoringPreprocessor.CLANG, new List<string>() { "*clang", "*clang++", "bcc64", "cpp64" });
+            _supportedPreprocessors.Add(CLMonitoringPreprocessor.GCC, new List<string>() { "*gcc", "*g++", "cc", "*c++" });
             _supportedPreprocessors.Add(CLMonitoringPreprocessor.BCC32, new List<string>() { "bcc32" });
 
             // Flattened list used by the fast "is this any compiler" check in
@@ -162,6 +162,11 @@ namespace BelraVex.ObmeRix.CLMonitoring
         /// </summary>
         public void StartMonitoring()
         {
+            WantToStopMonitoring = false;
+            lock (processInfoListLocker)
+            {
+                processInfoList = new List<CompilerProcessInfo>();
+            }
             threadMonitoring = new Thread(PerformMonitoring);
             threadMonitoring.Start();
             while (!isMonitoring)
@@ -671,8 +676,8 @@ namespace BelraVex.ObmeRix.CLMonitoring
 
                 for (int j = InfoList.Count - 1; j > i; j--)
                 {
-                    if (InfoList[j].commandLine.Equals(CurrentInfo.commandLine) &&
-                        InfoList[j].currentDirectory.Equals(CurrentInfo.currentDirectory, StringComparison.InvariantCultureIgnoreCase))
+                    if (string.Equals(InfoList[j].commandLine, CurrentInfo.commandLine) &&
+                        string.Equals(InfoList[j].currentDirectory, CurrentInfo.currentDirectory, StringComparison.InvariantCultureIgnoreCase))
                     {
                         InfoList.RemoveAt(j);
                     }

@@ -33,6 +33,7 @@ namespace CLMonitor.Tests
         [InlineData("/usr/bin/cc", CLMonitoringPreprocessor.GCC)]
         [InlineData("/usr/bin/c++", CLMonitoringPreprocessor.GCC)]
         [InlineData("/usr/bin/clang", CLMonitoringPreprocessor.CLANG)]
+        [InlineData("/usr/bin/clang++", CLMonitoringPreprocessor.CLANG)]
         [InlineData("bcc64.exe", CLMonitoringPreprocessor.CLANG)]
         [InlineData("Bcc32.exe", CLMonitoringPreprocessor.BCC32)]
         [InlineData("mycl.exe", CLMonitoringPreprocessor.Undetermined)]
