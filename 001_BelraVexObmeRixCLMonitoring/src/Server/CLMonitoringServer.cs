@@ -806,6 +806,8 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
                     Console.WriteLine(task.Output);
                 }
 
+                prog.Dispose();
+
                 // Intermediate files are removed only after the analyzer has exited and its output
                 // has been gathered.
                 if (Settings.RemoveIntermediateFiles)
@@ -839,9 +841,11 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
                 XmlSerializer ser = new XmlSerializer(typeof(ApplicationSettings));
                 // A missing or unreadable settings file falls back to default settings through the
                 // catch below.
-                var reader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                Settings = (ApplicationSettings)ser.Deserialize(reader);
-                reader.Close();
+                using (var reader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    Settings = (ApplicationSettings)ser.Deserialize(reader);
+                    reader.Close();
+                }
             }
             catch (Exception)
             {
@@ -861,6 +865,8 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
             string configFile = PreprocessedItem.SourcefileName + ".EVBENOR-Studio.cfg";
             FileStream certFile = new FileStream(configFile, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
             TextWriter tw = new StreamWriter(certFile, Encoding.Default);
+            try
+            {
             tw.WriteLine("source-file = " + PreprocessedItem.SourcefileName);
             tw.WriteLine("new-output-format=yes");
 
@@ -959,8 +965,11 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
             {
                 tw.WriteLine("sourcetree-root = " + Settings.SourceTreeRoot.TrimEnd(Path.DirectorySeparatorChar));
             }
-
-            tw.Close();
+            }
+            finally
+            {
+                tw.Close();
+            }
 
             return configFile;
         }
