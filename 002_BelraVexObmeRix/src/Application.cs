@@ -31,8 +31,13 @@ namespace BelraVex.ObmeRix
     {
       string keyPath = "Software\\Microsoft\\VisualStudio\\11.0\\General";
       string valueName = "CurrentTheme";
-      Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyPath, false);
-      return key.GetValue(valueName, null) as string;
+      using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(keyPath, false))
+      {
+        if (key == null)
+          return null;
+
+        return key.GetValue(valueName, null) as string;
+      }
     }
 
     public void OpenProjectInMSVS(string Path)
@@ -709,8 +714,15 @@ namespace BelraVex.ObmeRix
           }
         }
       }
-      catch (Exception)
+      catch (Exception exception)
       {
+        if (!VisualStudioWantShutdown())
+        {
+          if (ObmeRix.InteractiveMode)
+            ProcessingEngine.Instance.FinishProjectProgressDialog();
+
+          Utility.ProcessInternalError(exception, GetSolution());
+        }
       }
       finally
       {
@@ -1119,6 +1131,9 @@ namespace BelraVex.ObmeRix
       {
         if (!VisualStudioWantShutdown())
         {
+          if (showProgressDialog)
+            ProcessingEngine.Instance.FinishProjectProgressDialog();
+
           Utility.ErrorMessage(Resources.ComInteropException, EnvironmentUtils.GetAppName());
         }
       }
