@@ -353,7 +353,7 @@ namespace BelraVex.ObmeRix {
     /// <param name="batfilename">Name of the batch file to invoke preprocessor.</param>
     /// <returns>Exit code of preprocessing.cmd</returns>
     private int RunPreprocessor(PreprocessedFileInfo info, out string Output, string batfilename) {
-      Process PreprocessorProcess = new Process();
+      using (Process PreprocessorProcess = new Process()) {
 
       // invoke preprocessing.cmd to perform preprocessing
       string strPreprocessingCmd = EnvironmentUtils.GetModuleDirectory()
@@ -391,6 +391,7 @@ namespace BelraVex.ObmeRix {
 
       // Output is read to the end before waiting, so a full output pipe cannot stall the child.
       return PreprocessorProcess.ExitCode;
+      }
     }
   }
 }
