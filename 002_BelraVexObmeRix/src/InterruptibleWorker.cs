@@ -37,6 +37,10 @@ namespace BelraVex.ObmeRix
                 Utility.ProcessInternalError(ex);
                 e.Cancel = true;
             }
+            finally
+            {
+                this.workerThread = null;
+            }
         }
 
 
