@@ -799,9 +799,9 @@ namespace BelraVex.ObmeRix
     public string GenerateCompilerCommandLine()
     {
       string RetString = String.Empty;
-      // Only a null result for both tools stops the build here. Further down ctf is used without a
-      // check, so a null per-file tool with a valid project tool fails later on.
-      if (ct == null && ctf == null)
+      // A null per-file tool stops the build here, because ctf and its rule storage are used
+      // further down without a check.
+      if (ctf == null)
         return string.Empty;
 
       string compilerVersion = string.Empty;
