@@ -102,9 +102,9 @@ namespace BelraVex.ObmeRix
                 return false;
             }
 
-            // These are substring tests, so any argument that contains "/J" or "-J" also counts,
-            // and not just a standalone switch.
-            if (projConfigtool.DefaultCharIsUnsigned || FileConfig.DefaultCharIsUnsigned || CompilerCommandLine.Contains("/J") || CompilerCommandLine.Contains("-J") || CompilerCommandLine.Contains("-funsigned-char"))
+            // The "/J" and "-J" tests compare whole arguments, so only a standalone switch counts.
+            string[] cmdArgs = CompilerCommandLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (projConfigtool.DefaultCharIsUnsigned || FileConfig.DefaultCharIsUnsigned || Array.IndexOf(cmdArgs, "/J") >= 0 || Array.IndexOf(cmdArgs, "-J") >= 0 || CompilerCommandLine.Contains("-funsigned-char"))
                 return true;
 
             return false;
@@ -159,10 +159,9 @@ namespace BelraVex.ObmeRix
                                       as string;
                if (!string.IsNullOrEmpty(vsInstallDir))
                {
-                   // When $(VCInstallDir) is non-blank, the registry ProductDir is returned in its
-                   // place. Otherwise the blank vcInstallDir is returned even though a registry
-                   // path was found.
-                   if (!string.IsNullOrWhiteSpace(vcInstallDir))
+                   // When $(VCInstallDir) is blank, the registry ProductDir is returned in its
+                   // place. Otherwise the evaluated vcInstallDir is returned.
+                   if (string.IsNullOrWhiteSpace(vcInstallDir))
                        return vsInstallDir;
                    else
                        return vcInstallDir;
@@ -405,8 +404,12 @@ namespace BelraVex.ObmeRix
             Microsoft.VisualStudio.VCProjectEngine.VCFile VCfile = item.Object as Microsoft.VisualStudio.VCProjectEngine.VCFile;
             Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration fileConfig = GetVCFileConfiguration(item, VCfile);
 
-            // There is no null check on fileConfig here, so a missing configuration raises an
-            // exception from this method.
+            // A missing configuration means the file is not a generation source.
+            if (fileConfig == null)
+            {
+                CurrentPrecompHeaderFilename = string.Empty;
+                return false;
+            }
             Microsoft.VisualStudio.VCProjectEngine.VCConfiguration cfg = fileConfig.ProjectConfiguration;
             Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool FileConfig = fileConfig.Tool as Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool;
 
@@ -526,10 +529,10 @@ namespace BelraVex.ObmeRix
             if (fileConfig == null)
             {
                 // When exactly one file configuration exists, it is used whatever its name. This
-                // fallback indexes the collection from 0, unlike the 1-based loop in
+                // fallback indexes the 1-based collection from 1, like the loop in
                 // GetVCProjectConfiguration.
                 if (fileConfigs.Count == 1)
-                    fileConfig = (Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration)fileConfigs.Item(0);
+                    fileConfig = (Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration)fileConfigs.Item(1);
                 else
                 {
                     // Sleep allow EVBENOR-Studio package process queued Fil remove event
@@ -830,9 +833,9 @@ namespace BelraVex.ObmeRix
                         "/ns1:Project/ns1:Target[ns1:ObmeRix] | /ns1:Project/ns1:UsingTask" +
                         "[@TaskName=\"BelraVex.ObmeRix.ObmeRix\"]", nsmgr);
 
-                    foreach (System.Xml.XmlNode node in nodes)
+                    for (int i = nodes.Count - 1; i >= 0; i--)
                     {
-                        doc.DocumentElement.RemoveChild(node);
+                        doc.DocumentElement.RemoveChild(nodes[i]);
                     }
 
                     doc.Save(Path);
