@@ -335,7 +335,7 @@ namespace BelraVex.ObmeRix
         // Reverses GetRelativePath: with C:\a\b\x.suppress and ../c/p.proj the joined
         // C:\a\b\../c/p.proj becomes C:\a\c\p.proj through FileInfo.FullName, which also turns
         // forward slashes into backslashes.
-        var fullPath = Path.GetDirectoryName(suppressPath) + Path.DirectorySeparatorChar + relativeFileName;
+        var fullPath = Path.GetDirectoryName(suppressPath) + Path.DirectorySeparatorChar + Uri.UnescapeDataString(relativeFileName);
         var fileInfo = new FileInfo(fullPath);
         return fileInfo.FullName;
       }
