@@ -992,7 +992,8 @@ namespace BelraVex.ObmeRix
             {
                 if (!AppInstance.BackGroundLoadingCheck())
                     return;
-                ShowModalDialogForIDE(new MessageBaseDialog(DynamicErrorListControl.Instance));
+                using (MessageBaseDialog dialog = new MessageBaseDialog(DynamicErrorListControl.Instance))
+                    ShowModalDialogForIDE(dialog);
             }
             catch (MismatchVersionException Ex)
             {
@@ -1014,7 +1015,8 @@ namespace BelraVex.ObmeRix
             {
                 if (!AppInstance.BackGroundLoadingCheck())
                     return;
-                ShowModalDialogForIDE(new BelraVex.ObmeRix.UI.StatisticsDialog());
+                using (BelraVex.ObmeRix.UI.StatisticsDialog dialog = new BelraVex.ObmeRix.UI.StatisticsDialog())
+                    ShowModalDialogForIDE(dialog);
             }
             catch (Exception ex)
             {
@@ -1821,10 +1823,10 @@ namespace BelraVex.ObmeRix
                     if (SettingsManager.Instance.Settings.IncrementalAnalysis && AppInstance.AllowIncrementalAnalysis)
                     {
                         AppInstance.ExecuteDTECommand("ObmeRix.ShowObmeRixOutputWindow");
-                        // Blocks the caller until the error list pane exists, checking each
-                        // second; the show command above is expected to create it.
-                        while (EVBENORErrorList_pane == null)
-                            System.Threading.Thread.Sleep(1000);
+                        // The show command above is expected to create the error list pane;
+                        // if it did not, incremental analysis is skipped for this build.
+                        if (EVBENORErrorList_pane == null)
+                            return;
                         AppInstance.ExecuteDTECommand("View.Output");
                         ProcessingEngine.EVBENORWindowIsVisible = false;
                         // The action is kept so that build-done, which ignores its own action
