@@ -321,9 +321,10 @@ namespace BelraVex.ObmeRix {
 	                    foreach (IProcessableItem wrappedItem in ProjectFiles) {
 	                        IIndividualFileItem item = wrappedItem as IIndividualFileItem;
 	                        if (item == null) {
-	                            // Non-file items are added once for every listed line that passes
-	                            // the filter, so they can repeat in the result.
-	                            retval.Add(wrappedItem);
+	                            // Non-file items are added once, however many listed lines pass
+	                            // the filter.
+	                            if (!retval.Contains(wrappedItem))
+	                                retval.Add(wrappedItem);
 	                            continue;
 	                        }
 	                        string sourceName = item.GetSourceFileName();
@@ -380,6 +381,7 @@ namespace BelraVex.ObmeRix {
 
                 DynamicErrorListControl.Instance.LogModified = false;
                 PrecompiledHeadersInCurrentRun.Clear();
+                AnalyzerDBFiles.Clear();
 
                 TraceGuard.TraceMessage("#D118DD8#-9 ProcessFiles: Number of files on enter: " + allFiles.Count, TraceEventType.Information);
 
@@ -485,8 +487,8 @@ namespace BelraVex.ObmeRix {
 
                             // In dual-preprocessor mode exit code 2 from a Clang pass means the
                             // file is relaunched with the Visual C++ preprocessor. Exit code 2
-                            // from any other pass leaves the worker in the list.
-                            if (DualPreprocessorMode && thread.EVBENORExitCode == 2) {
+                            // from any other pass is handled like any other result.
+                            if (DualPreprocessorMode && thread.EVBENORExitCode == 2 && thread.PreprocessedBy == PreprocessorEnum.Clang) {
                                 if (thread.PreprocessedBy != PreprocessorEnum.Clang)
                                     continue;
 
@@ -747,7 +749,7 @@ namespace BelraVex.ObmeRix {
                 (sender, e) =>
             {
                 var startTime = initializeProgressTask.Result.Item1;
-                var totalFilesToProcessAtBeableAt = otherFilesCount + initializeProgressTask.Result.Item2;
+                var totalFilesToProcessAtBeableAt = initializeProgressTask.Result.Item2;
                 Interlocked.Increment(ref filesProcessed);
                 PluginInstance.NativeIDEStatusBar_MakeProgress(true, Resources.AnalysisStarted,
                                                                filesProcessed,
@@ -1254,6 +1256,7 @@ namespace BelraVex.ObmeRix {
             string sourceFileName = projectItem.GetSourceFileName();
             string projectName = projectItem is IProjectContainingItem ? ((IProjectContainingItem) projectItem).GetProjectName() : string.Empty;
 
+            TextWriter swCfgFileForCpp = null;
             try {
                 string analyzerDBFile = AnalyzerDBFiles.ContainsKey(projectName) ? (string) AnalyzerDBFiles[projectName] : string.Empty;
 
@@ -1262,7 +1265,7 @@ namespace BelraVex.ObmeRix {
 
                 FileStream fsCfgFileForCpp = new FileStream(CfgFileForCpp, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 
-                TextWriter swCfgFileForCpp = new StreamWriter(fsCfgFileForCpp, Encoding.Default);
+                swCfgFileForCpp = new StreamWriter(fsCfgFileForCpp, Encoding.Default);
 
                 swCfgFileForCpp.WriteLine("source-file = " + sourceFileName);
                 // Unregistered copies with trial clicks left add a trial code computed from the
@@ -1423,6 +1426,9 @@ namespace BelraVex.ObmeRix {
                 Utility.LogMessageFromExtensionInBackground(String.Empty, String.Format(Resources.FailedToWriteConfig, ex.Message),
                                                             projectName, sourceFileName);
                 return null;
+            } finally {
+                if (swCfgFileForCpp != null)
+                    swCfgFileForCpp.Close();
             }
         }
         
@@ -2065,9 +2071,10 @@ namespace BelraVex.ObmeRix {
 			}
 
 			try {
-				WebClientWithTimeout webclient = new WebClientWithTimeout(5000);
-				Stream stream = webclient.OpenRead("http://www.vendor.example/version.xml");
-				SiteFile = (ApplicationUpdate) xmlSerializer.Deserialize(stream);
+				using (WebClientWithTimeout webclient = new WebClientWithTimeout(5000))
+				using (Stream stream = webclient.OpenRead("http://www.vendor.example/version.xml")) {
+					SiteFile = (ApplicationUpdate) xmlSerializer.Deserialize(stream);
+				}
 			}
 			catch (WebException)
 			{
@@ -2191,7 +2198,7 @@ namespace BelraVex.ObmeRix {
 		            HttpWebRequest request = WebRequest.Create(UrlString) as HttpWebRequest;
 		            request.Timeout = 5000;
 
-		            request.GetResponse();
+		            request.GetResponse().Close();
 		            return true;
 		        }
 		    }
