@@ -32,6 +32,7 @@ namespace BelraVex.ObmeRix
         public static volatile bool IsRunning = false;
         public static volatile bool IsRunningAndIncremental = false;
         public static volatile bool ProjectItemsHaveBeenChanged = false;
+        private static readonly object RunLock = new object();
 
         public ProcessingStarted()
         {
@@ -47,11 +48,18 @@ namespace BelraVex.ObmeRix
         {
             // Polls every 100 ms and blocks the calling thread until the active run's Dispose
             // clears IsRunning.
-            while (IsRunning)
+            while (true)
             {
+                lock (RunLock)
+                {
+                    if (!IsRunning)
+                    {
+                        IsRunning = true;
+                        break;
+                    }
+                }
                 System.Threading.Thread.Sleep(100);
             }
-            IsRunning = true;
             IsRunningAndIncremental = IsIncremental;
             ProjectItemsHaveBeenChanged = false;
             // COM message filters are registered per thread, so Dispose should run on the same
