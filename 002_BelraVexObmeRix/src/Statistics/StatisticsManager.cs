@@ -117,7 +117,7 @@ namespace BelraVex.ObmeRix.Statistics
 
     private AnalysisRunStatistics ReadStatisticsEntry(string entryName)
     {
-      using (var stream = new GZipStream(new FileStream(entryName, FileMode.Open), CompressionMode.Decompress))
+      using (var stream = new GZipStream(new FileStream(entryName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), CompressionMode.Decompress))
       {
         // deserialize
         var xmlSer = new XmlSerializer(typeof(AnalysisRunStatistics));
