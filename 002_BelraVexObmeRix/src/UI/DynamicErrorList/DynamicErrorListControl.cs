@@ -1398,6 +1398,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     filterExpression = keywordFilter + and_token;
 
                 filterExpression += UniteFilterGroups(new string[] { detectableErrorsFilter, fileMasksFilter, dirMasksFilter, retiredFilter });
+                if (filterExpression.EndsWith(and_token))
+                    filterExpression = filterExpression.Remove(filterExpression.Length - and_token.Length, and_token.Length);
 
                 DataBindingsDisconnect();
                 _plogController.SetFullTableFilter(filterExpression);
@@ -2110,6 +2112,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     {
                         Utility.ErrorMessage(string.Format(Resources.UnableToWriteXML, path, ex.Message),
                             EnvironmentUtils.GetAppName());
+                        result = false;
                     }
                 }//end input IF                         
             }
@@ -4159,7 +4162,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             {
                 try
                 {
-                    System.Diagnostics.Process externalTool = new System.Diagnostics.Process();
+                    using (System.Diagnostics.Process externalTool = new System.Diagnostics.Process())
+                    {
                     System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
                     startInfo.Arguments = CommandLine;
                     startInfo.FileName = ExtPath;
@@ -4168,6 +4172,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     startInfo.CreateNoWindow = true;
                     externalTool.StartInfo = startInfo;
                     externalTool.Start();
+                    }
                 }
                 catch (Exception ex)
                 {
