@@ -59,8 +59,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
     {
       // Each item's background is first filled with the theme background; the base call then draws
       // the hover highlight from the colour table on top.
-      var sbr = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value);
-      e.Graphics.FillRectangle(sbr, new Rectangle(new Point(0, 0), e.Item.Size));
+      using (var sbr = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value))
+        e.Graphics.FillRectangle(sbr, new Rectangle(new Point(0, 0), e.Item.Size));
       base.OnRenderMenuItemBackground(e);
     }
 
@@ -70,9 +70,11 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
       // item twice, once in item-local coordinates from 0,0 and once at its Bounds, before the
       // base call draws the line.
       e.Item.BackColor = ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuSeparatorBackground).Value;
-      var backgroundBrush = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value);
-      e.Graphics.FillRectangle(backgroundBrush, new Rectangle(new Point(0, 0), e.Item.Size));
-      e.Graphics.FillRectangle(backgroundBrush, e.Item.Bounds);
+      using (var backgroundBrush = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value))
+      {
+        e.Graphics.FillRectangle(backgroundBrush, new Rectangle(new Point(0, 0), e.Item.Size));
+        e.Graphics.FillRectangle(backgroundBrush, e.Item.Bounds);
+      }
       base.OnRenderSeparator(e);
     }
 
