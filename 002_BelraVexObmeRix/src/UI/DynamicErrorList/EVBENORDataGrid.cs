@@ -351,10 +351,10 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                         foreach (int visibleRow in rows)
                             Rows.AutoSizeRow(visibleRow, true, 1, this.Columns.Count - 2);
 
-                        // The row after the last visible one is sized as well; with one visible
-                        // row or none, this step is skipped.
+                        // The row after the last visible one, if it exists, is sized as well; with
+                        // one visible row or none, this step is skipped.
                         if (rows.Count > 1
-                               && (rows[rows.Count - 1] < this.Rows.Count))
+                               && (rows[rows.Count - 1] + 1 < this.Rows.Count))
                             Rows.AutoSizeRow(rows[rows.Count - 1] + 1);
 
                         // Without realignment a single pass is enough.
