@@ -60,6 +60,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
         var borderPen = new Pen(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.ToolStripPressedButtonBorder).Value);
         e.Graphics.FillRectangle(backgroundBrush, _r);
         e.Graphics.DrawRectangle(borderPen, _r);
+        backgroundBrush.Dispose();
+        borderPen.Dispose();
       }
       else
         base.OnRenderButtonBackground(e);
@@ -81,6 +83,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
         var borderPen = new Pen(Color.FromArgb(229, 195, 101));
         e.Graphics.FillRectangle(backgroundBrush, _r);
         e.Graphics.DrawRectangle(borderPen, _r);
+        backgroundBrush.Dispose();
+        borderPen.Dispose();
       }
       else
         base.OnRenderDropDownButtonBackground(e);
@@ -121,6 +125,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
           colorBlender.Colors = colors;
           backgroundBrush.InterpolationColors = colorBlender;
           e.Graphics.FillRectangle(backgroundBrush, _r);
+          backgroundBrush.Dispose();
           return;
           }
         }
@@ -138,6 +143,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                                                         LinearGradientMode.Vertical);
 
             e.Graphics.FillRectangle(backgroundBrush, _r);
+            backgroundBrush.Dispose();
             return;
           }
         }
