@@ -87,7 +87,7 @@ namespace BelraVex.ObmeRix.UI
       TimeSpan ElapsedTimeSpan = TimeSpan.FromTicks(ElapsTime);
       // Days are folded into hours, so 1 day 2 h 5 min shows as "26:05:00".
       label_elps_c.Text = ((ElapsedTimeSpan.Hours + ElapsedTimeSpan.Days * 24).ToString("00") + ":" + ElapsedTimeSpan.Minutes.ToString("00") + ":" + ElapsedTimeSpan.Seconds.ToString("00"));
-      Elapsed = new TimeSpan(0);
+      Elapsed = ElapsedTimeSpan;
       timer_elapsed.Enabled = true;
       label_rem_c.Text = ((EstSpan.Hours + EstSpan.Days * 24).ToString("00") + ":" + EstSpan.Minutes.ToString("00") + ":" + EstSpan.Seconds.ToString("00"));
     }
