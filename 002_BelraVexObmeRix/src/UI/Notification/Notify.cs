@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
+using System.Runtime.InteropServices;
 using BelraVex.ObmeRix.CommonTypes;
 
 namespace BelraVex.ObmeRix.UI.Notification
@@ -308,12 +309,20 @@ namespace BelraVex.ObmeRix.UI.Notification
             for (int i = 0; i < TrayAnimationFrames.Length; i++)
             {
                 Rectangle cropRect = new Rectangle(i * 256, 0, 256, 256);
-                Bitmap image = Resources.EvbenorTrayAnim_Orig.Clone(cropRect, Resources.EvbenorTrayAnim_Orig.PixelFormat);
-                // GetHicon creates an unmanaged icon handle that Icon.FromHandle does not take
-                // over, and the cloned bitmap is not disposed here.
-                TrayAnimationFrames[i] = Icon.FromHandle(image.GetHicon());
+                using (Bitmap image = Resources.EvbenorTrayAnim_Orig.Clone(cropRect, Resources.EvbenorTrayAnim_Orig.PixelFormat))
+                {
+                    // GetHicon creates an unmanaged icon handle that Icon.FromHandle does not take
+                    // over, so the frame is an owned copy and the original handle is destroyed.
+                    IntPtr hIcon = image.GetHicon();
+                    using (Icon tmp = Icon.FromHandle(hIcon))
+                        TrayAnimationFrames[i] = (Icon)tmp.Clone();
+                    DestroyIcon(hIcon);
+                }
             }
         }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         private void TrayIconReset()
         {
@@ -347,12 +356,20 @@ namespace BelraVex.ObmeRix.UI.Notification
         {
             if (disposing)
             {
-                // Only the default icon and the timer are disposed here; the animation frame icons
-                // and the NotifyIcon are not released by this method.
+                // The default icon, the timer, the animation frame icons, the NotifyIcon and the
+                // context menu are released here.
                 if (Icon != null)
                     Icon.Dispose();
                 if (TrayAnimationTimer != null)
                     TrayAnimationTimer.Dispose();
+                if (TrayComponent != null)
+                    TrayComponent.Dispose();
+                if (ActiveState != null && ActiveState.ContextMenuStrip != null)
+                    ActiveState.ContextMenuStrip.Dispose();
+                if (TrayAnimationFrames != null)
+                    foreach (Icon frame in TrayAnimationFrames)
+                        if (frame != null)
+                            frame.Dispose();
             }
 
             base.Dispose(disposing);
