@@ -38,6 +38,7 @@ namespace BelraVex.ObmeRix.UI.Notification
             ((XmlElement)toastImageAttributes[0]).SetAttribute("src", imagePath);
 
             ToastNotification toast = new ToastNotification(toastXml);
+            toast.Activated += Toast_Activated;
             // The toast is removed from the notification center an hour after it is shown; the
             // timeout argument is not used here.
             toast.ExpirationTime = DateTime.UtcNow.AddHours(1);
