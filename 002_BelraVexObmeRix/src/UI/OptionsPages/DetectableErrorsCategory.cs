@@ -200,8 +200,8 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
             get
             {
                 // Reading the status also acts on it: while the disable flag is set, the status
-                // becomes Disable and every error is hidden. Once the flag is cleared, the status
-                // stays Disable until a new value is assigned.
+                // becomes Disable and every error is hidden. Once the flag is cleared, the errors
+                // are shown again and the status is derived from them.
                 var disabled = (bool)_disableAnalysisProperty.GetValue(OptionsPage, null);
 
                 // so if the analysis is disabled - combobox will display this status
@@ -210,6 +210,11 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
                     _categoryStatus = CategoryStatuses.Disable;
 
                     SetVisibilityForAllErrors(false);
+                }
+                else if (!disabled && _categoryStatus == CategoryStatuses.Disable)
+                {
+                    SetVisibilityForAllErrors(true);
+                    UpdateCategoryStatus();
                 }
                 return _categoryStatus;
             }
