@@ -57,17 +57,20 @@ namespace BelraVex.ObmeRix.UI.OptionsPages.DontCheckFiles
                         // control's dispatcher thread.
                         Dispatcher.BeginInvoke(new Action(delegate
                                                    {
+                                                       // Clearing the timer lets the next edit create a new one instead of
+                                                       // restarting a disposed timer.
+                                                       if (DelayTimerTextChanged != null)
+                                                       {
+                                                           DelayTimerTextChanged.Dispose();
+                                                           DelayTimerTextChanged = null;
+                                                       }
+
                                                        if (DelayTextChanged != null)
                                                        {
                                                            DelayTextChanged.Invoke
                                                                (this, delayTimerData as TextChangedEventArgs);
                                                        }
                                                    }));
-
-                        // Clearing the timer lets the next edit create a new one instead of
-                        // restarting a disposed timer.
-                        DelayTimerTextChanged.Dispose();
-                        DelayTimerTextChanged = null;
                     },
                     e,
                     DelayIntevalTextChanged,
