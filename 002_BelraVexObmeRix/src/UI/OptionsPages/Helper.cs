@@ -29,9 +29,7 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
     #endregion Native methods
 
     /// <summary>
-    /// Keyed by the HwndSource handle; Add throws if the same handle is registered twice, so
-    /// InitializeUserControlForOptionsWindowsVisualStudio must run only once per source when
-    /// callbacks are given.
+    /// Keyed by the HwndSource handle; registering the same handle again replaces its callbacks.
     /// </summary>
     static Dictionary<IntPtr, CallbacksReceiveEvents> CallbackReceiveEventsToHandle { get; set; }
     static Helper()
@@ -48,9 +46,10 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
         {
           System.Windows.Forms.Integration.ElementHost elementHost = (System.Windows.Forms.Control.FromChildHandle(currentUserControlSource.Handle)) as System.Windows.Forms.Integration.ElementHost;
           callbacksReceiveEvents.ParentForm = elementHost.TopLevelControl as System.Windows.Forms.Form;
-          CallbackReceiveEventsToHandle.Add(currentUserControlSource.Handle, callbacksReceiveEvents);
+          CallbackReceiveEventsToHandle[currentUserControlSource.Handle] = callbacksReceiveEvents;
         }
 
+        currentUserControlSource.RemoveHook(new HwndSourceHook(ChildHwndSourceHook));
         currentUserControlSource.AddHook(new HwndSourceHook(ChildHwndSourceHook));
       }
     }
