@@ -92,17 +92,21 @@ namespace BelraVex.ObmeRix
         public static string GetProcessOwner(int processId)
         {
             string WMIquery = "Select * From Win32_Process Where ProcessID = " + processId;
-            ManagementObjectSearcher query = new ManagementObjectSearcher(WMIquery);
-            ManagementObjectCollection queryCollection = query.Get();
-
-            foreach (ManagementObject mo in queryCollection)
+            using (ManagementObjectSearcher query = new ManagementObjectSearcher(WMIquery))
+            using (ManagementObjectCollection queryCollection = query.Get())
             {
-                string[] argList = new string[] { String.Empty, String.Empty };
-                // GetOwner returns 0 on success and fills argList[0] with the user name. The
-                // domain goes into argList[1].
-                int returnVal = Convert.ToInt32(mo.InvokeMethod("GetOwner", argList));
-                if (returnVal == 0)
-                    return argList[0];
+                foreach (ManagementObject mo in queryCollection)
+                {
+                    using (mo)
+                    {
+                        string[] argList = new string[] { String.Empty, String.Empty };
+                        // GetOwner returns 0 on success and fills argList[0] with the user name. The
+                        // domain goes into argList[1].
+                        int returnVal = Convert.ToInt32(mo.InvokeMethod("GetOwner", argList));
+                        if (returnVal == 0)
+                            return argList[0];
+                    }
+                }
             }
             // Also returned when the WMI query finds no process with this id.
             return "NO OWNER";
@@ -209,21 +213,23 @@ namespace BelraVex.ObmeRix
         {
             // One Process object is reused for every line. Each start waits for exit before the
             // next line starts.
-            Process p = new Process();
-            p.StartInfo.FileName = "cmd.exe";
-            // NewLine is split into its separate characters, so "\r\n" gives empty entries between
-            // lines. Each entry runs in its own cmd.exe /c. The first non-zero exit code stops the
-            // loop and is returned.
-            foreach (string s in args.Split(Environment.NewLine.ToCharArray()))
+            using (Process p = new Process())
             {
-                p.StartInfo.Arguments = "/c " + s;
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.CreateNoWindow = true;
-                p.StartInfo.WorkingDirectory = currentDirectory;
-                p.Start();
-                p.WaitForExit();
-                if (p.ExitCode != 0)
-                    return p.ExitCode;
+                p.StartInfo.FileName = "cmd.exe";
+                // NewLine is split into its separate characters, so "\r\n" gives empty entries between
+                // lines. Each entry runs in its own cmd.exe /c. The first non-zero exit code stops the
+                // loop and is returned.
+                foreach (string s in args.Split(Environment.NewLine.ToCharArray()))
+                {
+                    p.StartInfo.Arguments = "/c " + s;
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.CreateNoWindow = true;
+                    p.StartInfo.WorkingDirectory = currentDirectory;
+                    p.Start();
+                    p.WaitForExit();
+                    if (p.ExitCode != 0)
+                        return p.ExitCode;
+                }
             }
 
             return 0;
