@@ -75,6 +75,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
             bool obfuscateResults
         )
         {
+            Process analyzer = null;
             try
             {
                 // A session is single-use: a second Execute throws, and the finally block leaves
@@ -91,7 +92,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
 
                 _obfuscateResults = obfuscateResults;
                 string channelName = Guid.NewGuid().ToString();
-                Process analyzer = PrepareAnalyzerProcess(channelName, platform, configuration, solutionName);
+                analyzer = PrepareAnalyzerProcess(channelName, platform, configuration, solutionName);
 
                 analyzer.Start();
                 analyzer.BeginErrorReadLine();
@@ -106,6 +107,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
                 while (!analyzerStarted && !analyzer.HasExited)
                     analyzerStarted = waitChannel.WaitOne(1000);
                 waitChannel.Reset();
+                waitChannel.Dispose();
                 
                 // if the process has exited we don't have a chance to establish a connection - analysis terminated with an error
                 if (analyzer.HasExited)
@@ -116,7 +118,17 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
                 
                 // Returns null when the pipe could not be opened, and then the monitoring loop
                 // below is skipped.
-                IAnalyzerContract analyzerProxy = StartRemoteAnalysis(projectFilesMap, channelName);
+                IAnalyzerContract analyzerProxy;
+                try
+                {
+                    analyzerProxy = StartRemoteAnalysis(projectFilesMap, channelName);
+                }
+                catch
+                {
+                    if (!analyzer.HasExited)
+                        analyzer.Kill();
+                    throw;
+                }
 
                 if (analyzerStarted && analyzerProxy != null)
                 {
@@ -144,6 +156,8 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
                 // Runs on every exit path, exceptions included, so SourceFileCount callers stop
                 // waiting.
                 _status = Status.Finished;
+                if (analyzer != null)
+                    analyzer.Dispose();
             }
         }
 
