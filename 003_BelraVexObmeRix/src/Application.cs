@@ -33,7 +33,9 @@ namespace BelraVex.ObmeRix
         {
             string skey = @"Software\Microsoft\VisualStudio\14.0\ApplicationPrivateSettings\Microsoft\VisualStudio";
             string sname = "ColorTheme";
-            return (Registry.CurrentUser.OpenSubKey (skey).GetValue (sname, null) as string);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey (skey)) {
+                return (key.GetValue (sname, null) as string);
+            }
         }
 
         public void OpenProjectInMSVS (string Path) {
