@@ -292,33 +292,35 @@ namespace BelraVex.ObmeRix
 
         private int RunPreprocessor(PreprocessedFileInfo info, out string Output, string batfilename)
         {
-            Process PreprocessingProcess = new Process();
-            string PreprocessingExeName = EnvironmentUtils.GetModuleDirectory() + Path.DirectorySeparatorChar + "preprocessing.cmd";
-            PreprocessingProcess.StartInfo.FileName = "\"" + PreprocessingExeName + "\" \"" + batfilename + "\"";
-            PreprocessingProcess.StartInfo.UseShellExecute = false;
-            PreprocessingProcess.StartInfo.CreateNoWindow = true;
-            PreprocessingProcess.StartInfo.RedirectStandardOutput = true;
-            PreprocessingProcess.StartInfo.WorkingDirectory = info.WorkingDir;
-            PreprocessingProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            
-            try
+            using (Process PreprocessingProcess = new Process())
             {
-                PreprocessingProcess.Start();
-            }
-            catch (Exception)
-            {
-                // One retry after a one-second pause. If the second Start fails, the exception
-                // reaches the caller.
-                Thread.Sleep(1000);
-                PreprocessingProcess.Start();
-            }
+                string PreprocessingExeName = EnvironmentUtils.GetModuleDirectory() + Path.DirectorySeparatorChar + "preprocessing.cmd";
+                PreprocessingProcess.StartInfo.FileName = "\"" + PreprocessingExeName + "\" \"" + batfilename + "\"";
+                PreprocessingProcess.StartInfo.UseShellExecute = false;
+                PreprocessingProcess.StartInfo.CreateNoWindow = true;
+                PreprocessingProcess.StartInfo.RedirectStandardOutput = true;
+                PreprocessingProcess.StartInfo.WorkingDirectory = info.WorkingDir;
+                PreprocessingProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                
+                try
+                {
+                    PreprocessingProcess.Start();
+                }
+                catch (Exception)
+                {
+                    // One retry after a one-second pause. If the second Start fails, the exception
+                    // reaches the caller.
+                    Thread.Sleep(1000);
+                    PreprocessingProcess.Start();
+                }
 
-            // Stdout is read to the end before WaitForExit; waiting first could block forever once
-            // the redirected pipe buffer fills. Only stdout is redirected, and the bat file merges
-            // stderr into it with 2>&1.
-            Output = PreprocessingProcess.StandardOutput.ReadToEnd();
-            PreprocessingProcess.WaitForExit();
-            return PreprocessingProcess.ExitCode;
+                // Stdout is read to the end before WaitForExit; waiting first could block forever once
+                // the redirected pipe buffer fills. Only stdout is redirected, and the bat file merges
+                // stderr into it with 2>&1.
+                Output = PreprocessingProcess.StandardOutput.ReadToEnd();
+                PreprocessingProcess.WaitForExit();
+                return PreprocessingProcess.ExitCode;
+            }
         }
     }
 }
