@@ -78,6 +78,11 @@ namespace BelraVex.ObmeRix
                     count++;
                 }
 
+                if (count == 0)
+                {
+                    s = s + "False";
+                }
+
                 s = s + "))";
             }
 
