@@ -1391,7 +1391,7 @@ namespace BelraVex.ObmeRix
                             transfCommandLine += " -D \"_MT\" -D \"_DLL\"";
                         else if (s.StartsWith ("MT"))
                             transfCommandLine += " -D \"_MT\"";
-                        else if (s.StartsWith ("openmp"))
+                        else if (s.StartsWith ("openmp") && !s.StartsWith ("openmp-"))
                             transfCommandLine += " -openmp -D \"_OPENMP\""; // may be not clang-compatible atm
                         else if (s.StartsWith ("RTC"))
                             transfCommandLine += " -D \"__MSVC_RUNTIME_CHECKS\"";
