@@ -134,9 +134,12 @@ namespace BelraVex.ObmeRix
         {
             VCFile vcfile = item.Object as VCFile;
 
-            // Unlike the other methods, there is no null check on the file configuration here. A
-            // null result makes the next line throw.
+            // A missing file configuration is treated like a file without a cl tool.
             VCFileConfiguration vcFileCfg = GetVCFileConfiguration(item, vcfile);
+            if (vcFileCfg == null)
+            {
+                return true;
+            }
 
             VCCLCompilerTool tool_c_file = null;
             if (vcFileCfg.Tool is VCCLCompilerTool)
@@ -233,9 +236,11 @@ namespace BelraVex.ObmeRix
             args = string.Empty;
             toolPath = string.Empty;
 
-            // A null configuration makes the next line throw. The out parameters are still empty
-            // at that point.
+            // With no matching configuration there is no custom build step; the out parameters stay
+            // empty.
             VCConfiguration vcproj_cfg = GetVCProjectConfiguration(project);
+            if (vcproj_cfg == null)
+                return;
 
             var tool = ((vcproj_cfg.Tools as IVCCollection).Item("VCCustomBuildTool") as VCCustomBuildTool);
             if (tool == null)
@@ -557,18 +562,16 @@ namespace BelraVex.ObmeRix
                 vcproj_cfg = vco_configurations.Item(i as object) as VCConfiguration;
                 if (vcproj_cfg != null)
                 {
-                    // If no name matches, the loop exits with the last non-null configuration, not
-                    // null.
+                    // If no name matches, the loop ends and null is returned.
                     if (vcproj_cfg.Name == need_cfg_name)
                     {
-                        break;
+                        return vcproj_cfg;
                     }
                 }
             }
 
-            // Returns null only when the collection is missing. An empty collection also yields
-            // null because nothing is assigned.
-            return vcproj_cfg;
+            // Returns null when the collection is missing, empty, or has no matching configuration.
+            return null;
         }
 
         public VCFileConfiguration GetVCFileConfiguration(EnvDTE.ProjectItem item, VCFile vcfile)
@@ -611,8 +614,8 @@ namespace BelraVex.ObmeRix
 				// A file with exactly one configuration uses it whatever its name.
 				if (fcfg_collection.Count == 1)
 				{
-					// This index is 0 while the loop in GetVCProjectConfiguration starts at 1.
-					fcfg = fcfg_collection.Item(0 as object) as VCFileConfiguration;
+					// VC collections are 1-based, as in the loop in GetVCProjectConfiguration.
+					fcfg = fcfg_collection.Item(1 as object) as VCFileConfiguration;
 				}
 				else
 				{
