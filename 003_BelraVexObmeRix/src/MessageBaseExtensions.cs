@@ -229,9 +229,9 @@ namespace BelraVex.ObmeRix
             if (Path.IsPathRooted(relativeFileName)) return relativeFileName;
 
             string suppressDirectoryName = Path.GetDirectoryName(suppressPath);
-            // FullName turns the '/' separators from GetRelativePath back into native ones. It
-            // does not undo the %20 escaping.
-            return new FileInfo(string.Concat(suppressDirectoryName, Path.DirectorySeparatorChar.ToString(), relativeFileName)).FullName;
+            // FullName turns the '/' separators from GetRelativePath back into native ones. The
+            // %20 escaping is undone before that.
+            return new FileInfo(string.Concat(suppressDirectoryName, Path.DirectorySeparatorChar.ToString(), Uri.UnescapeDataString(relativeFileName))).FullName;
         }
 
         private static bool IsOnTheSameLogicalDrive(string firstPath, string secondPath)
