@@ -379,8 +379,14 @@ namespace BelraVex.ObmeRix
                 // without the IDE window as its owner.
                 if (UIShell.EnableModeless(0) == VSConstants.S_OK)
                 {
-                    frm.ShowDialog(new NativeWindowWrapper(new System.IntPtr(DTE.MainWindow.HWnd)));
-                    UIShell.EnableModeless(1);
+                    try
+                    {
+                        frm.ShowDialog(new NativeWindowWrapper(new System.IntPtr(DTE.MainWindow.HWnd)));
+                    }
+                    finally
+                    {
+                        UIShell.EnableModeless(1);
+                    }
                     return;
                 }
             }
@@ -2008,12 +2014,12 @@ namespace BelraVex.ObmeRix
                 if (SettingsManager.Instance.Settings.IncrementalAnalysis && AppInstance.AllowIncrementalAnalysis)
                 {
                     AppInstance.ExecuteDTECommand("ObmeRix.ShowObmeRixOutputWindow");
-                    // Waits until the error list pane exists, because the incremental run later
+                    // Checks that the error list pane exists, because the incremental run later
                     // writes into it. The ShowObmeRixOutputWindow command just above is
-                    // expected to create it; this loop has no timeout.
-                    while (EVBENORErrorList_pane == null)
+                    // expected to create it; if it did not, incremental analysis is skipped.
+                    if (EVBENORErrorList_pane == null)
                     {
-                        System.Threading.Thread.Sleep(1000);
+                        return;
                     }
                     AppInstance.ExecuteDTECommand("View.Output");
                     ProcessingEngine.EVBENORWindowIsVisible = false;
