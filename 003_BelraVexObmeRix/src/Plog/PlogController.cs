@@ -413,6 +413,7 @@ namespace BelraVex.ObmeRix.Plog
 			// releases them so they can be added to another DataSet later.
 			dewSet.Tables.Add(_model.MetaTable);
 			DataRow[] retiredRows = null;
+			bool wasSeparated = _retiredMessagesAreSeparated;
 			switch (type)
 			{
 				case WriteMode.Full:
@@ -441,25 +442,31 @@ namespace BelraVex.ObmeRix.Plog
 				default:
 					throw new ObmeRixException(Resources.WriteModeNotSpecified);
 			}
-			dewSet.WriteXml(fileName, XmlWriteMode.WriteSchema);
-			dewSet.Tables.Clear();
-			if (apply)
+			try
 			{
-				// Adding the table to a DataSet can disturb its DefaultView, so the filter and
-				// AllowNew are reset afterwards.
-				_model.FullTable.DefaultView.RowFilter = oldFilter;
-				_model.FullTable.DefaultView.AllowNew = false;
+				dewSet.WriteXml(fileName, XmlWriteMode.WriteSchema);
 			}
-			if (type == WriteMode.FullWithRetired)
+			finally
 			{
-				foreach (DataRow item in retiredRows)
+				dewSet.Tables.Clear();
+				if (apply)
 				{
-					if (item != null)
-						item.SetField(16, true);
+					// Adding the table to a DataSet can disturb its DefaultView, so the filter and
+					// AllowNew are reset afterwards.
+					_model.FullTable.DefaultView.RowFilter = oldFilter;
+					_model.FullTable.DefaultView.AllowNew = false;
 				}
+				if (type == WriteMode.FullWithRetired)
+				{
+					foreach (DataRow item in retiredRows)
+					{
+						if (item != null)
+							item.SetField(16, true);
+					}
 
-				if (!_retiredMessagesAreSeparated)
-					MoveAllRetiredRows(true);
+					if (wasSeparated)
+						MoveAllRetiredRows(true);
+				}
 			}
 		}
 
@@ -477,11 +484,16 @@ namespace BelraVex.ObmeRix.Plog
 				{
 					Tables = { _model.MetaTable, _model.FullTable }
 				};
-			readMode = tempDataSet.ReadXml(filename);
-			
-			tempDataSet.Tables.Clear();
-			_model.FullTable.DefaultView.RowFilter = oldFilter;
-			_model.FullTable.DefaultView.AllowNew = false;
+			try
+			{
+				readMode = tempDataSet.ReadXml(filename);
+			}
+			finally
+			{
+				tempDataSet.Tables.Clear();
+				_model.FullTable.DefaultView.RowFilter = oldFilter;
+				_model.FullTable.DefaultView.AllowNew = false;
+			}
 
 			// IgnoreSchema indicates the file had no usable schema, and the file is rejected as a
 			// log.
@@ -493,8 +505,9 @@ namespace BelraVex.ObmeRix.Plog
 			// Re-applies the current separation mode, moving retired rows just read into
 			// SuppressedTable when separation is on.
 			MoveAllRetiredRows(_retiredMessagesAreSeparated);
-			int plogVersion;
-			int.TryParse(_model.MetaTable.Rows[0]["PlogVersion"].ToString(), out plogVersion);
+			int plogVersion = 0;
+			if (IsMetadataPresent)
+				int.TryParse(_model.MetaTable.Rows[0]["PlogVersion"].ToString(), out plogVersion);
 			// Version 3 is current. Versions 1 and 2 are upgraded in place. Version 0, which
 			// includes an unparsable value, and anything above 3 are rejected.
 			if (plogVersion == 0 || plogVersion > 3)
