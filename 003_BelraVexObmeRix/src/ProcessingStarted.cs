@@ -28,6 +28,7 @@ namespace BelraVex.ObmeRix
         public volatile static bool ProjectItemsHaveBeenChanged;
 
         IMessageFilter oldFilter;
+        static readonly object runLock = new object();
         [DllImport("ole32.dll")] private static extern int CoRegisterMessageFilter(IMessageFilter lpMessageFilter, out IMessageFilter lplpMessageFilter);
         const int SERVERCALL_ISHANDLED = 0;
         const int PENDINGMSG_WAITNOPROCESS = 2;
@@ -47,10 +48,13 @@ namespace BelraVex.ObmeRix
         {
             // Polls every 100 ms with no timeout until the previous run's Dispose clears
             // IsRunning.
-            while (ProcessingStarted.IsRunning)
-                Thread.Sleep(100);
+            lock (runLock)
+            {
+                while (ProcessingStarted.IsRunning)
+                    Thread.Sleep(100);
 
-            ProcessingStarted.IsRunning = true;
+                ProcessingStarted.IsRunning = true;
+            }
             ProcessingStarted.IsRunningAndIncremental = IsIncremental;
             ProcessingStarted.ProjectItemsHaveBeenChanged = false;
             // CoRegisterMessageFilter applies to the calling thread, so construction and Dispose
