@@ -16,14 +16,19 @@ namespace BelraVex.ObmeRix
 
         public static volatile bool InProgress = false;
 
+        private static readonly object inProgressLock = new object();
+
         public
         Progress()
         {            
-            if (InProgress)
+            lock (inProgressLock)
             {
-                throw new ObmeRixException("Progress was already started!");
+                if (InProgress)
+                {
+                    throw new ObmeRixException("Progress was already started!");
+                }
+                InProgress = true;
             }
-            InProgress = true;
         }
         #endregion
        
