@@ -184,9 +184,11 @@ namespace BelraVex.ObmeRix
                     generateLicFile = true;
                 }
 
-                System.IO.TextWriter textWriter = new System.IO.StreamWriter(new System.IO.FileStream(FullFileName_Save, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite), Encoding.Unicode);
-                Serializer.Serialize(textWriter, Settings);
-                textWriter.Close();
+                using (System.IO.TextWriter textWriter = new System.IO.StreamWriter(new System.IO.FileStream(FullFileName_Save, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite), Encoding.Unicode))
+                {
+                    Serializer.Serialize(textWriter, Settings);
+                    textWriter.Close();
+                }
 
                 if (generateLicFile)
                 {
@@ -210,6 +212,7 @@ namespace BelraVex.ObmeRix
         /// </summary>
         private void LoadFromFile(String FullFileName_Load)
         {
+            ApplicationSettings oldSettings = Settings;
             try
             {
                 if (string.IsNullOrEmpty(FullFileName_Load))
@@ -219,10 +222,11 @@ namespace BelraVex.ObmeRix
 
                 // FileMode.Open throws when the file is missing, which sends a first run into the
                 // defaults branch below.
-                FileStream fs = new System.IO.FileStream(FullFileName_Load, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-
-                Settings = (ApplicationSettings)Serializer.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new System.IO.FileStream(FullFileName_Load, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
+                {
+                    Settings = (ApplicationSettings)Serializer.Deserialize(fs);
+                    fs.Close();
+                }
 
                 //Updating the previous versions of the Settings to the new format
                 UpgradeSettingsToCurrentVersion(Utility.GetShortCurrentVersion());
@@ -233,6 +237,7 @@ namespace BelraVex.ObmeRix
                 // spelled exactly like the default file gets defaults instead of an error message.
                 if (!FullFileName_Load.Equals(_fullFileName))
                 {
+                    Settings = oldSettings;
                     Utility.ErrorMessage(Resources.SettingsLoadError, Resources.ImportError);
                 }
                 else
