@@ -58,9 +58,9 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
         /// </summary>
         internal int GetNextLineNumber(int rowHash, int sourceLineNumber, int[] multiLines)
         {
-            // Equality compares only RowHash, so a row whose hash is -1 would look the same as
-            // Empty and restart its cycle on every call.
-            if (_historyPoint == HistoryPoint.Empty || _historyPoint.RowHash != rowHash)
+            // Equality compares only RowHash, so emptiness is checked by the absence of lines
+            // rather than by comparing with Empty.
+            if (_historyPoint.IsEmpty || _historyPoint.RowHash != rowHash)
             {
                 Array.Sort(multiLines);
                 var searchResult = Array.BinarySearch(multiLines, sourceLineNumber);
@@ -116,6 +116,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             }
 
             public int RowHash => _rowHash;
+
+            internal bool IsEmpty => _lines == null;
 
             /// <summary>
             /// Identity is the row hash alone; lines and position are ignored.
