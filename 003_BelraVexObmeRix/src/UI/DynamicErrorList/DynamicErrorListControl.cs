@@ -1080,7 +1080,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             // ',' as separator: a,"b" becomes "a,""b""".
             int idx = line.IndexOf(CultureInfo.CurrentCulture.TextInfo.ListSeparator);
             line = line.Replace("\"", "\"\"");
-            if (idx >= 0)
+            if (idx >= 0 || line.IndexOf('"') >= 0)
                 return "\"" + line + "\"";
 
             return line;
@@ -1188,8 +1188,9 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                     }
                     catch (Exception exc)
                     {
-                        // Write failures get their own message; showSaveDialog stays true, so the
-                        // finally block still records this path as the current log.
+                        // Write failures get their own message and clear showSaveDialog, so the
+                        // finally block does not record this path as the current log.
+                        showSaveDialog = false;
                         Utility.ErrorMessage(string.Format(Resources.UnableToWriteXML, resultFileName, exc.Message), 
                             EnvironmentUtils.GetAppName());
                     }
@@ -2212,7 +2213,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                                           sqlStr5_RetiredFilter
                                       };
 
-                resultFilter += UniteFilterGroups(filters);
+                string unitedFilters = UniteFilterGroups(filters);
+                resultFilter = String.IsNullOrEmpty(unitedFilters) ? sqlKeywordFilter : resultFilter + unitedFilters;
                 
                 // The full-table filter is changed while unbound, then rebound before the UI
                 // filters run on top of it.
@@ -2466,17 +2468,17 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                 string sfaVeryFull = "\t" + sFA;
                 // Removal tries " //-CODE", then tab + "//-CODE", then the bare mark, and removes
                 // only the first form found.
-                if(head.Contains(sfaFull))
+                if(IndexOfWholeMark(head, sfaFull) >= 0)
 	            {
-                    head = head.Replace(sfaFull, string.Empty );
+                    head = head.Remove(IndexOfWholeMark(head, sfaFull), sfaFull.Length);
 	            }
-                else if(head.Contains(sfaVeryFull))
+                else if(IndexOfWholeMark(head, sfaVeryFull) >= 0)
                 {
-                    head = head.Replace(sfaVeryFull, string.Empty );
+                    head = head.Remove(IndexOfWholeMark(head, sfaVeryFull), sfaVeryFull.Length);
                 }
-                else if (head.Contains(sFA))
+                else if (IndexOfWholeMark(head, sFA) >= 0)
                 {
-                    head = head.Replace(sFA, string.Empty);
+                    head = head.Remove(IndexOfWholeMark(head, sFA), sFA.Length);
                 }
                 return tail + head;
             }
@@ -2484,13 +2486,26 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             {
 
                 // Insert appends " //-CODE" unless it already appears after the last quote.
-                if (head.Contains(sFA))
+                if (IndexOfWholeMark(head, sFA) >= 0)
                     return line;
 
                 return line + sfaFull;
             }
 
             return line;
+        }
+
+        private static int IndexOfWholeMark(string text, string mark)
+        {
+            int idx = text.IndexOf(mark, StringComparison.Ordinal);
+            while (idx >= 0)
+            {
+                int end = idx + mark.Length;
+                if (end >= text.Length || !(Char.IsLetterOrDigit(text[end]) || text[end] == '_'))
+                    return idx;
+                idx = text.IndexOf(mark, idx + 1, StringComparison.Ordinal);
+            }
+            return -1;
         }
 
         public bool FindLineInOpenDocument(uint TargetLineHash_Cur, uint TargetLineHash_Prev, uint TargetLineHash_Next, object Doc)
@@ -3850,6 +3865,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                 if (rows.Length == 1)
                 {
                     string pathRes = string.Empty;
+                    bool hasCode = true;
                     AddToUndetectMenuItem.Visible = true;
 
                     foreach (var rowview in rows)
@@ -3862,14 +3878,15 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
                             AddToUndetectMenuItem.Visible = false;
                             addTODOItemToTaskListToolStripMenuItem.Visible = false;
                             toolStripSeparator8.Visible = false;
+                            hasCode = false;
                             break;
                         }
                         AddToUndetectMenuItem.Text = string.Format(Resources.HideAllTypeErrors, diag);
                     }
 
                     sendThisMessageToExternalToolbugtrackerClientEditorEtcToolStripMenuItem.Visible = true;
-                    addTODOItemToTaskListToolStripMenuItem.Visible = true;
-                    toolStripSeparator8.Visible = true;
+                    addTODOItemToTaskListToolStripMenuItem.Visible = hasCode;
+                    toolStripSeparator8.Visible = hasCode;
 
                     if (pathRes != null && !String.IsNullOrEmpty(pathRes.Trim()))
                     {
@@ -4483,17 +4500,19 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
             {
                 try
                 {
-                    Process someProc = new Process();
-                    ProcessStartInfo someStartInfo = new ProcessStartInfo();
-                    someStartInfo.Arguments = CommandLine;
-                    someStartInfo.FileName = ExtPath;
-                    someStartInfo.WorkingDirectory = Path.GetDirectoryName(ExtPath);
-                    // No shell and no window: ExtPath must be an executable, and it runs in its
-                    // own directory.
-                    someStartInfo.UseShellExecute = false;
-                    someStartInfo.CreateNoWindow = true;
-                    someProc.StartInfo = someStartInfo;
-                    someProc.Start();
+                    using (Process someProc = new Process())
+                    {
+                        ProcessStartInfo someStartInfo = new ProcessStartInfo();
+                        someStartInfo.Arguments = CommandLine;
+                        someStartInfo.FileName = ExtPath;
+                        someStartInfo.WorkingDirectory = Path.GetDirectoryName(ExtPath);
+                        // No shell and no window: ExtPath must be an executable, and it runs in its
+                        // own directory.
+                        someStartInfo.UseShellExecute = false;
+                        someStartInfo.CreateNoWindow = true;
+                        someProc.StartInfo = someStartInfo;
+                        someProc.Start();
+                    }
                 }
                 catch (Exception error)
                 {
