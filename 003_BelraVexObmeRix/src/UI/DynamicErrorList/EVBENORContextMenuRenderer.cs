@@ -70,6 +70,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
     {
       Brush b = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value);
       e.Graphics.FillRectangle(b, new Rectangle(new Point(0, 0), e.Item.Size));
+      b.Dispose();
       base.OnRenderMenuItemBackground(e);
     }
     
@@ -85,6 +86,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
       Brush br = new SolidBrush(ColorThemeManager.Manager.GetColorForComponent(EVBENORColorIndexes.MenuBackgroundGradientBegin).Value);
       e.Graphics.FillRectangle(br, new Rectangle(new Point(0, 0), e.Item.Size));
       e.Graphics.FillRectangle(br, e.Item.Bounds);
+      br.Dispose();
       base.OnRenderSeparator(e);
     }
   }
