@@ -321,7 +321,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList
 
               // When more than one row is visible, the row just below the last visible one is
               // sized too, across all columns.
-              if ((visibleRows.Count > 1) && (visibleRows[visibleRows.Count - 1] < Rows.Count)) {
+              if ((visibleRows.Count > 1) && (visibleRows[visibleRows.Count - 1] + 1 < Rows.Count)) {
                 this.Rows.AutoSizeRow(visibleRows[visibleRows.Count - 1] + 1);
               }
 
