@@ -54,6 +54,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
 
         e.Graphics.FillRectangle(brush, drawingRect);
         e.Graphics.DrawRectangle(pen, drawingRect);
+        brush.Dispose();
+        pen.Dispose();
       } else
         base.OnRenderButtonBackground(e);
     }
@@ -71,6 +73,8 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
 
         e.Graphics.FillRectangle(brush, drawingRect);
         e.Graphics.DrawRectangle(pen, drawingRect);
+        brush.Dispose();
+        pen.Dispose();
       } else
         base.OnRenderDropDownButtonBackground(e);
     }
@@ -109,6 +113,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
           brush.InterpolationColors = cb;
 
           e.Graphics.FillRectangle(brush, drawingRect);
+          brush.Dispose();
         } else if (ts.Name == "FiltersToolStrip")
         {
           Point rectOrigin = new Point(0, 0);
@@ -122,6 +127,7 @@ namespace BelraVex.ObmeRix.UI.DynamicErrorList {
           // Two-color gradient from the begin theme color at the top to the end theme color at the
           // bottom.
           e.Graphics.FillRectangle(brush, drawingRect);
+          brush.Dispose();
         }
       } else {
         base.OnRenderToolStripBackground(e);
