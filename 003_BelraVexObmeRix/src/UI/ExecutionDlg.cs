@@ -135,9 +135,9 @@ namespace BelraVex.ObmeRix.UI
 									elapsTimeSpan.Minutes.ToString("00") + ":" +
 									elapsTimeSpan.Seconds.ToString("00");
 
-			// From here the timer counts from zero and overwrites the elapsed label on its next
-			// unpaused tick.
-			Elapsed = new TimeSpan(0);
+			// From here the timer counts on from the given elapsed time and overwrites the elapsed
+			// label on its next unpaused tick.
+			Elapsed = elapsTimeSpan;
 			timer_elapsed.Enabled = true;
 
 			label_rem_c.Text = (estTimeSpan.Hours + estTimeSpan.Days * 24).ToString("00") + ":" +
