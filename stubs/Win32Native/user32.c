@@ -6,7 +6,8 @@
  * - ReleaseCapture, TrackMouseEvent, ShowWindowAsync, SetForegroundWindow: TRUE;
  * - SendMessage (A and W, as the declaration's CharSet picks): 0, the message is not handled
  *   (the code sends WM_NCLBUTTONDOWN to drag a borderless dialog);
- * - GetWindowPlacement: TRUE with the window shown normally (SW_SHOWNORMAL) and empty positions.
+ * - GetWindowPlacement: TRUE with the window shown normally (SW_SHOWNORMAL) and empty positions;
+ * - DestroyIcon: TRUE; an icon handle from Bitmap.GetHicon is Mono's own, kept by its System.Drawing.
  */
 #include <string.h>
 #include "win32native.h"
@@ -66,6 +67,11 @@ BOOL ShowWindowAsync(HWND hWnd, int nCmdShow)
 }
 
 BOOL SetForegroundWindow(HWND hWnd)
+{
+    return TRUE;
+}
+
+BOOL DestroyIcon(HANDLE hIcon)
 {
     return TRUE;
 }

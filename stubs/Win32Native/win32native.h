@@ -2,7 +2,7 @@
  * Shared declarations of libWin32Native.so, the stand-in for the Windows API functions that
  * ObmeRix calls through DllImport (user32, kernel32, shell32, shlwapi, ole32, credui). Mono maps
  * those dll names to this library with <dllmap> entries in each assembly's .config
- * (ObmeRix.dll.config, CLMonitor.exe.config). Windows types are written with their Windows sizes: WCHAR is a
+ * (ObmeRix.dll.config, CLMonitor.exe.config, Standalone.exe.config). Windows types are written with their Windows sizes: WCHAR is a
  * UTF-16 code unit, as Mono marshals CharSet.Unicode strings; "A" entry points take UTF-8, as
  * Mono marshals CharSet.Ansi (and CharSet.Auto) strings on Linux.
  */

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Windows.Forms;
 
@@ -284,10 +285,18 @@ namespace BelraVex.ObmeRix.UI.Notification
             for ( int i = 0; i < TrayAnimationFrames.Length; ++i)
             {
                 var cloneRect  = new Rectangle(i*256, 0, 256, 256);
-                var clonedBmp  = Resources.EvbenorTrayAnim_Orig.Clone(cloneRect, Resources.EvbenorTrayAnim_Orig.PixelFormat);
-                TrayAnimationFrames[i] = Icon.FromHandle(clonedBmp.GetHicon());
+                using (var clonedBmp  = Resources.EvbenorTrayAnim_Orig.Clone(cloneRect, Resources.EvbenorTrayAnim_Orig.PixelFormat))
+                {
+                    var hIcon = clonedBmp.GetHicon();
+                    using (var tempIcon = Icon.FromHandle(hIcon))
+                        TrayAnimationFrames[i] = (Icon)tempIcon.Clone();
+                    DestroyIcon(hIcon);
+                }
             }
         }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         /// <summary>
         /// Goes back to the static icon and the "pause" label; the next animation starts at frame
@@ -321,10 +330,18 @@ namespace BelraVex.ObmeRix.UI.Notification
         {
             if (disposing)
             {
-                // Only the static icon and the timer are disposed here; the animation frames and
-                // the NotifyIcon are not released in this method.
+                // The static icon, the timer, the animation frames and the NotifyIcon are
+                // disposed here.
                 if (Icon != null)   
                     Icon.Dispose ();
+
+                if (TrayAnimationFrames != null)
+                    foreach (var frame in TrayAnimationFrames)
+                        if (frame != null)
+                            frame.Dispose ();
+
+                if (TrayComponent != null)
+                    TrayComponent.Dispose ();
 
                 if (TrayAnimationTimer != null)
                     TrayAnimationTimer.Dispose ();
