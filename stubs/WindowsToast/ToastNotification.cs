@@ -14,5 +14,8 @@ namespace Windows.UI.Notifications
         public XmlDocument Content { get; private set; }
 
         public DateTimeOffset? ExpirationTime { get; set; }
+
+        // Raised on Windows when the user clicks the toast; without the action center nothing clicks it.
+        public event Windows.Foundation.TypedEventHandler<ToastNotification, object> Activated;
     }
 }

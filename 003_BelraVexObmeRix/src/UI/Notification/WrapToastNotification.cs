@@ -35,6 +35,7 @@ namespace BelraVex.ObmeRix.UI.Notification
 
             var toast = new ToastNotification(toastTemplate);
             toast.ExpirationTime = DateTimeOffset.UtcNow.AddHours(1);
+            toast.Activated += Toast_Activated;
 
             ToastNotificationManager.CreateToastNotifier("EVBENOR-Studio").Show(toast);
         }
