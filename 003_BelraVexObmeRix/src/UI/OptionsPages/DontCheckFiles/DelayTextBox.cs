@@ -29,6 +29,11 @@ namespace BelraVex.ObmeRix.UI.OptionsPages.DontCheckFiles
         }
 
         /// <summary>
+        /// Arguments of the most recent text change, passed to DelayTextChanged.
+        /// </summary>
+        private TextChangedEventArgs lastTextChangedArgs;
+
+        /// <summary>
         /// Get or set value of delay in milliseconds for system event TextChanged.
         /// </summary>
         public int DelayIntevalTextChanged
@@ -49,6 +54,7 @@ namespace BelraVex.ObmeRix.UI.OptionsPages.DontCheckFiles
         /// </summary>
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
+            lastTextChangedArgs = e;
             // Not running a timer
             if (DelayTimerTextChanged == null)
             {
@@ -58,15 +64,18 @@ namespace BelraVex.ObmeRix.UI.OptionsPages.DontCheckFiles
                 // Send event to main thread
                 Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        // Dispose only in main thread
+                        if (DelayTimerTextChanged != null)
+                        {
+                            DelayTimerTextChanged.Dispose();
+                            // Clearing the field lets the next text change start a new timer.
+                            DelayTimerTextChanged = null;
+                        }
                         // The timer runs on a pool thread, so the event is marshalled to the UI
                         // thread through the Dispatcher.
                         if (DelayTextChanged != null)
-                            DelayTextChanged(this, delayTimerData as TextChangedEventArgs);
+                            DelayTextChanged(this, lastTextChangedArgs);
                     }));
-                // Dispose only in timer thread
-                DelayTimerTextChanged.Dispose();
-                    // Clearing the field lets the next text change start a new timer.
-                    DelayTimerTextChanged = null;
                 }, e, DelayIntevalTextChanged, Timeout.Infinite);
             }
             else
