@@ -362,12 +362,14 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
         {
             try
             {
-                System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
-                if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                using (System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog())
                 {
-                    ViewModelItemOptionsPageDontCheckFiles viewModel = GetViewModel(sender);
-                    // Setting Value through the view model updates the bound text box as well.
-                    viewModel.Value = folderDialog.SelectedPath;
+                    if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                    {
+                        ViewModelItemOptionsPageDontCheckFiles viewModel = GetViewModel(sender);
+                        // Setting Value through the view model updates the bound text box as well.
+                        viewModel.Value = folderDialog.SelectedPath;
+                    }
                 }
             }
             catch (Exception ex)
@@ -584,12 +586,11 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
 
                     PropertyInfo propertyOptionPage = this.GetPropertyOptionsPage(viewModel.IndexProperty);
                     propertyOptionPage.SetValue(this._optionsPage, viewModel.Options.Select(o => o.Value).ToArray(), null);
+                    List<ViewModelItemOptionsPageDontCheckFiles> optionsLists = this.ConvertItemToViewModel(viewModel, (string[])propertyOptionPage.GetValue(this._optionsPage, null));
+                    optionsLists.Add(this.GetEmptyRow((string[])propertyOptionPage.GetValue(this._optionsPage, null), viewModel));
+                    viewModel.Options = optionsLists;
                     if (isSetFocusedNextElement)
                     {
-                        List<ViewModelItemOptionsPageDontCheckFiles> optionsLists = this.ConvertItemToViewModel(viewModel, (string[])propertyOptionPage.GetValue(this._optionsPage, null));
-                        optionsLists.Add(this.GetEmptyRow((string[])propertyOptionPage.GetValue(this._optionsPage, null), viewModel));
-                        viewModel.Options = optionsLists;
-
                         TreeViewItem itemTrenViev = this.treeViewOptions.ItemContainerGenerator.ContainerFromIndex(viewModelItem.ParentViewModel.IndexProperty) as TreeViewItem;
                         // Focuses the row that now sits at the removed index, i.e. the one that
                         // followed it; with rows [a, b, empty] and b removed, index 1 becomes the
