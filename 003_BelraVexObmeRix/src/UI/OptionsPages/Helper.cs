@@ -54,6 +54,8 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
                     // The top-level Form of the hosting ElementHost is kept for the callbacks.
                     callbacksReceiveEvents.ParentForm = eh.TopLevelControl as System.Windows.Forms.Form;
                     CallbackReceiveEventsToHandle.Add(hwndSourceUserControl.Handle, callbacksReceiveEvents);
+                    IntPtr registeredHandle = hwndSourceUserControl.Handle;
+                    hwndSourceUserControl.Disposed += (s, e) => CallbackReceiveEventsToHandle.Remove(registeredHandle);
                 }
                 hwndSourceUserControl.AddHook(new HwndSourceHook(ChildHwndSourceHook));
             }
