@@ -49,7 +49,7 @@ namespace BelraVex.ObmeRix.UI {
       buttonCancel.Visible  = true;
       labelProgress.Visible = true;
       var worker = new System.ComponentModel.BackgroundWorker();
-      var actionToReturn = true;
+      var actionToReturn = false;
       worker.DoWork += (sender, e) => { actionToReturn = action(this, param); _actionComplete = true; };
       ExecuteAction(worker, windowOwner);
       return actionToReturn;
@@ -99,7 +99,7 @@ namespace BelraVex.ObmeRix.UI {
         return;
       }
 
-      _counter = _counter + 1;
+      _counter = _counter + count;
       switch (_progressType) {
         case ProgressType.Finite:
           progressBar.Increment(count);
