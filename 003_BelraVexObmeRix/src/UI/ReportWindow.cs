@@ -21,6 +21,7 @@ namespace BelraVex.ObmeRix.UI
       {
         if (value == null) throw new ArgumentNullException("value");
 
+        if (currentState != null) currentState.StatusChange -= RefreshValues;
         currentState = value;
         currentState.StatusChange += RefreshValues;
 
