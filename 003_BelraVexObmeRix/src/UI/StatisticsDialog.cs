@@ -172,7 +172,7 @@ namespace BelraVex.ObmeRix.UI
             string errorMessage;
 
             if (!generator.Render(out errorMessage, includeSuppressed)) {
-              Utility.InformationMessage(errorMessage, Handle);
+              Utility.InformationMessage(errorMessage);
             }
           }
           catch (Exception exc) {
@@ -375,6 +375,9 @@ namespace BelraVex.ObmeRix.UI
 
     private void StatisticsDialog_FormClosed(object sender, FormClosedEventArgs e)
     {
+      StatisticsManager.Instance.readStatisticErrors -=
+        new BelraVex.ObmeRix.Statistics.StatisticsManager.StatisticsReadErrorEventHandler(Instance_readStatisticErrors);
+
       // Writes the filter state collected through FilterStateChanged.
       SettingsManager.Instance.Save(string.Empty);
     }
