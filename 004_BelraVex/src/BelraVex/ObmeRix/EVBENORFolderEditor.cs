@@ -48,9 +48,9 @@ namespace BelraVex.ObmeRix
 				if (FolderBrowser.ShowDialog() == DialogResult.OK)
 				{
 					// Appends a separator so callers can join a file name directly, for example
-					// "C:\Out" becomes "C:\Out\". This assumes SelectedPath does not already end
-					// with one.
-					var result = FolderBrowser.SelectedPath + Path.DirectorySeparatorChar;
+					// "C:\Out" becomes "C:\Out\". A path that already ends with one, such as a
+					// drive root, is returned as is.
+					var result = FolderBrowser.SelectedPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? FolderBrowser.SelectedPath : FolderBrowser.SelectedPath + Path.DirectorySeparatorChar;
 					return result;
 				}
 				// Cancel or closing the dialog keeps the original value.
