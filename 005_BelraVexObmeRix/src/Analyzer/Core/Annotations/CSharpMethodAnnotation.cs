@@ -224,10 +224,10 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Annotations
                 {
                     var tpi = model.GetTypeInfo(nameCall);
 
-                    if (this.Arguments[index].NamespaceName != null && !this.Arguments[index].NamespaceName.Equals(tpi.Type.ContainingNamespace.ToString()))
+                    if (this.Arguments[index].NamespaceName != null && !this.Arguments[index].NamespaceName.Equals(tpi.Type?.ContainingNamespace.ToString()))
                         return false;
 
-                    if (this.Arguments[index].ClassName != null && !this.Arguments[index].ClassName.Equals(tpi.Type.Name))
+                    if (this.Arguments[index].ClassName != null && !this.Arguments[index].ClassName.Equals(tpi.Type?.Name))
                         return false;
                 }
                 else
