@@ -235,7 +235,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Annotations
 
             Add(MethodFlags.UseReturn,
                 "System", "Math", "Atan2",
-                AddArg(ArgFlags.Skip));
+                AddArg(ArgFlags.Skip), AddArg(ArgFlags.Skip));
 
             // BigMul takes two operands, so two Skip entries, one per argument position.
             Add(MethodFlags.UseReturn,
@@ -1341,7 +1341,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Annotations
                 "System.Collections.Generic", "IEnumerable", "All",
                 AddArg(ArgFlags.Skip));
 
-            Add(MethodFlags.ArgIndifferent,
+            Add(MethodFlags.ArgIndifferent | MethodFlags.UseReturn,
                 "System.Collections.Generic", "IEnumerable", "Any");
 
             Add(MethodFlags.UseReturn,
