@@ -53,9 +53,9 @@ namespace BelraVex.ObmeRix.Analyzer.Core
         return false;
       }
 
-      // The text is read from disk rather than from the document, so unsaved workspace edits are
-      // not reflected in the stored lines.
-      string originalFileBody = System.IO.File.ReadAllText(CurrentDocument.FilePath);
+      // The text is taken from the syntax tree, so unsaved workspace edits are
+      // reflected in the stored lines.
+      string originalFileBody = fullTree.GetText().ToString();
 
       // False means accessibility is not ignored when binding.
       model = CompilationProject.GetSemanticModel(fullTree, false);
