@@ -31,6 +31,8 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 
         private const string VS = "# Visual Studio ";
 
+        private readonly object findMatchingAssemblyLock = new object();
+
         private class ProjectBox
         {
             public Project Project { get; set; }
@@ -113,6 +115,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
                 case ".csproj":
                     ToolsVersion = GetToolsetVersionIsProject(targetPath);
                     var prj = new List<ProjectBox> { OpenProject(targetPath) };
+                    prj[0].Project = prj[0].Project.WithParseOptions(ModifyParseOptions(prj[0].Project.ParseOptions));
                     result = AnalyzeProjects(rulesList, prj);
                     break;
                 default:
@@ -800,30 +803,33 @@ namespace BelraVex.ObmeRix.Analyzer.Core
         }
 
         /// <summary>
-        /// Must be called from one thread!
+        /// Calls run one at a time, through findMatchingAssemblyLock.
         /// </summary>
         private string FindMatchingAssembly(string partialName, Version frameworkVersion)
         {
-            Queue<AssemblyName> matches = new Queue<AssemblyName>(Utils.FusionApiWrapper.ReadCache(partialName, 2));
-
-            if (matches.Count > 0)
+            lock (findMatchingAssemblyLock)
             {
-                AssemblyName assemblyEntry = matches.Dequeue();
-                // Entries are skipped while their version is not above the target framework
-                // version, stopping at the first newer one or at the last entry; with versions 2.0
-                // and 4.0 and framework 2.0, 4.0 is picked.
-                while (matches.Count > 0 && assemblyEntry.Version <= frameworkVersion)
-                {
-                    assemblyEntry = matches.Dequeue();
-                }
-                string currentLocation = Assembly.ReflectionOnlyLoad(assemblyEntry.FullName).Location;
-                if (File.Exists(currentLocation))
-                {
-                    return currentLocation;
-                }
-            }
+                Queue<AssemblyName> matches = new Queue<AssemblyName>(Utils.FusionApiWrapper.ReadCache(partialName, 2));
 
-            return null;
+                if (matches.Count > 0)
+                {
+                    AssemblyName assemblyEntry = matches.Dequeue();
+                    // Entries are skipped while their version is not above the target framework
+                    // version, stopping at the first newer one or at the last entry; with versions 2.0
+                    // and 4.0 and framework 2.0, 4.0 is picked.
+                    while (matches.Count > 0 && assemblyEntry.Version <= frameworkVersion)
+                    {
+                        assemblyEntry = matches.Dequeue();
+                    }
+                    string currentLocation = Assembly.ReflectionOnlyLoad(assemblyEntry.FullName).Location;
+                    if (File.Exists(currentLocation))
+                    {
+                        return currentLocation;
+                    }
+                }
+
+                return null;
+            }
         }
 
 
