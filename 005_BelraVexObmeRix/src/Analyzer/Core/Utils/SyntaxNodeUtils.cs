@@ -1408,7 +1408,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Utils
 
             public override void VisitPrefixUnaryExpression(PrefixUnaryExpressionSyntax node)
             {
-                canCollectVariables = true;
+                canCollectVariables = node.IsPrefixOperation();
                 node.Operand.Accept(this);
                 canCollectVariables = false;
                 base.VisitPrefixUnaryExpression(node);
@@ -1449,7 +1449,8 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Utils
 
             // Both bodies absent means an auto-property. Only one absent means a mix that is not
             // trivial.
-            if (getAccessor?.Body == null && setAccessor?.Body == null)
+            if (getAccessor?.Body == null && setAccessor?.Body == null &&
+                getAccessor?.ExpressionBody == null && setAccessor?.ExpressionBody == null)
                 return true;
             if (getAccessor?.Body == null || setAccessor?.Body == null)
                 return false;
