@@ -58,6 +58,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
                     Thread.Sleep(1000);
                 }
 
+                waitHandle.Dispose();
                 // _callback is null if StartAnalysis was never called.
                 if (_callback != null) _callback.AnalysisFinished();
                 serviceHost.Close();
