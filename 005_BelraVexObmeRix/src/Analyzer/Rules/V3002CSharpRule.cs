@@ -184,8 +184,8 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 					// Also accepts an End-like and a None-like constant as the last two members,
 					// in either order.
 					if(IsConstantNone(lastNameExemption2) && IsConstantEnd(middleNameExemption)
-						 && string.Equals(enumMemberNames.ElementAt(enumMemberNames.Count - 2), middleNameExemption)
-						 && string.Equals(enumMemberNames.Last(), lastNameExemption2) ||
+						 && string.Equals(enumMemberNames.ElementAt(enumMemberNames.Count - 2), lastNameExemption2)
+						 && string.Equals(enumMemberNames.Last(), middleNameExemption) ||
 					   IsConstantNone(middleNameExemption) && IsConstantEnd(lastNameExemption2)
 						 && string.Equals(enumMemberNames.ElementAt(enumMemberNames.Count - 2), lastNameExemption2)
 						 && string.Equals(enumMemberNames.Last(), middleNameExemption))
