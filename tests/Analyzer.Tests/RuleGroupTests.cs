@@ -64,6 +64,7 @@ namespace Analyzer.Tests
         [Fact]
         public void AssignmentRules() => Check(
             ("V3005", "void M(int a) { a = a; t = a; }"),
+            ("V3005", "void M(int a, int b) { if (a > 0) a = a; else a = b; t = a; }"),
             ("V3008", "void M(int a)\n{\n int x;\n x = a;\n x = a + 1;\n t = x;\n}"),
             ("V3008", "void M(int a)\n{\n switch (a)\n {\n case 1:\n t = 1;\n t = 2;\n break;\n }\n}"),
             ("", "void M(int a)\n{\n int x;\n x = a;\n t = x;\n x = a + 1;\n t += x;\n}"),

@@ -97,22 +97,22 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                     return false;
                 }
                 var currentClass = GetCurrentClass(node);
-                var properties = currentClass.Members.Where(p => p.IsKind(SyntaxKind.PropertyDeclaration)).Select(p => p as PropertyDeclarationSyntax);
-                var fields = currentClass.Members.Where(p => p.IsKind(SyntaxKind.FieldDeclaration)).Select(p => p as FieldDeclarationSyntax);
+                var properties = currentClass?.Members.Where(p => p.IsKind(SyntaxKind.PropertyDeclaration)).Select(p => p as PropertyDeclarationSyntax);
+                var fields = currentClass?.Members.Where(p => p.IsKind(SyntaxKind.FieldDeclaration)).Select(p => p as FieldDeclarationSyntax);
 
                 Func<ExpressionSyntax, string, bool> isThisOrIdentifierMember = (val, strVal) => (val is MemberAccessExpressionSyntax && (val as MemberAccessExpressionSyntax).Expression is ThisExpressionSyntax) ||
                                                                                             (val is IdentifierNameSyntax && IsAnyFieldOrProperty(strVal, properties, fields));
 
-                var classFieldName = currentClass.Identifier.Text;
+                var classFieldName = currentClass?.Identifier.Text;
                 var varTypeName = model.GetTypeInfo(left is MemberAccessExpressionSyntax ? (left as MemberAccessExpressionSyntax).Expression : left).Type.MetadataName;
-                if (!string.Equals(classFieldName, varTypeName))
+                if (currentClass != null && !string.Equals(classFieldName, varTypeName))
                 {
 
                     var localDataFlow = model.AnalyzeDataFlow(node);
                     var localVariables = localDataFlow.WrittenOutside.Where(p => (p.Kind == SymbolKind.Local || p.Kind == SymbolKind.Parameter) && !string.Equals(p.Name, "this"));
 
                     var isLeftThisOrIdentifMem = isThisOrIdentifierMember(left, lValStr);
-                    var isRightThisOrIdentifMem = isThisOrIdentifierMember(left, rValStr);
+                    var isRightThisOrIdentifMem = isThisOrIdentifierMember(right, rValStr);
 
                     //left->field, right->localvar
                     if (!isLeftThisOrIdentifMem && !isRightThisOrIdentifMem && !localVariables
@@ -179,7 +179,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             
             var left = assignExpr.Left;
             var right = assignExpr.Right;
-            if (right.IsKind(SyntaxKind.UnaryMinusExpression))
+            if (!right.IsKind(SyntaxKind.UnaryMinusExpression))
             {
                 return false;
             }
@@ -201,13 +201,13 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
         {
             var leftExpr = node is ElementAccessExpressionSyntax ? node.ChildNodes().First() : node;
             var leftSymbol = model.GetSymbol(leftExpr);
-            return (leftSymbol.Kind == SymbolKind.Field) ? (leftSymbol as IFieldSymbol).IsVolatile : false;
+            return (leftSymbol != null && leftSymbol.Kind == SymbolKind.Field) ? (leftSymbol as IFieldSymbol).IsVolatile : false;
         }
 
         private ClassDeclarationSyntax GetCurrentClass(SyntaxNode node)
         {
             var currentUnit = node;
-            while (!currentUnit.IsKind(SyntaxKind.ClassDeclaration))
+            while (currentUnit != null && !currentUnit.IsKind(SyntaxKind.ClassDeclaration))
                 currentUnit = currentUnit.Parent;
 
             return currentUnit as ClassDeclarationSyntax;
