@@ -34,6 +34,7 @@ namespace Analyzer.Tests
             ("V3007", "void M(int n)\n{\n for (int i = 0; i < n; i++);\n {\n t = n;\n }\n}"),
             ("V3007", "void M(int[] xs)\n{\n foreach (var x in xs);\n {\n t++;\n }\n}"),
             ("", "void M(int[] xs)\n{\n foreach (var x in xs)\n {\n t++;\n }\n}"),
+            ("", "void M(int n)\n{\n for (int i = 0; i < n; i++);\n// note\n{\n t = n;\n }\n}"),
             ("V3014", "void M(int n) { for (int i = 0; i < n; i++) for (int j = 0; j < n; i++) t += j; }"),
             ("V3015", "void M(int n) { for (int i = 0; i < n; i++) for (int j = 0; i < n; j++) t += j; }"),
             ("", "void M(int n) { for (int i = 0; i < n; i++) for (int j = 0; j < i; j++) t += j; }"),

@@ -220,9 +220,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                 .GetLeadingTrivia()
                 .Where(tr => tr.IsKind(SyntaxKind.WhitespaceTrivia))
                 .Where(ws => ws.GetLineNumber() == node.GetLineNumber())
-                .Single()
-                .ToFullString()
-                .Count(smb => Char.IsWhiteSpace(smb));
+                .Sum(ws => ws.ToFullString().Count(smb => Char.IsWhiteSpace(smb)));
         }
 
         private bool CheckEmptyWhileAfterBlock(SemanticModelAdapter model, WhileStatementSyntax node)
