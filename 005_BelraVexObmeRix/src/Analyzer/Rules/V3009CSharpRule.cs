@@ -26,6 +26,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
         public void VisitMethodDeclaration(SemanticModelAdapter model, VisitInfo visitInfo, MethodDeclarationSyntax node, AnalysisResults results)
         {
+            _level = 2;
             string sameReturnValue;
             if (!ApplyRule(model, node, out sameReturnValue))
             {
@@ -157,8 +158,8 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             var haveThrows = descendantsNodesArray.OfType<ThrowStatementSyntax>().ToArray();
             if (haveThrows.Length != 0)
             {
-                // _level is an instance field and is never reset here, so each lowering persists
-                // for later methods visited by the same rule instance.
+                // _level is an instance field and is reset at the start of each visit, so each
+                // lowering applies only to the method being reported.
                 SyntaxNodeUtils.DecreaseWarningLevel(ref _level);
             }
 
