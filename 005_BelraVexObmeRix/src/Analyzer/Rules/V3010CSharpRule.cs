@@ -80,7 +80,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
             // The reported name is the bare identifier for a plain call, or only the member name
             // for a call like "a.B()", so the receiver is left out of the message.
-            methodName = (node.Expression.IsKind(SyntaxKind.IdentifierName)) ? node.Expression.ToString() : (node.Expression as MemberAccessExpressionSyntax).Name.ToString();
+            methodName = (node.Expression.IsKind(SyntaxKind.IdentifierName) || node.Expression.IsKind(SyntaxKind.GenericName)) ? node.Expression.ToString() : (node.Expression as MemberAccessExpressionSyntax).Name.ToString();
 
             return true;
         }
