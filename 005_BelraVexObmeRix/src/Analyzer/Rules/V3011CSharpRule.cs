@@ -227,7 +227,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             if (changedVars.Count == 0)
                 return false;
 
-            foreach (var item in expr.DescendantNodes().OfType<IdentifierNameSyntax>())
+            foreach (var item in expr.DescendantNodesAndSelf().OfType<IdentifierNameSyntax>())
             {
                 if (changedVars.Any(p => SyntaxNodeUtils.CompareExpressions(model, item, p, SyntaxNodeUtils.NodesComparrisonOptions.CompareByValueAlways)))
                 {
