@@ -272,7 +272,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
 				if (method_childNodes_1.Length != 1)
 				{
-					return false;
+					return true;
 				}
 
 				var method_childNodes_1_1 = method_childNodes_1[0].SkipParenthesize();
