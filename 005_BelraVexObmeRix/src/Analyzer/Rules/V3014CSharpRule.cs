@@ -102,9 +102,9 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                         }
                     }
 
-                    // Returns at the first enclosing loop whose incrementors do not change the
-                    // variable, so later enclosing loops are not examined for it.
-                    if (!contains) return;
+                    // Skips an enclosing loop whose incrementors do not change the
+                    // variable, so later enclosing loops are still examined for it.
+                    if (!contains) continue;
 
                     foreach (var ctrlVar in ctrlVariables.Value)
                     {
