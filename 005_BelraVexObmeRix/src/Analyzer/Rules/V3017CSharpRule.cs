@@ -156,7 +156,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
       }
       else if (expr.Expression.IsKind(SyntaxKind.SimpleMemberAccessExpression)) // MemberAccessExpressionSyntax, obj.ReadNext(...)
       {
-        ExcName = ((MemberAccessExpressionSyntax)(expr.Expression)).Name.ToString();
+        ExcName = ((MemberAccessExpressionSyntax)(expr.Expression)).Name.Identifier.ValueText;
       }
       else if (expr.Expression.IsKind(SyntaxKind.GenericName)) // GenericNameSyntax, ReadNext<T>(...)
       {
