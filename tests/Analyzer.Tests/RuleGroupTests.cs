@@ -41,6 +41,7 @@ namespace Analyzer.Tests
             ("V3016", "void M(int n) { for (int i = 0; i < n; i++) { for (i = 0; i < 5; i++) t += i; } }"),
             ("V3020", "void M(int n) { while (t < n) { t++; return; } }"),
             ("", "void M(int n) { while (t < n) { t++; if (t == 3) return; } }"),
+            ("V3020", "void M(int n) { while (t < n) { t++; break; if (t == 2) continue; t--; } }"),
             ("V3028", "void M(int n) { for (int i = n; i < n; i++) t += i; }"),
             ("V3032", "bool stop; void M() { while (!stop) System.Threading.Thread.Sleep(10); }"),
             ("", "volatile bool stop; void M() { while (!stop) System.Threading.Thread.Sleep(10); }"));

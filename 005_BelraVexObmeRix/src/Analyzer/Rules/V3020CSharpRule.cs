@@ -81,6 +81,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             // errNode is a field that ApplyRuleV3020Impl sets only on the paths that return true.
             // It must be read only after a true result, or it may still hold a previous loop's
             // node.
+            level = defaultLevel;
             if (ApplyRuleV3020Impl(model, node))
                 results.AppendError(this, errNode.Key, String.Format(AnalyzerResources.V3020Message, errNode.Value));
         }
@@ -156,10 +157,9 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
                 if (block.DescendantNodes().OfType<ContinueStatementSyntax>().Count() > 0)
                 {
-                    int firstContinue = block.DescendantNodes().OfType<ContinueStatementSyntax>().First().GetLineNumber();
-                    if (hasGoto && firstContinue > gotoStmIndex || hasBreak && firstContinue > breakStmIndex ||
-                        hasThrow && firstContinue > throwStmIndex || hasReturn && firstContinue > returnStmIndex)
-                        return false;
+                    var firstContinueNode = block.DescendantNodes().OfType<ContinueStatementSyntax>().First();
+                    int firstContinue = block.Statements.IndexOf(p => p.Span.Contains(firstContinueNode.Span));
+                    // A continue before the stopper can start the next pass, so the loop is not reported.
                     if (hasGoto && firstContinue < gotoStmIndex || hasBreak && firstContinue < breakStmIndex ||
                         hasThrow && firstContinue < throwStmIndex || hasReturn && firstContinue < returnStmIndex)
                         return false;
@@ -237,8 +237,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                         return false;
                     }
 
-                    // level is a field, so a lowered level stays in effect for later reports from
-                    // this instance.
+                    // level is a field, reset to the default before each loop is analyzed.
                     SyntaxNodeUtils.DecreaseWarningLevel(ref level);
                 }
 
