@@ -725,17 +725,17 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             switch (node.Kind())
             {
               case SyntaxKind.EqualsExpression:
-                // NaN handling here treats two NaNs as equal and a NaN as unequal to any number,
+                // NaN handling here treats a NaN as unequal to any value, including another NaN,
                 // which the evaluated result follows.
                 if (Double.IsNaN(doubleLeft.Value) || Double.IsNaN(doubleRight.Value))
-                  this.Results.Add(node, Double.IsNaN(doubleLeft.Value) && Double.IsNaN(doubleRight.Value));
+                  this.Results.Add(node, false);
                 else
                   this.Results.Add(node, doubleLeft.Value == doubleRight.Value);
 
                 break;
               case SyntaxKind.NotEqualsExpression:
                 if (Double.IsNaN(doubleLeft.Value) || Double.IsNaN(doubleRight.Value))
-                  this.Results.Add(node, !Double.IsNaN(doubleLeft.Value) || !Double.IsNaN(doubleRight.Value));
+                  this.Results.Add(node, true);
                 else
                   this.Results.Add(node, doubleLeft.Value != doubleRight.Value);
 
