@@ -324,7 +324,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
             if (node == null) return null;
 
             var memberAccess = node.Expression as MemberAccessExpressionSyntax;
-            if (memberAccess == null) return null;
+            if (memberAccess == null) return false;
 
             var containt = model.GetTypeInfo(memberAccess.Expression).Type;
             if (containt == null) return null;
