@@ -160,6 +160,13 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
                 actuallyPassedArgumentsCount = creationExpression.Initializer?.Expressions.Count ?? 0;
             }
+            else if (argumentsList[formatStringArgumentIndex + 1].Expression.IsKind(SyntaxKind.ImplicitArrayCreationExpression)
+                && (model.GetTypeInfo(argumentsList[formatStringArgumentIndex + 1].Expression).Type as IArrayTypeSymbol)?.ElementType.IsReferenceType == true)
+            {
+                var implicitCreation = argumentsList[formatStringArgumentIndex + 1].Expression as ImplicitArrayCreationExpressionSyntax;
+
+                actuallyPassedArgumentsCount = implicitCreation.Initializer.Expressions.Count;
+            }
 
             // Distinct makes "{0} {0}" one expected argument, since an index may repeat.
             var formatArgumentIndexes = GetFormatIndexes(stringBuffer).Distinct().ToList();
