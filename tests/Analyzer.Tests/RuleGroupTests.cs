@@ -57,6 +57,7 @@ namespace Analyzer.Tests
             ("", "void M(int a) { if (a == 1 || a == 2) t = a; }"),
             ("V3024", "void M(double d) { if (d == 0.3) t = 1; }"),
             ("V3027", "void M(string s) { if (s.Length == 0 || s == null) t = 0; }"),
+            ("", "bool IsNullOrEmpty(string a, string b) { return a == null; }\nvoid M(string s, string v) { if (s.Length == 0 || this.IsNullOrEmpty(s, v)) t = 0; }"),
             ("", "void M(string s) { if (s == null || s.Length == 0) t = 0; }"),
             ("V3031", "void M(bool a, bool b) { if (a || (!a && b)) t = 1; }"),
             ("V3040", "void M(int a) { if (a > 2.5) t = a; }"),

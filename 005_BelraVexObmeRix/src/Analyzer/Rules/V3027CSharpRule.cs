@@ -220,7 +220,12 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
                 // A zero-argument call means an extension-style form like "s.IsNullOrEmpty()",
                 // whose checked object is the receiver; otherwise the single argument is the
-                // checked object, and Single throws if there is more than one.
+                // checked object, and a call with more than one argument is not a null check.
+                if (args.Count > 1)
+                {
+                    return false;
+                }
+
                 secondExpr = args.Count == 0 ? (invocNullExpr.Expression as MemberAccessExpressionSyntax).Expression : args.Single().Expression;
             }
             else if (nullCheckExpr is MemberAccessExpressionSyntax)
@@ -263,7 +268,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
         /// <summary>
         /// Climbs first to the nearest binary expression, then keeps climbing through binary
-        /// parents and single parentheses between binaries, so "(a != null) &amp;&amp; (a.B || c)"
+        /// parents and the parentheses, negations and call arguments between binaries, so "(a != null) &amp;&amp; (a.B || c)"
         /// resolves to the outermost "&amp;&amp;".
         /// </summary>
         private BinaryExpressionSyntax UpToTopBinary(SyntaxNode node)
@@ -278,13 +283,16 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                 return null;
             }
 
-            // Only one level of parentheses is crossed per step; "((x))" inside a binary stops the
-            // climb.
-            while ((node.Parent is BinaryExpressionSyntax) ||
-                   ((node.Parent is ParenthesizedExpressionSyntax) &&
-                    (node.Parent.Parent is BinaryExpressionSyntax)))
+            // Any enclosing expression, including nested parentheses, negations and call
+            // arguments, is crossed; the outermost binary reached is kept.
+            for (var parent = node.Parent;
+                 parent is ExpressionSyntax || parent is ArgumentSyntax || parent is ArgumentListSyntax;
+                 parent = parent.Parent)
             {
-                node = node.Parent;
+                if (parent is BinaryExpressionSyntax)
+                {
+                    node = parent;
+                }
             }
 
             return node as BinaryExpressionSyntax;
