@@ -22,7 +22,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
         public const string errorCode = "V3029";
         /// <summary>
         /// Not const: DecreaseWarningLevel changes this field on the instance, so a lowered level
-        /// stays in effect for every later report from this rule object.
+        /// applies to the report being made and is restored after it.
         /// </summary>
         private uint defaultLevel = 2;
 
@@ -45,9 +45,11 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
         {
             int ifLineNumber1 = 0;
             int ifLineNumber2 = 0;
+            uint savedLevel = defaultLevel;
 
             if (ApplyRuleV3029(model, node, ref ifLineNumber1, ref ifLineNumber2))
                 results.AppendError(this, new List<int> { ifLineNumber1, ifLineNumber2 }, AnalyzerResources.V3029Message, string.Format(AnalyzerResources.V3029VerboseMessage, ifLineNumber1, ifLineNumber2));
+            defaultLevel = savedLevel;
         }
 
         private bool ApplyRuleV3029(SemanticModelAdapter model, IfStatementSyntax node, ref int line1, ref int line2)
