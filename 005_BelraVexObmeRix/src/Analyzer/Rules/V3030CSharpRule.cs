@@ -182,6 +182,15 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 
             if (expressionStatement.Expression is InvocationExpressionSyntax)
             {
+                // A condition identifier passed by 'ref' or 'out' may be changed by the call.
+                if ((expressionStatement.Expression as InvocationExpressionSyntax).ArgumentList.Arguments.Any(a =>
+                        (a.RefKindKeyword.IsKind(SyntaxKind.RefKeyword) || a.RefKindKeyword.IsKind(SyntaxKind.OutKeyword)) &&
+                        a.Expression.DescendantNodesAndSelf().OfType<IdentifierNameSyntax>().Any(p =>
+                            ifVarExprs.Any(v => SyntaxNodeUtils.CompareExpressions(model, v, p, SyntaxNodeUtils.NodesComparrisonOptions.CompareByValueAlways)))))
+                {
+                    return true;
+                }
+
                 var invokeExpr = model.GetSymbol(expressionStatement.Expression);
                 if (invokeExpr == null)
                 {
@@ -324,13 +333,13 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
         }
 
         /// <summary>
-        /// Looks only at nodes that come before finishNode in the descendant order of startNode for
+        /// Looks only at nodes up to and including finishNode in the descendant order of startNode for
         /// leading #if or #endif trivia.
         /// </summary>
         private bool ArePreprocessingBlocks(SyntaxNode startNode, SyntaxNode finishNode)
         {
             var nodes = startNode.DescendantNodes().ToList();
-            return nodes.Take(nodes.IndexOf(finishNode))
+            return nodes.Take(nodes.IndexOf(finishNode) + 1)
                         .Any(currNode => currNode.HasLeadingTrivia &&
                                          currNode.GetLeadingTrivia().Any(p => p.IsKind(SyntaxKind.IfDirectiveTrivia)
                                                                            || p.IsKind(SyntaxKind.EndIfDirectiveTrivia)));
