@@ -15,6 +15,8 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
 
         private uint level = defaultLevel;
 
+        private readonly List<uint> errLevels = new List<uint>();
+
         public AnalyzerType AnalyzerType {
             get {
                 return AnalyzerType.General;
@@ -39,7 +41,9 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
             // Each reported pair is (earlier statement, later statement); the later one is passed
             // first so the message names it first.
             if (ApplyRuleV3037(model, node, out errList)) {
-                foreach (var errNodePair in errList) {
+                for (int k = 0; k < errList.Count; k++) {
+                    var errNodePair = errList[k];
+                    level = errLevels[k];
                     results.AppendError(this, new List<SyntaxNode>() { errNodePair.Value, errNodePair.Key },
                         AnalyzerResources.V3037Message,
                         string.Format(AnalyzerResources.V3037VerboseMessage,
@@ -57,6 +61,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
         /// </summary>
         private bool ApplyRuleV3037(SemanticModelAdapter model, BlockSyntax node, out List<KeyValuePair<SyntaxNode, SyntaxNode>> errList) {
             errList = new List<KeyValuePair<SyntaxNode, SyntaxNode>>();
+            errLevels.Clear();
             var statements = node.Statements.ToList();
 
             for (int i = 0; i < statements.Count; i++) {
@@ -92,10 +97,9 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
                         continue;
 
                     if (areAssignAndDec) {
-                        // The last declarator is compared here, while
-                        // AreMutalDeclarationAndAssignment tested the first; with one declarator
-                        // both are the same.
-                        var firstVar = localDeclarationStatement.Declaration.Variables.Last();
+                        // The first declarator is compared here, the same one
+                        // AreMutalDeclarationAndAssignment tested.
+                        var firstVar = localDeclarationStatement.Declaration.Variables.First();
                         var advAssIn = GetSimpleInitializer(firstVar.Initializer);
 
                         if (advAssIn == null)
@@ -129,10 +133,10 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
                     var firstExpr = model.GetSymbol(secondAssignment.Left.IsKind(SyntaxKind.ElementAccessExpression) ? (secondAssignment.Left as ElementAccessExpressionSyntax).Expression : secondAssignment.Left);
                     var secondExpr = model.GetSymbol(secondAssignment.Right.IsKind(SyntaxKind.ElementAccessExpression) ? (secondAssignment.Right as ElementAccessExpressionSyntax).Expression : secondAssignment.Right);
 
-                    // Unlike the other filters, an unresolved symbol ends the whole block with no
-                    // report, dropping pairs already collected for it.
+                    // Like the other filters, an unresolved symbol skips only this candidate
+                    // pair.
                     if (firstExpr == null || secondExpr == null)
-                        return false;
+                        continue;
                     // A property is reported only when both sides are trivial. When either side is
                     // unknown (null), the report stays but at a lower level.
                     if (firstExpr.Kind == SymbolKind.Property || secondExpr.Kind == SymbolKind.Property) {
@@ -171,6 +175,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
                     }
                         
                     errList.Add(new KeyValuePair<SyntaxNode, SyntaxNode>(statements[i], statements[j]));
+                    errLevels.Add(level);
                 }
             }
 
@@ -303,6 +308,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
                     returner.Add(assignment.Left);
                     assignment = assignment.Right as AssignmentExpressionSyntax;
                 }
+                returner.Add(assignment.Left);
                 returner.Add(assignment.Right);
             }
 
@@ -315,6 +321,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules {
         /// </summary>
         private bool IsInCileOrSwitch(BlockSyntax node) {
             return node.Parent.IsKind(SyntaxKind.SwitchStatement)
+                || node.Parent.IsKind(SyntaxKind.SwitchSection)
                 || node.Parent.IsKind(SyntaxKind.ForStatement)
                 || node.Parent.IsKind(SyntaxKind.ForEachStatement)
                 || node.Parent.IsKind(SyntaxKind.WhileStatement)
