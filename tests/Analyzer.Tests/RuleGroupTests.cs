@@ -62,6 +62,7 @@ namespace Analyzer.Tests
             ("V3031", "void M(bool a, bool b) { if (a || (!a && b)) t = 1; }"),
             ("V3040", "void M(int a) { if (a > 2.5) t = a; }"),
             ("V3041", "double M(int a, int b) { double d = a / b; return d; }"),
+            ("", "void Take((int, int) p) { }\nvoid M(int a, int b) { Take((a / b, 1)); }"),
             ("", "double M(int a, int b) { double d = (double)a / b; return d; }"));
 
         [Fact]

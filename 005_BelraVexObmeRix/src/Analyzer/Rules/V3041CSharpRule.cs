@@ -98,9 +98,12 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                         && IsRealType(castToTypeSmb)
                         && TryGetTypeName(castToTypeSmb, out castToTypeStr);
                 case SyntaxKind.ReturnStatement:
-                    // For a return, the target is the enclosing method's return type or the
-                    // property's type, whichever is reached first.
-                    var methodDecl = UpToKind(rootNode, SyntaxKind.MethodDeclaration, SyntaxKind.PropertyDeclaration);
+                    // For a return, the target is the enclosing method's or local function's return
+                    // type or the property's type, whichever is reached first; a return inside a
+                    // lambda or anonymous method is not checked.
+                    var methodDecl = UpToKind(rootNode, SyntaxKind.MethodDeclaration, SyntaxKind.PropertyDeclaration,
+                        SyntaxKind.LocalFunctionStatement, SyntaxKind.ParenthesizedLambdaExpression,
+                        SyntaxKind.SimpleLambdaExpression, SyntaxKind.AnonymousMethodExpression);
                     if(methodDecl == null)
                         return false;
 
@@ -113,6 +116,11 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                         return TryGetTypeSymbol(model, ((PropertyDeclarationSyntax)methodDecl).Type, out castToTypeSmb)
                             && IsRealType(castToTypeSmb)
                             && TryGetTypeName(castToTypeSmb, out castToTypeStr);
+
+                    if (methodDecl.IsKind(SyntaxKind.LocalFunctionStatement))
+                        return TryGetTypeSymbol(model, ((LocalFunctionStatementSyntax)methodDecl).ReturnType, out castToTypeSmb)
+                            && IsRealType(castToTypeSmb)
+                            && TryGetTypeName(castToTypeSmb, out castToTypeStr);
                     break;
                 case SyntaxKind.InvocationExpression:
                     // The argument is searched from the division itself, so only the argument
@@ -120,7 +128,9 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                     var arg = UpToKind(node, SyntaxKind.Argument) as ArgumentSyntax;
                     if (arg == null) 
                         return false;
-                    var argsList = (ArgumentListSyntax)arg.Parent;
+                    var argsList = arg.Parent as ArgumentListSyntax;
+                    if (argsList == null)
+                        return false;
                     var argIndex = argsList.Arguments.IndexOf(arg);
                     var methodSmb = model.GetSymbol(argsList.Parent) as IMethodSymbol;
                     if (methodSmb == null)
