@@ -197,6 +197,13 @@ namespace BelraVex.ObmeRix
                         Thread.Sleep(100);
                         continue;
                     }
+                    catch
+                    {
+                        if (fs != null)
+                            fs.Close();
+
+                        throw;
+                    }
                     break;
                 }
             }, settingsPath.ToLower().GetMD5());
