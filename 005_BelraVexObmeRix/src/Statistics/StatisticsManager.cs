@@ -170,7 +170,7 @@ namespace BelraVex.ObmeRix.Statistics
 
             // Disposing the GZipStream also closes the FileStream. FileMode.Open throws if the
             // file is gone, and EnumStatistics turns that into a read-error event.
-            using (GZipStream stream = new GZipStream(new FileStream(entryName, FileMode.Open), CompressionMode.Decompress))
+            using (GZipStream stream = new GZipStream(new FileStream(entryName, FileMode.Open, FileAccess.Read, FileShare.Read), CompressionMode.Decompress))
             {
                 object deserializedObj = serializer.Deserialize(stream);
                 return deserializedObj as AnalysisRunStatistics;
