@@ -37,7 +37,7 @@ namespace BelraVex.ObmeRix.DependencyManagement
                 _dependencyBase.Clear();
                 // The old dictionary is cleared before being replaced by a copy of the given
                 // pairs.
-                _dependencyBase = new Hashtable(value);
+                _dependencyBase = value == null ? new Hashtable() : new Hashtable(value);
             }
         }
 
