@@ -162,9 +162,14 @@ namespace BelraVex.ObmeRix
                 FileStream str = new FileStream(FullFileName_Load, FileMode.Open,
                                                 FileAccess.ReadWrite, FileShare.ReadWrite);
 
-                Settings = (ApplicationSettings)serializer.Deserialize(str);
-
-                str.Close();
+                try
+                {
+                    Settings = (ApplicationSettings)serializer.Deserialize(str);
+                }
+                finally
+                {
+                    str.Close();
+                }
                 UpgradeSettingsToCurrentVersion(Utility.GetShortCurrentVersion());
                 DependencyManager.Instance.Settings = Settings;
             }
