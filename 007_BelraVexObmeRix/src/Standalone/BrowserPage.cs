@@ -70,9 +70,13 @@ namespace BelraVex.ObmeRix.Standalone
             try
             {
                 System.Net.WebRequest webRequest = System.Net.WebRequest.Create(faviconUrl);
-                System.Net.WebResponse webResponse = webRequest.GetResponse();
-                System.IO.Stream stream = webResponse.GetResponseStream();
-                return System.Drawing.Image.FromStream(stream);
+                using (System.Net.WebResponse webResponse = webRequest.GetResponse())
+                using (System.IO.Stream stream = webResponse.GetResponseStream())
+                {
+                    System.IO.MemoryStream memory = new System.IO.MemoryStream();
+                    stream.CopyTo(memory);
+                    return System.Drawing.Image.FromStream(memory);
+                }
             }
             catch (Exception)
             {
