@@ -275,6 +275,7 @@ namespace BelraVex.ObmeRix.Standalone
         /// </summary>
         private void StopMonitoringAndRunAnalysis()
         {
+            DuplexChannelFactory<ICLMonitoringContract> pipeFactory = null;
             try
             {
                 try
@@ -304,7 +305,7 @@ namespace BelraVex.ObmeRix.Standalone
                         // The received-message cap is raised because the callback messages carry
                         // whole lists of preprocessed files.
                         pipeBinding.MaxReceivedMessageSize = 524288000L;
-                        DuplexChannelFactory<ICLMonitoringContract> pipeFactory = new DuplexChannelFactory<ICLMonitoringContract>(pipeCallback, pipeBinding, new EndpointAddress("net.pipe://localhost/PipeCLMonitoring"));
+                        pipeFactory = new DuplexChannelFactory<ICLMonitoringContract>(pipeCallback, pipeBinding, new EndpointAddress("net.pipe://localhost/PipeCLMonitoring"));
                         this.pipeProxy = pipeFactory.CreateChannel();
                         IContextChannel channel = (IContextChannel)this.pipeProxy;
                         // A channel from CreateChannel normally starts in the Created state, so
@@ -365,6 +366,8 @@ namespace BelraVex.ObmeRix.Standalone
             }
             finally
             {
+                if (pipeFactory != null)
+                    pipeFactory.Abort();
                 // Runs on every exit path, including the early returns, so a still-running helper
                 // is killed. Kill can throw if the process ends between the check and the call,
                 // and that exception is ignored.
