@@ -70,12 +70,12 @@ namespace BelraVex.ObmeRix.Standalone
         }
 
         /// <summary>
-        /// Only the current position is checked against the bounds, so a step greater than 1 can
+        /// The target position is checked against the bounds, so a step greater than 1 cannot
         /// move past the end of the list.
         /// </summary>
         public T MoveToNextItem(int step=1)
         {
-            if (CurrentPosition < _positions.Count-1)
+            if (CurrentPosition < _positions.Count-1 && CurrentPosition + step < _positions.Count)
             {
                 CurrentPosition += step;
                 return _positions[CurrentPosition];
@@ -87,11 +87,11 @@ namespace BelraVex.ObmeRix.Standalone
         }
 
         /// <summary>
-        /// From an empty queue (-1) this also moves, since only position 0 is checked.
+        /// From an empty queue (-1), or with a step past the start, the position does not move.
         /// </summary>
         public T MoveToPrevItem(int step=1)
         {
-            if (CurrentPosition != 0)
+            if (CurrentPosition != 0 && CurrentPosition - step >= 0)
             {
                 CurrentPosition -= step;
                 return _positions[CurrentPosition];
