@@ -60,10 +60,11 @@ namespace BelraVex.ObmeRix.Standalone
         private void CloseAll(bool exceptThis = false)
         {
             if (DockPanel == null) return;
-            // Copies the active pane's contents first, because closing documents changes the
-            // collection while it is being enumerated. Only documents in the active document pane
+            // Copies this window's pane contents first, because closing documents changes the
+            // collection while it is being enumerated. Only documents in this window's pane
             // are affected.
-            var docs = new System.Collections.Generic.List<IDockContent>(DockPanel.ActiveDocumentPane.Contents);
+            if (Pane == null) return;
+            var docs = new System.Collections.Generic.List<IDockContent>(Pane.Contents);
             foreach (DockContent document in docs)
                 if (document != this || !exceptThis)
                 {
