@@ -214,7 +214,8 @@ namespace BelraVex.ObmeRix.Standalone
        
         /// <summary>
         /// Brings this tab forward and asks Yes/No/Cancel over the main form; Yes saves to the
-        /// current path, and the answer is returned so callers can abort on Cancel.
+        /// current path, and the answer is returned so callers can abort on Cancel, which is also
+        /// returned when the save leaves the file modified.
         /// </summary>
         DialogResult SaveRequest()
         {
@@ -223,6 +224,7 @@ namespace BelraVex.ObmeRix.Standalone
             if (result == DialogResult.Yes)
             {
                 Save();
+                if (Modified == true) return DialogResult.Cancel;
             }
             return result;
         }
