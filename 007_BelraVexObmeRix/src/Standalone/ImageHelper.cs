@@ -1,19 +1,26 @@
 /*
  * Turns bitmaps into icons for document tabs and windows.
  */
+using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 namespace BelraVex.ObmeRix.Standalone
 {
     static class ImageHelper
     {
         /// <summary>
-        /// Wraps the bitmap's native icon handle directly, with no resizing.
+        /// Copies the bitmap's native icon handle into an icon that owns it, with no resizing.
         /// </summary>
         public static Icon MakeIcon(Bitmap img)
         {
-            return Icon.FromHandle(img.GetHicon());
+            IntPtr hicon = img.GetHicon();
+            try { return (Icon)Icon.FromHandle(hicon).Clone(); }
+            finally { DestroyIcon(hicon); }
         }
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         /// <summary>
         /// Draws the image onto a size-by-size square, either stretched or, with keepAspectRatio,
         /// fitted and centred; a 200x100 image at size 32 has ar 2 and is drawn 32 wide and 16 high
