@@ -56,7 +56,7 @@ namespace BelraVex.ObmeRix.Standalone
         {
             this.DockAreas = DockAreas.Float | DockAreas.DockBottom | DockAreas.DockLeft | DockAreas.DockTop | DockAreas.DockRight;
             this.ShowHint = DockState.DockBottom;
-            this.Icon = Icon.FromHandle(ResourcesIndependent.ZoomReset.GetHicon());
+            this.Icon = ImageHelper.MakeIcon(ResourcesIndependent.ZoomReset);
             this.ResultsListbox.DisplayMember = "DisplayResult";
             this.ResultsListbox.DataSource = results;
             this.ResultsListbox.Dock = DockStyle.Fill;
@@ -150,7 +150,7 @@ namespace BelraVex.ObmeRix.Standalone
                 if (epage.Filename == selectedResult.Filename)
                 {
                     /* Currently highlights the whole search result */
-                    if (selectedResult.StartingLine <= epage.Editor.Lines.Count)
+                    if (selectedResult.StartingLine < epage.Editor.Lines.Count)
                     {
                         // The first match of the original search text on the result's line is
                         // selected, covering the whole match; if that line holds no match, the
