@@ -375,6 +375,7 @@ namespace BelraVex.ObmeRix.Standalone
             {
                 
 				Utility.InformationMessage(e.Message, ParentMDIForm.GetWindowHandle());
+                return false;
             }
             catch (IOException)
             {
@@ -447,6 +448,11 @@ namespace BelraVex.ObmeRix.Standalone
             if (openedTabs.TryGetValue(urlTabMark + e.OldValue, out page))
             {
                 openedTabs.Remove(urlTabMark + e.OldValue);
+            }
+            var staleKeys = openedTabs.Where(pair => pair.Key.StartsWith(urlTabMark, StringComparison.Ordinal) && (object)pair.Value == sender).Select(pair => pair.Key).ToArray();
+            foreach (var k in staleKeys)
+            {
+                openedTabs.Remove(k);
             }
         }
 
