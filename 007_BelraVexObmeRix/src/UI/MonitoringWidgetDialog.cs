@@ -1,8 +1,9 @@
 /*
  * Shows a small, always-on-top, borderless window in the lower-right corner of the rightmost
  * screen while the parent client monitors compiler calls. The parent pushes updated count text
- * through SetWidgetLabel, which hands the change to the UI thread. Every close is refused unless
- * CloseWidget or the stop button has first set the internal-termination flag. Pressing the left
+ * through SetWidgetLabel, which hands the change to the UI thread. Every close other than a
+ * Windows logoff or shutdown is refused unless CloseWidget or the stop button has first set the
+ * internal-termination flag. Pressing the left
  * button on the panel or any child control starts a native caption drag.
  */
 using System;
@@ -20,8 +21,8 @@ namespace BelraVex.ObmeRix.UI
 
         CLMonitoringUIClient ClientParent;
         /// <summary>
-        /// Set only by CloseWidget and buttonStop_Click, and FormClosing cancels every close while
-        /// it is still false.
+        /// Set only by CloseWidget and buttonStop_Click, and FormClosing cancels every close other
+        /// than a Windows logoff or shutdown while it is still false.
         /// </summary>
         bool _internalTermination;
 
@@ -98,7 +99,7 @@ namespace BelraVex.ObmeRix.UI
 
         private void MonitoringWidgetDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = !_internalTermination;
+            e.Cancel = !_internalTermination && e.CloseReason != CloseReason.WindowsShutDown;
         }
 
         protected override void Dispose(bool disposing)
