@@ -26,14 +26,17 @@ namespace BelraVex.ObmeRix
     public class Application
     {
         /// <summary>
-        /// Reads the color theme GUID the IDE stores for the current user. This throws when the key
-        /// is absent, because OpenSubKey then returns null.
+        /// Reads the color theme GUID the IDE stores for the current user, or null when the key is
+        /// absent.
         /// </summary>
         public string GetVSColorThemeGUID ()
         {
             string skey = @"Software\Microsoft\VisualStudio\14.0\ApplicationPrivateSettings\Microsoft\VisualStudio";
             string sname = "ColorTheme";
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey (skey)) {
+                if (key == null) {
+                    return null;
+                }
                 return (key.GetValue (sname, null) as string);
             }
         }
@@ -616,8 +619,8 @@ namespace BelraVex.ObmeRix
 
         /// <summary>
         /// Checks only files changed since they were recorded in IncrementalOBJFiles, which is
-        /// keyed by file path. It always clears that map in finally, and it swallows every
-        /// exception, so a failed incremental run leaves no message.
+        /// keyed by file path. It always clears that map in finally. An exception closes the progress
+        /// dialog and is reported, unless the IDE is shutting down.
         /// </summary>
         private void ProcessIncrementalFilesInternal()
         {
@@ -733,8 +736,15 @@ namespace BelraVex.ObmeRix
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                if (!VisualStudioWantShutdown())
+                {
+                    if (ObmeRix.InteractiveMode)
+                        ProcessingEngine.Instance.FinishProjectProgressDialog();
+
+                    Utility.ProcessInternalError(e, GetSolution());
+                }
             }
             finally
             {
@@ -1158,6 +1168,9 @@ namespace BelraVex.ObmeRix
             catch (System.Runtime.InteropServices.COMException)
             {
 	            if (!VisualStudioWantShutdown()) {
+		            if (InteractiveMode) {
+			            ProcessingEngine.Instance.FinishProjectProgressDialog();
+		            }
 		            Utility.ErrorMessage(Resources.ComInteropException, BelraVex.ObmeRix.CommonTypes.EnvironmentUtils.GetAppName());
 	            }
             }
