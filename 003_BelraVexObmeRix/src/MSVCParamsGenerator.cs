@@ -41,8 +41,7 @@ namespace BelraVex.ObmeRix
             cfg = (VCConfiguration)VCFileCfg.ProjectConfiguration;	
             ct = null;
             // The tool is looked up by its name in the configuration's tool collection. If it is
-            // absent, "as" gives null, and GenerateCompilerCommandLine bails out only when both ct
-            // and ctf are null.
+            // absent, "as" gives null.
             ct = ((IVCCollection)cfg.Tools).Item ("VCCLCompilerTool") as VCCLCompilerTool;
             ctf = null;
             ctf = VCFileCfg.Tool as VCCLCompilerTool;
@@ -889,13 +888,13 @@ namespace BelraVex.ObmeRix
         /// Assembles the complete line. The order matters: project options come first, then the
         /// system include dirs, the pch directory and (Clang) the file's own directory, then the
         /// preprocess-only switches, the raw additional options and the source. Returns empty when
-        /// neither compiler tool is available.
+        /// the per-file compiler tool is not available.
         /// </summary>
         public string GenerateCompilerCommandLine()
         {
             string commandLine = string.Empty;
 
-            if (ct == null && ctf == null)
+            if (ctf == null)
                 return string.Empty;
             string CompilerVersion = string.Empty;
 
@@ -957,7 +956,6 @@ namespace BelraVex.ObmeRix
 
             commandLine += Get_CompileAsWinRT();
             commandLine += Get_IntermediateDirectory();
-            // Dereferences ctf directly, so a configuration where only ct exists throws here.
             if (ctf.Detect64BitPortabilityProblems && preprocessor == PreprocessorEnum.ObmeRix)
                 commandLine += " /Wp64";
             #region includeDirs
