@@ -112,12 +112,12 @@ namespace BelraVex.ObmeRix
                 return false;
             }
             
-            // This is a substring test on the whole command line, so any argument containing "/J"
-            // or "-J" also matches, for example a path segment.
+            // The "/J" and "-J" tests compare whole arguments, so only a standalone switch counts.
+            string[] cmdArgs = CompilerCommandLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (tool_project.DefaultCharIsUnsigned || 
                 tool_c_file.DefaultCharIsUnsigned ||
-                CompilerCommandLine.Contains("/J") || 
-                CompilerCommandLine.Contains("-J") ||
+                Array.IndexOf(cmdArgs, "/J") >= 0 || 
+                Array.IndexOf(cmdArgs, "-J") >= 0 ||
                 CompilerCommandLine.Contains("-funsigned-char")
                )
                 return true;
@@ -189,11 +189,11 @@ namespace BelraVex.ObmeRix
                     string.Format("HKEY_LOCAL_MACHINE\\Software\\Microsoft\\VisualStudio\\{0}\\Setup\\VC", toolsetRegistryPaths[toolSetVer]),
                     "ProductDir", null) as string;
 
-                // The registry ProductDir is returned only when VCInstallDir is also non-blank.
-                // Otherwise the (blank) VCInstallDir is returned.
+                // The registry ProductDir is returned when VCInstallDir is blank. Otherwise the
+                // evaluated VCInstallDir is returned.
                 if (!string.IsNullOrEmpty(productDir))
                 {
-                    if (!string.IsNullOrWhiteSpace(Include))
+                    if (string.IsNullOrWhiteSpace(Include))
                     {
                         return productDir;
                     }
@@ -470,7 +470,12 @@ namespace BelraVex.ObmeRix
             VCFile vcfile = item.Object as VCFile;
 
             VCFileConfiguration vcFileCfg = GetVCFileConfiguration(item, vcfile);
-            // Assumes a file configuration was found. A null result throws here.
+            // A missing configuration means the file is not a generation source.
+            if (vcFileCfg == null)
+            {
+                CurrentPrecompHeaderFilename = string.Empty;
+                return false;
+            }
             vcproj_cfg = (VCConfiguration)vcFileCfg.ProjectConfiguration;
 
             vcCLCompilerTool = vcFileCfg.Tool as VCCLCompilerTool;
@@ -936,10 +941,11 @@ namespace BelraVex.ObmeRix
                     // Removes every Target that has a ObmeRix child and every UsingTask
                     // with the product task name. Only direct children of Project match, which is
                     // what RemoveChild on the document element needs.
-                    foreach (XmlNode node in doc.SelectNodes(
+                    XmlNodeList nodes = doc.SelectNodes(
                         "/ns1:Project/ns1:Target[ns1:ObmeRix] | /ns1:Project/ns1:UsingTask[@TaskName=\"BelraVex.ObmeRix.ObmeRix\"]",
-                        nsMgr))
-                        doc.DocumentElement.RemoveChild(node);
+                        nsMgr);
+                    for (int i = nodes.Count - 1; i >= 0; i--)
+                        doc.DocumentElement.RemoveChild(nodes[i]);
                     // The project file is written directly, so Visual Studio may prompt to reload
                     // the project.
                     doc.Save(Path);
