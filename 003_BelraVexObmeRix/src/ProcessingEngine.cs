@@ -333,7 +333,7 @@ namespace BelraVex.ObmeRix
         public List<IProcessableItem> SyncWithExternalFileList(string path, List<IProcessableItem> ProjectFiles)
         {
             // Items that are not individual files are always kept. Source files are kept only when
-            // a rooted path in the list names them, and each file is added once, however many
+            // a rooted path in the list names them, and each item is added once, however many
             // lines name it.
             List<IProcessableItem> intersections = new List<IProcessableItem>();
             try
@@ -360,7 +360,8 @@ namespace BelraVex.ObmeRix
                                 IIndividualFileItem fileItem = projectFile as IIndividualFileItem;
                                 if (fileItem == null)
                                 {
-                                    intersections.Add(projectFile);
+                                    if (!intersections.Contains(projectFile))
+                                        intersections.Add(projectFile);
                                     continue;
                                 }
 
@@ -372,9 +373,6 @@ namespace BelraVex.ObmeRix
                                 // so relative segments and case differences still match.
                                 if (fi1.FullName.Equals(fi2.FullName, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    // Items that are not files are added again for every matching
-                                    // line, so they can appear more than once in the result; only
-                                    // files are checked for duplicates.
                                     if (!intersections.Contains(projectFile))
                                         intersections.Add(projectFile);
                                     lineFound = true;
@@ -756,7 +754,7 @@ namespace BelraVex.ObmeRix
 
                 cmdLine += " --cfg \"" + cfgFilename + "\"";
 
-                TextWriter settings = new StreamWriter(new FileStream(cfgFilename, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite), Encoding.Default);
+                using TextWriter settings = new StreamWriter(new FileStream(cfgFilename, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite), Encoding.Default);
                 settings.WriteLine("source-file = " + fileName);
 
                 if (!SettingsManager.Instance.LicenseInfo.RegistrationState.Equals(LicenseInfo.RegistrationStates.Valid) && 
@@ -1482,6 +1480,7 @@ namespace BelraVex.ObmeRix
 
                     DynamicErrorListControl.Instance.LogModified = false;
                     PrecompiledHeadersInCurrentRun.Clear();
+                    AnalyzerDBFiles.Clear();
                     TraceGuard.TraceMessage("#D118DD8#-9 ProcessFiles: Number of files on enter: " + allFiles.Count, TraceEventType.Information);
                     SettingsManager.Instance.LicenseInfo.Reload();
 
@@ -1589,10 +1588,10 @@ namespace BelraVex.ObmeRix
 
                             if (!PluginInstance.IDEWantsShutDown())
                             {
-                                // Exit code 2 in dual preprocessor mode marks a run to be
-                                // repeated; any other code, or single mode, means the output is
-                                // final and is parsed now.
-                                if (!DualPreprocessorMode || task.EVBENORExitCode != 2)
+                                // Exit code 2 from a Clang pass in dual preprocessor mode marks a
+                                // run to be repeated; any other code or pass, or single mode, means
+                                // the output is final and is parsed now.
+                                if (!DualPreprocessorMode || task.EVBENORExitCode != 2 || task.PreprocessedBy != PreprocessorEnum.Clang)
                                 {
                                     ProcessAnalyzerOutput(task.fileName, task.projectName, task.strStandardError, task.strStandardOutput, false, ref FoundSolidMessages, ref PathExcludes);
                                     runningTasks.RemoveAt(taskIndex - 1);
@@ -1904,7 +1903,7 @@ namespace BelraVex.ObmeRix
                     // This handler runs on the service thread and blocks on the initialization
                     // task until the total count is known.
                     var startTime = initializeProgressTask.Result.Item1;
-                    var projectItemsCount = otherFilesCount + initializeProgressTask.Result.Item2;
+                    var projectItemsCount = initializeProgressTask.Result.Item2;
                     // The Interlocked increment keeps the counter exact when FileAnalyzed fires
                     // from more than one thread. filesProcessed is at least 1 after it, so the
                     // division below cannot be by zero.
@@ -2253,9 +2252,11 @@ namespace BelraVex.ObmeRix
 
             try
             {
-                WebClientWithTimeout ww = new WebClientWithTimeout(5000);
-                Stream str = ww.OpenRead(@"http://www.vendor.example/version.xml");
-                updated = (ApplicationUpdate)serializer.Deserialize(str);
+                using (WebClientWithTimeout ww = new WebClientWithTimeout(5000))
+                using (Stream str = ww.OpenRead(@"http://www.vendor.example/version.xml"))
+                {
+                    updated = (ApplicationUpdate)serializer.Deserialize(str);
+                }
             }
             catch (WebException)
             {                            
@@ -2365,7 +2366,7 @@ namespace BelraVex.ObmeRix
                     HttpWebRequest request = WebRequest.Create(string.Format("http://www.google-analytics.com/__utm.gif?{0}&{1}&{2}&{3}&{4}&{5}&{6}&{7}&{8}&{9}&{10}&{11}&{12}&{13}", data)) as HttpWebRequest;
 
                     request.Timeout = 5000;
-                    request.GetResponse();
+                    request.GetResponse().Close();
                     return true;
                 }
             }
