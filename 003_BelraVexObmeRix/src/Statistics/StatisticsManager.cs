@@ -137,7 +137,7 @@ namespace BelraVex.ObmeRix.Statistics
 
 		private AnalysisRunStatistics ReadStatisticsEntry(string entryName)
 		{
-			using (Stream stream = new GZipStream(new FileStream(entryName, FileMode.Open), CompressionMode.Decompress))
+			using (Stream stream = new GZipStream(new FileStream(entryName, FileMode.Open, FileAccess.Read, FileShare.Read), CompressionMode.Decompress))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(AnalysisRunStatistics));
 				return serializer.Deserialize(stream) as AnalysisRunStatistics;
