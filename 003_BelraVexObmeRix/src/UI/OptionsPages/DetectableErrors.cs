@@ -509,12 +509,17 @@ namespace BelraVex.ObmeRix.UI.OptionsPages {
     public CategoryStatuses CategoryStatus {
       get {
         // Any read of CategoryStatus first checks the group's disable flag on the options page. If
-        // the flag is set, the status is forced to Disable and every rule row is hidden. Reading
+        // the flag is set, the status is forced to Disable and every rule row is hidden. Once the
+        // flag is cleared, the rows are shown again and the status is derived from them. Reading
         // this property therefore has side effects and needs DiableAnalysisProperty to be
         // assigned.
-        if((bool)(_disableAnalysisProperty.GetValue(this.OptionsPage, null)) && _categoryStatus != CategoryStatuses.Disable) {
+        bool disabled = (bool)(_disableAnalysisProperty.GetValue(this.OptionsPage, null));
+        if(disabled && _categoryStatus != CategoryStatuses.Disable) {
           _categoryStatus = CategoryStatuses.Disable;
           this.SetVisibilityForAllErrors(false);
+        } else if(!disabled && _categoryStatus == CategoryStatuses.Disable) {
+          this.SetVisibilityForAllErrors(true);
+          UpdateCategoryStatus();
         }
         return this._categoryStatus;
       }
