@@ -38,8 +38,8 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
         }
 
         /// <summary>
-        /// Registers the control's window handle once per call; calling twice for the same
-        /// HwndSource makes the dictionary Add throw on the duplicate key.
+        /// Registers the control's window handle; calling again for the same HwndSource replaces its
+        /// callbacks and keeps a single hook.
         /// </summary>
         public static void InitializeUserControlForOptionsWindowsVisualStudio(UserControl currentUserControl, CallbacksReceiveEvents callbacksReceiveEvents = null)
         {
@@ -53,10 +53,11 @@ namespace BelraVex.ObmeRix.UI.OptionsPages
                                 as System.Windows.Forms.Integration.ElementHost;
                     // The top-level Form of the hosting ElementHost is kept for the callbacks.
                     callbacksReceiveEvents.ParentForm = eh.TopLevelControl as System.Windows.Forms.Form;
-                    CallbackReceiveEventsToHandle.Add(hwndSourceUserControl.Handle, callbacksReceiveEvents);
+                    CallbackReceiveEventsToHandle[hwndSourceUserControl.Handle] = callbacksReceiveEvents;
                     IntPtr registeredHandle = hwndSourceUserControl.Handle;
                     hwndSourceUserControl.Disposed += (s, e) => CallbackReceiveEventsToHandle.Remove(registeredHandle);
                 }
+                hwndSourceUserControl.RemoveHook(new HwndSourceHook(ChildHwndSourceHook));
                 hwndSourceUserControl.AddHook(new HwndSourceHook(ChildHwndSourceHook));
             }
         }
