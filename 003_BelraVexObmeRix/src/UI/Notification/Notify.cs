@@ -330,8 +330,8 @@ namespace BelraVex.ObmeRix.UI.Notification
         {
             if (disposing)
             {
-                // The static icon, the timer, the animation frames and the NotifyIcon are
-                // disposed here.
+                // The static icon, the timer, the animation frames, the NotifyIcon and the context
+                // menu are disposed here.
                 if (Icon != null)   
                     Icon.Dispose ();
 
@@ -342,6 +342,9 @@ namespace BelraVex.ObmeRix.UI.Notification
 
                 if (TrayComponent != null)
                     TrayComponent.Dispose ();
+
+                if (ActiveState != null && ActiveState.ContextMenuStrip != null)
+                    ActiveState.ContextMenuStrip.Dispose ();
 
                 if (TrayAnimationTimer != null)
                     TrayAnimationTimer.Dispose ();
