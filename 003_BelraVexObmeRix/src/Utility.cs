@@ -135,11 +135,14 @@ namespace BelraVex.ObmeRix
             using (ManagementObjectCollection processList = searcher.Get())
             foreach (ManagementObject obj in processList)
             {
-                string[] argList = new string[] { string.Empty, string.Empty };
-                int returnVal = Convert.ToInt32(obj.InvokeMethod("GetOwner", argList));
-                if (returnVal == 0)
-                    // return DOMAIN\user
-                    return argList[0];
+                using (obj)
+                {
+                    string[] argList = new string[] { string.Empty, string.Empty };
+                    int returnVal = Convert.ToInt32(obj.InvokeMethod("GetOwner", argList));
+                    if (returnVal == 0)
+                        // return DOMAIN\user
+                        return argList[0];
+                }
             }
             return "NO OWNER";
         }
@@ -282,32 +285,33 @@ namespace BelraVex.ObmeRix
         {
             // One Process object is reused for every line, so ExitCode at the end belongs to the
             // last command that ran.
-            Process p = new Process();
-
-            p.StartInfo.FileName = "cmd.exe";
-
-            // Splitting on each newline character separately turns "a\r\nb" into "a", "" and "b",
-            // and the empty entry is run as well. An empty args string still runs one cmd /c with
-            // no command.
-            string[] splitedCommands = args.Split(Environment.NewLine.ToCharArray());
-
-            foreach (string command in splitedCommands)
+            using (Process p = new Process())
             {
-                p.StartInfo.Arguments = "/c " + command;
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.CreateNoWindow = true;
-                p.StartInfo.WorkingDirectory = currentDirectory;
+                p.StartInfo.FileName = "cmd.exe";
 
-                p.Start();
-                p.WaitForExit();
+                // Splitting on each newline character separately turns "a\r\nb" into "a", "" and
+                // "b", and the empty entry is run as well. An empty args string still runs one
+                // cmd /c with no command.
+                string[] splitedCommands = args.Split(Environment.NewLine.ToCharArray());
 
-                // Stops at the first command with a non-zero exit code, which is then returned;
-                // later lines are not run.
-                if (p.ExitCode != 0)
-                    break;
+                foreach (string command in splitedCommands)
+                {
+                    p.StartInfo.Arguments = "/c " + command;
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.CreateNoWindow = true;
+                    p.StartInfo.WorkingDirectory = currentDirectory;
+
+                    p.Start();
+                    p.WaitForExit();
+
+                    // Stops at the first command with a non-zero exit code, which is then
+                    // returned; later lines are not run.
+                    if (p.ExitCode != 0)
+                        break;
+                }
+
+                return p.ExitCode;
             }
-
-            return p.ExitCode;
         }
 
         /// <summary>
