@@ -424,8 +424,14 @@ namespace BelraVex.ObmeRix
             // if they cannot be turned off, the dialog is shown without an owner.
             if (uiShell != null && uiShell.EnableModeless(0) == VSConstants.S_OK)
             {
-                frm.ShowDialog(new NativeWindowWrapper(DTE.MainWindow.HWnd));
-                uiShell.EnableModeless(1);
+                try
+                {
+                    frm.ShowDialog(new NativeWindowWrapper(DTE.MainWindow.HWnd));
+                }
+                finally
+                {
+                    uiShell.EnableModeless(1);
+                }
             }
             else
                 frm.ShowDialog();
