@@ -697,6 +697,7 @@ namespace BelraVex.ObmeRix.Plog
             set.Tables.Add(this._model.MetaTable); //1st is always metadata table
 
             DataRow[] retiredRows = null;
+            bool wasSeparated = this._retiredMessagesAreSeparated;
             switch (type)
             {
                 case WriteMode.Full:
@@ -735,31 +736,37 @@ namespace BelraVex.ObmeRix.Plog
                     throw new ObmeRixException(Resources.WriteModeNotSpecified);
             }
 
-            set.WriteXml(fileName, XmlWriteMode.WriteSchema);
-            set.Tables.Clear();
-
-            // restore filter settings
-            if (needToRestoreViewFilter)
+            try
             {
-                // Attaching the full table to the DataSet can reset its default view, so the
-                // filter and AllowNew are restored.
-                this._model.FullTable.DefaultView.RowFilter = prevRowFilter;
-                this._model.FullTable.DefaultView.AllowNew = false;       // prevent the empty row on the DataGridView
+                set.WriteXml(fileName, XmlWriteMode.WriteSchema);
             }
-
-            if (type == WriteMode.FullWithRetired)
+            finally
             {
-                //reset Retired controls back to true
-                foreach (DataRow row in retiredRows)
+                set.Tables.Clear();
+
+                // restore filter settings
+                if (needToRestoreViewFilter)
                 {
-                    if (row != null)
-                        row[RetiredColumnIndex] = true;
+                    // Attaching the full table to the DataSet can reset its default view, so the
+                    // filter and AllowNew are restored.
+                    this._model.FullTable.DefaultView.RowFilter = prevRowFilter;
+                    this._model.FullTable.DefaultView.AllowNew = false;       // prevent the empty row on the DataGridView
                 }
 
-                //move retired rows back into suppressed table (if required)
-                if (!this._retiredMessagesAreSeparated)
+                if (type == WriteMode.FullWithRetired)
                 {
-                    this.MoveAllRetiredRows(true);
+                    //reset Retired controls back to true
+                    foreach (DataRow row in retiredRows)
+                    {
+                        if (row != null)
+                            row[RetiredColumnIndex] = true;
+                    }
+
+                    //move retired rows back into suppressed table (if they were separated before)
+                    if (wasSeparated)
+                    {
+                        this.MoveAllRetiredRows(true);
+                    }
                 }
             }
         }
@@ -824,12 +831,11 @@ namespace BelraVex.ObmeRix.Plog
             // moved to the suppressed table.
             this.MoveAllRetiredRows(this._retiredMessagesAreSeparated);
 
-            // Throws if the file carried no metadata row.
-            object plogVersionWritten = this._model.MetaTable.Rows[0]["PlogVersion"];
-            int plogVersionInt;
-
-            // A missing or non-numeric version parses to 0 and is reported as obsolete.
-            int.TryParse(plogVersionWritten.ToString(), out plogVersionInt);
+            // A missing metadata row, or a missing or non-numeric version, gives 0, which is
+            // reported as obsolete.
+            int plogVersionInt = 0;
+            if (this.IsMetadataPresent)
+                int.TryParse(this._model.MetaTable.Rows[0]["PlogVersion"].ToString(), out plogVersionInt);
 
             if (plogVersionInt == 0 || plogVersionInt > CurrentPlogVersion)
             {
