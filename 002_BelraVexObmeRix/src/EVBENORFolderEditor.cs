@@ -49,9 +49,9 @@ namespace BelraVex.ObmeRix
                 if (dialogResult == DialogResult.OK)
                 {
                     string folderAddres = FolderBrowser.SelectedPath;
-                    // A separator is always appended, so choosing "C:\a" returns "C:\a\". A drive
-                    // root such as "C:\" may end up with a doubled separator.
-                    return folderAddres + Path.DirectorySeparatorChar;
+                    // A separator is appended, so choosing "C:\a" returns "C:\a\"; a path that
+                    // already ends with one, such as the drive root "C:\", is returned as is.
+                    return folderAddres.EndsWith(Path.DirectorySeparatorChar.ToString()) ? folderAddres : folderAddres + Path.DirectorySeparatorChar;
                 }
                 // On cancel, the original value is kept.
                 return value;
