@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BelraVex.ObmeRix;
+using BelraVex.ObmeRix.CommonTypes;
 using BelraVex.ObmeRix.Plog;
 using BelraVex.ObmeRix.Standalone;
 using BelraVex.ObmeRix.UI.DynamicErrorList;
@@ -83,6 +84,38 @@ namespace Standalone.Tests
             Assert.Contains("//TODO: V501", File.ReadAllLines(window.Source)[MainWindow.MessageLine - 1]);
             page.Editor.UndoRedo.Undo();
             page.Save();
+        }
+
+        [Fact]
+        public void FalseAlarmMarkOfALongerCodeIsLeftAsItIs()
+        {
+            var message = new ErrorInfo { ErrorCode = "V501" };
+            string line = "    if (a == a) //-V5010";
+            Assert.Equal(line + " //-V501", DynamicErrorListControl.Instance.ProcessLineForFalseAlarmMark(line, message, ProcessLineCommand.Insert));
+            Assert.Equal(line, DynamicErrorListControl.Instance.ProcessLineForFalseAlarmMark(line, message, ProcessLineCommand.Remove));
+        }
+
+        [Fact]
+        public void FailedSaveKeepsTheReportModified()
+        {
+            var list = DynamicErrorListControl.Instance;
+            // A folder cannot be written as a file.
+            string target = Path.Combine(Path.GetTempPath(), "FailedSave-" + System.Guid.NewGuid().ToString("N") + ".plog");
+            Directory.CreateDirectory(target);
+            string oldLog = list.CurrentLogFile, oldDirectory = list.CurrentLogDirectory;
+            list.LogModified = true;
+            try
+            {
+                list.SaveXMLLog(target);
+                Assert.True(list.LogModified);
+                Assert.Equal(oldLog, list.CurrentLogFile);
+            }
+            finally
+            {
+                list.LogModified = false; // a modified list would ask to be saved before the next load
+                list.CurrentLogDirectory = oldDirectory;
+                Directory.Delete(target);
+            }
         }
 
         [Fact]
