@@ -21,7 +21,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 				return null;
 
 			ISymbol symbol;
-			if (сacheSymbols.TryGetValue(node, out symbol))
+			if (cacheSymbols.TryGetValue(node, out symbol))
 				return symbol;
 
 			var model = _model;
@@ -41,7 +41,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 				_results.AppendAnalyzerFail(ModelErrorLevel, ModelErrorCode, AnalyzerResources.V051Message, node);
 			}
 
-			сacheSymbols[node] = symbol;
+			cacheSymbols[node] = symbol;
 			return symbol;
 		}
 

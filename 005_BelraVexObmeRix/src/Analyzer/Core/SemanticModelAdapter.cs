@@ -21,10 +21,9 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 		private const int ModelErrorLevel = 3;
 
 		/// <summary>
-		/// Per-instance cache keyed by syntax node; the name begins with a Cyrillic letter, so a
-		/// search for a Latin "cacheSymbols" will not find it.
+		/// Per-instance cache keyed by syntax node.
 		/// </summary>
-		private Dictionary<SyntaxNode, ISymbol> сacheSymbols = new Dictionary<SyntaxNode, ISymbol>();
+		private Dictionary<SyntaxNode, ISymbol> cacheSymbols = new Dictionary<SyntaxNode, ISymbol>();
 
 		/// <summary>
 		/// Shared across all adapters and threads, keyed by type symbol. Type symbols from
