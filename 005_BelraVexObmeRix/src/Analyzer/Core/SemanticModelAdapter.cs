@@ -30,16 +30,16 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 		/// different compilations are distinct keys, so entries pile up per compilation and are
 		/// never removed.
 		/// </summary>
-		private static ConcurrentDictionary<ITypeSymbol, List<CSharpMethodAnnotation>> DictionaryMethodSymbolToMethodAnnotation { get; set; }
+		private static ConcurrentDictionary<ITypeSymbol, List<CSharpMethodAnnotation>> DictionaryTypeSymbolToMethodAnnotation { get; set; }
 
-		private static ConcurrentDictionary<ITypeSymbol, List<CSharpPropertyAnnotation>> DictionaryProperySymbolToMethodAnnotation { get; set; }
+		private static ConcurrentDictionary<ITypeSymbol, List<CSharpPropertyAnnotation>> DictionaryTypeSymbolToPropertyAnnotation { get; set; }
 
 		private Dictionary<ITypeSymbol, List<ITypeSymbol>> dictionaryBaseType = new Dictionary<ITypeSymbol, List<ITypeSymbol>>();
 
 		static SemanticModelAdapter()
 		{
-			DictionaryMethodSymbolToMethodAnnotation = new ConcurrentDictionary<ITypeSymbol, List<CSharpMethodAnnotation>>();
-			DictionaryProperySymbolToMethodAnnotation = new ConcurrentDictionary<ITypeSymbol, List<CSharpPropertyAnnotation>>();
+			DictionaryTypeSymbolToMethodAnnotation = new ConcurrentDictionary<ITypeSymbol, List<CSharpMethodAnnotation>>();
+			DictionaryTypeSymbolToPropertyAnnotation = new ConcurrentDictionary<ITypeSymbol, List<CSharpPropertyAnnotation>>();
 		}
 		
 		public SemanticModelAdapter( SemanticModel model, AnalysisResults results )
@@ -331,7 +331,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 			// for every later call on the same type, including calls from other adapters. Under
 			// contention GetOrAdd may run the factory more than once, but only one result is
 			// stored.
-			var annotations = DictionaryMethodSymbolToMethodAnnotation.GetOrAdd(symbol, (ITypeSymbol symbolMetodKey) =>
+			var annotations = DictionaryTypeSymbolToMethodAnnotation.GetOrAdd(symbol, (ITypeSymbol symbolMetodKey) =>
 			{
 				List<CSharpMethodAnnotation> closureAnnotations =
 					CSharpMethodAnnotationList.Methods.Where(method => method.EqualsOwnerMethod(this, node)).ToList();
@@ -368,7 +368,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 					return null;
 
 				// Symbol => List<Annotations>
-				List<CSharpPropertyAnnotation> propertyAnnotations = DictionaryProperySymbolToMethodAnnotation.GetOrAdd(typeSymbol, (ITypeSymbol symbolMetodKey) =>
+				List<CSharpPropertyAnnotation> propertyAnnotations = DictionaryTypeSymbolToPropertyAnnotation.GetOrAdd(typeSymbol, (ITypeSymbol symbolMetodKey) =>
 				{
 					List<CSharpPropertyAnnotation> closureProperties =
 						CSharpPropertyAnnotationList.Properties.Where(propety => propety.EqualsOwnerProperty(this, node)).ToList();
