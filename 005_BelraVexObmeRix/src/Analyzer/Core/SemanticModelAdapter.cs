@@ -331,7 +331,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 			// for every later call on the same type, including calls from other adapters. Under
 			// contention GetOrAdd may run the factory more than once, but only one result is
 			// stored.
-			var annotations = DictionaryTypeSymbolToMethodAnnotation.GetOrAdd(symbol, (ITypeSymbol symbolMetodKey) =>
+			var annotations = DictionaryTypeSymbolToMethodAnnotation.GetOrAdd(symbol, (ITypeSymbol typeKey) =>
 			{
 				List<CSharpMethodAnnotation> closureAnnotations =
 					CSharpMethodAnnotationList.Methods.Where(method => method.EqualsOwnerMethod(this, node)).ToList();
@@ -368,14 +368,14 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 					return null;
 
 				// Symbol => List<Annotations>
-				List<CSharpPropertyAnnotation> propertyAnnotations = DictionaryTypeSymbolToPropertyAnnotation.GetOrAdd(typeSymbol, (ITypeSymbol symbolMetodKey) =>
+				List<CSharpPropertyAnnotation> propertyAnnotations = DictionaryTypeSymbolToPropertyAnnotation.GetOrAdd(typeSymbol, (ITypeSymbol typeKey) =>
 				{
 					List<CSharpPropertyAnnotation> closureProperties =
-						CSharpPropertyAnnotationList.Properties.Where(propety => propety.EqualsOwnerProperty(this, node)).ToList();
+						CSharpPropertyAnnotationList.Properties.Where(property => property.EqualsOwnerProperty(this, node)).ToList();
 					return closureProperties;
 				});
 
-				annotation = propertyAnnotations.FirstOrDefault(propety => propety.EqualsAnotationProperty(this, node));
+				annotation = propertyAnnotations.FirstOrDefault(property => property.EqualsAnotationProperty(this, node));
 				if (annotation != null)
 					return annotation;
 				// With false, only the outermost node is checked.
