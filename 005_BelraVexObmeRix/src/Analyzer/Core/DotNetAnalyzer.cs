@@ -340,8 +340,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core
 
             var projInfo = new List<ProjectInfo>();
 
-            var mSh = temporaryProjects.Select(tp => tp.Project);
-            foreach (var project in mSh)
+            foreach (var project in temporaryProjects.Select(tp => tp.Project))
             {
                 // Each project is copied into ProjectInfo with document text read up front, so the
                 // rebuilt solution does not depend on the first workspace.
