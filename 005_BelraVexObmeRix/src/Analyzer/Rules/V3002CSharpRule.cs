@@ -145,7 +145,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
                         // When every section is a single return and a return follows the switch,
                         // that trailing return handles the missing value.
                         BlockSyntax block = node.Parent as BlockSyntax;
-                        int sectionIdx = block.Statements.IndexOf((StatementSyntax)node);
+                        int sectionIdx = block.Statements.IndexOf(node);
 
                         if (sectionIdx < block.Statements.Count - 1
                              && block.Statements.ElementAt(sectionIdx + 1).IsKind(SyntaxKind.ReturnStatement)

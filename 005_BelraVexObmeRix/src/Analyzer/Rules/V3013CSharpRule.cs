@@ -400,7 +400,7 @@ namespace BelraVex.ObmeRix.Analyzer.Rules
 				return true;
 			}
 
-			if ((method.Body as BlockSyntax).DescendantTrivia().Any( dt => dt.IsKind( SyntaxKind.IfDirectiveTrivia) ))
+			if (method.Body.DescendantTrivia().Any( dt => dt.IsKind( SyntaxKind.IfDirectiveTrivia) ))
 			{
 				return true;
 			}

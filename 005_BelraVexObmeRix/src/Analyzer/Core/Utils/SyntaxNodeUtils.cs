@@ -954,14 +954,14 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Utils
             // Commutative reordering is tried only for bitwise, boolean, addition and
             // multiplication operators, and only when both sides have standard types, because user
             // operators may not commute.
-            var isStandardOperand = ((left != null && ((CSharpSyntaxNode) left).Kind().IsBitwiseOperations()) ||
-                                     (right != null && ((CSharpSyntaxNode) right).Kind().IsBitwiseOperations()) ||
-                                     (left != null && ((CSharpSyntaxNode) left).Kind().IsBoolOperations()) ||
-                                     (right != null && ((CSharpSyntaxNode) right).Kind().IsBoolOperations()) ||
-                                     (left != null && ((CSharpSyntaxNode) left).Kind() == SyntaxKind.AddExpression) ||
-                                     (left != null && ((CSharpSyntaxNode) left).Kind() == SyntaxKind.AddExpression) ||
-                                     (right != null && ((CSharpSyntaxNode) right).Kind() == SyntaxKind.MultiplyExpression) ||
-                                     (right != null && ((CSharpSyntaxNode) right).Kind() == SyntaxKind.MultiplyExpression)) &&
+            var isStandardOperand = ((left != null && left.Kind().IsBitwiseOperations()) ||
+                                     (right != null && right.Kind().IsBitwiseOperations()) ||
+                                     (left != null && left.Kind().IsBoolOperations()) ||
+                                     (right != null && right.Kind().IsBoolOperations()) ||
+                                     (left != null && left.Kind() == SyntaxKind.AddExpression) ||
+                                     (left != null && left.Kind() == SyntaxKind.AddExpression) ||
+                                     (right != null && right.Kind() == SyntaxKind.MultiplyExpression) ||
+                                     (right != null && right.Kind() == SyntaxKind.MultiplyExpression)) &&
                                     (model.GetTypeInfo(left).Type?.IsStandartType() ?? false) &&
                                     (model.GetTypeInfo(right).Type?.IsStandartType() ?? false);
 
@@ -2019,7 +2019,7 @@ namespace BelraVex.ObmeRix.Analyzer.Core.Utils
             {
                 // Names under a member access are skipped here because the parent access already
                 // added the key it needs.
-                if (!(((SyntaxNode)node).Parent is MemberAccessExpressionSyntax))
+                if (!(node.Parent is MemberAccessExpressionSyntax))
                 {
                     KeyNodes.Add(node);
                 }
