@@ -489,9 +489,6 @@ namespace BelraVex.ObmeRix {
                             // file is relaunched with the Visual C++ preprocessor. Exit code 2
                             // from any other pass is handled like any other result.
                             if (DualPreprocessorMode && thread.EVBENORExitCode == 2 && thread.PreprocessedBy == PreprocessorEnum.Clang) {
-                                if (thread.PreprocessedBy != PreprocessorEnum.Clang)
-                                    continue;
-
                                 if (WantToBreakFromMainProcessingLoop(showProgressDialog, ref analysisWasAborted,
                                                                       ref shutDownPending))
                                     break;

@@ -1541,7 +1541,7 @@ namespace BelraVex.ObmeRix
                     var csFilesProcessed = 0;
                     if (vsProjectItems.Count > 0)
                     {
-                        csFilesProcessed = ProcessCsFiles(vsProjectItems, showProgressDialog, compilableItems.Count, ref analysisWasAborted, ref shutDownPending, initializeProgressTask, session);
+                        csFilesProcessed = ProcessCsFiles(vsProjectItems, showProgressDialog, ref analysisWasAborted, ref shutDownPending, initializeProgressTask, session);
                     }
 
                     var startTime = initializeProgressTask.Result.Item1;
@@ -1609,7 +1609,7 @@ namespace BelraVex.ObmeRix
                                         UpdateTimeEstimates(elapsTime.Ticks, estTime.Ticks);
                                     }
                                 }
-                                else if (task.PreprocessedBy == PreprocessorEnum.Clang)
+                                else
                                 {
                                     // in dual mode a file that failed with Clang is analyzed again with Visual C++
                                     if (WantToBreakFromMainProcessingLoop(showProgressDialog, ref analysisWasAborted, ref shutDownPending))
@@ -1827,7 +1827,6 @@ namespace BelraVex.ObmeRix
 
         private int ProcessCsFiles(IEnumerable<ICsProjectContainingItem> items,
                                    bool showProgressDialog,
-                                   int otherFilesCount,
                                    ref bool analysisWasAborted,
                                    ref bool shutDownPending,
                                    Task<Tuple<DateTime, int>> initializeProgressTask,
