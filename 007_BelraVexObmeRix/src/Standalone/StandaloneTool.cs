@@ -449,11 +449,8 @@ namespace BelraVex.ObmeRix.Standalone
             {
                 openedTabs.Remove(urlTabMark + e.OldValue);
             }
-            var staleKeys = openedTabs.Where(pair => pair.Key.StartsWith(urlTabMark, StringComparison.Ordinal) && (object)pair.Value == sender).Select(pair => pair.Key).ToArray();
-            foreach (var k in staleKeys)
-            {
-                openedTabs.Remove(k);
-            }
+            // The tab may be registered under the URL's original text, which OldValue does not give back.
+            closeTab((DockContent)sender);
         }
 
         /// <summary>
