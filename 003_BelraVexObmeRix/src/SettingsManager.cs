@@ -187,7 +187,6 @@ namespace BelraVex.ObmeRix
                 using (System.IO.TextWriter textWriter = new System.IO.StreamWriter(new System.IO.FileStream(FullFileName_Save, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite), Encoding.Unicode))
                 {
                     Serializer.Serialize(textWriter, Settings);
-                    textWriter.Close();
                 }
 
                 if (generateLicFile)
@@ -225,7 +224,6 @@ namespace BelraVex.ObmeRix
                 using (FileStream fs = new System.IO.FileStream(FullFileName_Load, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
                 {
                     Settings = (ApplicationSettings)Serializer.Deserialize(fs);
-                    fs.Close();
                 }
 
                 //Updating the previous versions of the Settings to the new format

@@ -844,7 +844,6 @@ namespace BelraVex.ObmeRix.CLMonitoring.Server
                 using (var reader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     Settings = (ApplicationSettings)ser.Deserialize(reader);
-                    reader.Close();
                 }
             }
             catch (Exception)
