@@ -16,6 +16,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
         private static ApplicationSettings _settings;
         private static string _targetPath;
         private static volatile bool _analysisComplete;
+        private static volatile bool _analysisFailed;
         private static IAnalyzerContractCallback _callback;
         private static CancellationTokenSource _analyzerTokenSource;
         public static ExitCodes RunAnalyzerService(string channelName, ApplicationSettings settings, string targetPath, string targetConfiguration, string targetPlatform, bool displayBenchmarks)
@@ -28,6 +29,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
             _settings = settings;
             _targetPath = targetPath;
             _analysisComplete = false;
+            _analysisFailed = false;
             using (var serviceHost = new ServiceHost(typeof(AnalyzerService), new Uri("net.pipe://localhost/" + channelName)))
             {
                 var nBinding = new NetNamedPipeBinding();
@@ -63,7 +65,8 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
                 if (_callback != null) _callback.AnalysisFinished();
                 serviceHost.Close();
             }
-            return ExitCodes.Success;
+            // An analysis that threw ends the run with the exit code of an internal error.
+            return _analysisFailed ? ExitCodes.GeneralExeption : ExitCodes.Success;
         }
 
         static void Host_Faulted(object sender, EventArgs e)
@@ -95,6 +98,7 @@ namespace BelraVex.ObmeRix.Analyzer.Integration
             catch (Exception ex)
             {
                 EVBENORLogger.LogError(ex);
+                _analysisFailed = true;
             }
             finally
             {
