@@ -247,8 +247,9 @@ namespace BelraVex.ObmeRix.Standalone
 
         /// <summary>
         /// Reports a hit by adding a FindResult and setting Result to true. A definition-mode line
-        /// that fails the keyword test sets Result to false. When nothing is found, Result and
-        /// MatchesInFile are left untouched. readBuffer holds the lines read before this one.
+        /// that fails the keyword test sets Result to whether earlier lines were reported. When
+        /// nothing is found, Result and MatchesInFile are left untouched. readBuffer holds the
+        /// lines read before this one.
         /// </summary>
         public static void FindTablessText(string TablessTextToFind, string TextToFind, string name, ref List<FindResult> MatchesInFile,
             StringComparison flags, SearchMode searchMode, string OrigLine, Int32 lineNumber, ref bool Result, StringBuilder readBuffer)
@@ -277,7 +278,7 @@ namespace BelraVex.ObmeRix.Standalone
                         // on the next.
                         if (!(String.IsNullOrEmpty(buffer.ToString()) && IsCppDefinition(readBuffer)))
                         {
-                            Result = false;
+                            Result = MatchesInFile.Count > 0;
                             return;
                         }
                     }
