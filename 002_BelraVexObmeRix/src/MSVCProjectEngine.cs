@@ -114,13 +114,11 @@ namespace BelraVex.ObmeRix
         public bool IsOpenMPDisabled(EnvDTE.ProjectItem item)
         {
             Microsoft.VisualStudio.VCProjectEngine.VCFile VCfile = item.Object as Microsoft.VisualStudio.VCProjectEngine.VCFile;
-            // There is no null check on fileConfig here, unlike the sibling getters, so a missing
-            // configuration pattern surfaces as an exception from this method.
             Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration fileConfig = GetVCFileConfiguration(item, VCfile);
 
             Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool FileConfig = null;
-            // A file without a C/C++ compiler tool counts as OpenMP disabled.
-            if (fileConfig.Tool is Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool)
+            // A file without a configuration or a C/C++ compiler tool counts as OpenMP disabled.
+            if (fileConfig != null && fileConfig.Tool is Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool)
             {
                 FileConfig = (Microsoft.VisualStudio.VCProjectEngine.VCCLCompilerTool)fileConfig.Tool;
             }
